@@ -1,0 +1,7 @@
+namespace MelriVan.Models.Api
+{
+    public class PlatbaStornovatDokladResponse : IBaseApiResponse
+    {
+        public bool IsSuccess { get; set; }
+    }
+}

@@ -1,0 +1,10 @@
+using MelriVan.Models.Core;
+
+namespace MelriVan.Models.Api
+{
+    public class PlatbaUplatnitBodyResponse : IBaseApiResponse
+    {
+        public bool IsSuccess { get; set; }
+        public ResultPlatbaKuponOp PlatbaKuponOp { get; set; }
+    }
+}
