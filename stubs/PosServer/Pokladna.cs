@@ -105,19 +105,8 @@ namespace MelriVan.Server
                 if (u == null || !Guid.TryParse(req.app_ssn_uid, out Guid ssnUid))
                     return new JXSessionInitResponse() { auth_state = AuthStateEnum.Refused, auth_message = odmitnuti };
 
-                var z = Stav.Zarizeni.FirstOrDefault(x => x.Uid == req.device_uid);
-                if (z == null)
-                {
-                    var p = Stav.Provozovna;
-                    z = new Zarizeni()
-                    {
-                        Id = Stav.Zarizeni.Select(x => x.Id).DefaultIfEmpty().Max() + 1, Uid = req.device_uid, Nazev = req.device_name_machine,
-                        StulBarvaObsazeny = p.StulBarvaObsazeny, StulBarvaUzamceny = p.StulBarvaUzamceny, PlatbaUctenkaTisk = p.PlatbaUctenkaTisk
-                    };
-                    Stav.Zarizeni.Add(z);
-                }
-                var r = new Relace() { Token = Guid.NewGuid().ToString("N"), SsnUid = ssnUid, Ident = dalsiIdent++, Uzivatel = u, Zarizeni = z };
-                relace.Add(r);
+                var z = ZarizeniNajit(req.device_uid, req.device_name_machine);
+                var r = NovaRelace(ssnUid, u, z);
                 Console.WriteLine($"PosServer: přihlášen {u.Jmeno} na zařízení {z.Nazev} (relace {r.Ident})");
 
                 return new JXSessionInitResponse()
@@ -145,11 +134,47 @@ namespace MelriVan.Server
             return Convert.ToBase64String(SecurityHelper.GetPwdBytes(CryptoKey, salt, heslo));
         }
 
-        /// <summary>Relace podle tokenu idx2; ukončená relace (odhlášení) už neplatí</summary>
+        /// <summary>Zařízení podle device_uid; nové dostane výchozí nastavení provozovny</summary>
+        Zarizeni ZarizeniNajit(string uid, string nazev)
+        {
+            var z = Stav.Zarizeni.FirstOrDefault(x => x.Uid == uid);
+            if (z == null)
+            {
+                var p = Stav.Provozovna;
+                z = new Zarizeni()
+                {
+                    Id = Stav.Zarizeni.Select(x => x.Id).DefaultIfEmpty().Max() + 1, Uid = uid, Nazev = nazev,
+                    StulBarvaObsazeny = p.StulBarvaObsazeny, StulBarvaUzamceny = p.StulBarvaUzamceny, PlatbaUctenkaTisk = p.PlatbaUctenkaTisk
+                };
+                Stav.Zarizeni.Add(z);
+            }
+            return z;
+        }
+
+        /// <summary>Token nese relaci, uživatele a zařízení, takže platí i po restartu serveru (protocol §1.3)</summary>
+        Relace NovaRelace(Guid ssnUid, Uzivatel u, Zarizeni z)
+        {
+            var r = new Relace()
+            {
+                Token = ssnUid.ToString("N") + "." + Stav.Uzivatele.IndexOf(u) + "." + z.Uid,
+                SsnUid = ssnUid, Ident = dalsiIdent++, Uzivatel = u, Zarizeni = z
+            };
+            relace.Add(r);
+            return r;
+        }
+
+        /// <summary>Relace podle tokenu idx2; ukončená relace (odhlášení) a cizí token neplatí</summary>
         public Relace RelaceNajit(string token)
         {
             lock (this)
-                return relace.FirstOrDefault(r => r.Token == token && !r.Ukoncena);
+            {
+                var r = relace.FirstOrDefault(x => x.Token == token);
+                var casti = (token ?? "").Split('.', 3);
+                if (r == null && casti.Length == 3 && Guid.TryParse(casti[0], out Guid ssnUid) && int.TryParse(casti[1], out int u)
+                    && u >= 0 && u < Stav.Uzivatele.Count)
+                    r = NovaRelace(ssnUid, Stav.Uzivatele[u], ZarizeniNajit(casti[2], casti[2]));
+                return r == null || r.Ukoncena ? null : r;
+            }
         }
 
         /// <summary>Nové spojení relace: Server_ServerAuthorization s celým stavem (protocol §4.2)</summary>
@@ -188,6 +213,14 @@ namespace MelriVan.Server
                     pushe.Add((MessageRequestTypeEnum.App_Pokladna_StulObjednavkaZrusit, Odemknout(s)));
                 Rozeslat();
             }
+        }
+
+        /// <summary>Zastavení serveru: spojení se přeruší, klienti se začnou znovu připojovat</summary>
+        public void Preruseni()
+        {
+            lock (this)
+                foreach (var w in relace.SelectMany(x => x.Spojeni).ToList())
+                    w.Close(true, null);
         }
 
         #endregion

@@ -9,6 +9,8 @@ using MelriVan.Services;
 using Microsoft.AspNetCore.Builder;
 using Microsoft.AspNetCore.Hosting;
 using Microsoft.AspNetCore.Http;
+using Microsoft.Extensions.DependencyInjection;
+using Microsoft.Extensions.Hosting;
 using Microsoft.Extensions.Logging;
 using System;
 using System.IO;
@@ -44,6 +46,7 @@ namespace MelriVan.Server
             Pokladna = pokladna;
             var builder = WebApplication.CreateSlimBuilder(new WebApplicationOptions() { ContentRootPath = AppContext.BaseDirectory });
             builder.Logging.SetMinimumLevel(LogLevel.Warning);
+            builder.Services.Configure<HostOptions>(o => o.ShutdownTimeout = TimeSpan.FromSeconds(2));
             if (updatePort >= 0)
                 UpdateCertificate = Certifikat();
             builder.WebHost.ConfigureKestrel(k =>
@@ -84,6 +87,7 @@ namespace MelriVan.Server
 
         public void Dispose()
         {
+            Pokladna.Preruseni();
             app.StopAsync().GetAwaiter().GetResult();
             app.DisposeAsync().AsTask().GetAwaiter().GetResult();
         }
