@@ -165,7 +165,7 @@ namespace MelriVan.Server
             var d = new Doklad()
             {
                 IdStul = s.IdStul, IdStulOp = dalsiIdStulOp++, KodStolu = s.Nazev, CisloDokladu = CisloDokladu(), DokladDruh = "UC",
-                Castka = k.PlatbaCastkaZaok, Zadano = DateTime.Now, Zarizeni = r.Zarizeni.Nazev, IdKupon = p.Vernostni?.IdKupon,
+                Castka = k.PlatbaCastkaZaok, Zadano = DateTime.Now, Zarizeni = r.Zarizeni.Nazev, Obsluha = r.Uzivatel.Jmeno, IdKupon = p.Vernostni?.IdKupon,
                 Hotovost = req.platbaHotovost, Karta = req.platbaKarta, Spropitne = req.dyskoHrube, SSebou = req.prodejsebou,
                 Polozky = placene.Select(x => new DokladPolozka() { Nazev = x.polozka.Nazev, Mnozstvi = x.mnozstvi, Cena = Math.Round(x.polozka.CenaMJSleva * x.mnozstvi, 2) }).Concat(slevy).ToList()
             };
@@ -321,7 +321,7 @@ namespace MelriVan.Server
             Stav.Platby.Add(new Doklad()
             {
                 IdStul = d.IdStul, IdStulOp = dalsiIdStulOp++, KodStolu = d.KodStolu, CisloDokladu = CisloDokladu(), DokladDruh = "UST",
-                Castka = -d.Castka, Zadano = DateTime.Now, Zarizeni = r.Zarizeni.Nazev, IdKupon = d.IdKupon, Hotovost = -d.Hotovost, Karta = -d.Karta,
+                Castka = -d.Castka, Zadano = DateTime.Now, Zarizeni = r.Zarizeni.Nazev, Obsluha = r.Uzivatel.Jmeno, IdKupon = d.IdKupon, Hotovost = -d.Hotovost, Karta = -d.Karta,
                 Polozky = d.Polozky.Select(p => new DokladPolozka() { Nazev = p.Nazev, Mnozstvi = -p.Mnozstvi, Cena = -p.Cena }).ToList()
             });
             return Vysledek(null);

@@ -18,6 +18,8 @@ namespace MelriVan.Server
     {
         public int IdProvozovna { get; set; }
         public string Nazev { get; set; }
+        public string Adresa { get; set; }
+        public string ICO { get; set; }
         public int DruhProdeje { get; set; }
         public int ProvStolyBatchId { get; set; }
         /// <summary>Kč útraty za jeden věrnostní bod</summary>
@@ -131,6 +133,7 @@ namespace MelriVan.Server
         public decimal Castka { get; set; }
         public int PredMinutami { get; set; }
         public string Zarizeni { get; set; }
+        public string Obsluha { get; set; }
         public int? IdKupon { get; set; }
         public decimal Hotovost { get; set; }
         public decimal Karta { get; set; }

@@ -1,5 +1,5 @@
 // Stand-in for the cash-register server's print data: the one place that builds the rows of a receipt
-// and of the kitchen tickets (bony), which the client prints with its report models.
+// and of the kitchen tickets (bony) for the client's report models RPTJX_Uctenka and RPTJX_Bon.
 using MelriVan.Reports;
 using System;
 using System.Collections.Generic;
@@ -7,30 +7,33 @@ using System.Linq;
 
 namespace MelriVan.Server
 {
+    /// <summary>
+    /// Řádek dat sestavy: [0] začátek dokladu (9 účtenka, 7 bon s id sestavy v [16], jinak 0),
+    /// [1] region modelu (DsRTValue, klient tiskne s dataOffset 1), od [2] sloupce DsColumn 1, 2, …
+    /// </summary>
     static class Tisk
     {
-        // PROVISIONAL row layout (until the report models of branch `reports` fix it): column 0 is the
-        // row type, 9 starts a receipt and 7 a kitchen ticket whose column 16 is the ticket's IdReport.
+        static object[] Radek(int zacatek, int region, params object[] sloupce)
+        {
+            return new object[] { zacatek, region }.Concat(sloupce).ToArray();
+        }
 
-        /// <summary>Bony objednávky: jeden bon na stojánek (podle skupiny kódu), řádky pohybů</summary>
+        /// <summary>Bony objednávky: jeden bon na stojánek (podle skupiny kódu) s pohyby a poznámkou</summary>
         public static List<object[]> Bony(Pokladna pokladna, Stul s, Relace r, string poznamka, List<(Polozka polozka, Pohyb pohyb)> pohyby)
         {
             var stav = pokladna.Stav;
             var rows = new List<object[]>();
             foreach (var bon in pohyby.GroupBy(p => IdBonu(stav, p.polozka.IdKod)))
             {
-                var hlavicka = new object[17];
-                hlavicka[0] = 7;
-                hlavicka[1] = s.Nazev;
-                hlavicka[2] = Pokladna.Datum(DateTime.Now);
-                hlavicka[3] = r.Uzivatel.Jmeno;
-                hlavicka[4] = r.Zarizeni.Nazev;
-                hlavicka[5] = poznamka;
+                var rpt = pokladna.Report(ReportTypeEnum.Bon, bon.Key);
+                var hlavicka = Radek(7, 1, rpt?.ReportName ?? "Bon", s.Nazev, r.Uzivatel.Jmeno, DateTime.Now.ToString("d.M.yyyy HH:mm"), s.Objednavka);
+                Array.Resize(ref hlavicka, 17);
                 hlavicka[16] = bon.Key;
                 rows.Add(hlavicka);
                 foreach (var (polozka, pohyb) in bon.OrderBy(p => p.pohyb.Seq))
-                    rows.Add(new object[] { 8, polozka.Nazev, Pokladna.D(pohyb.Mnozstvi), pohyb.Poznamka, pohyb.Separator ? 1 : 0 });
-                var rpt = pokladna.Report(ReportTypeEnum.Bon, bon.Key);
+                    rows.Add(Radek(0, 2, Pokladna.D(pohyb.Mnozstvi), polozka.Nazev, string.IsNullOrEmpty(pohyb.Poznamka) ? null : pohyb.Poznamka));
+                if (!string.IsNullOrEmpty(poznamka))
+                    rows.Add(Radek(0, 3, poznamka));
                 if (rpt?.PrintWhere == ReportPrintWhereEnum.Server)
                     Console.WriteLine($"PosServer: bon stolu {s.Nazev} ({bon.Count()} ř.) vytištěn na tiskárně {rpt.PrinterName}");
             }
@@ -43,15 +46,24 @@ namespace MelriVan.Server
             return stav.BonySkupin.GetValueOrDefault(skupina.IdSkupina);
         }
 
-        /// <summary>Účtenka dokladu: hlavička, položky (slevy a zaokrouhlení záporně/±), součty</summary>
+        /// <summary>Účtenka dokladu: hlavička, položky (slevy a zaokrouhlení jako položky), celkem, úhrada</summary>
         public static List<object[]> Uctenka(Pokladna pokladna, Doklad d)
         {
+            var p = pokladna.Stav.Provozovna;
             var rows = new List<object[]>
             {
-                new object[] { 9, pokladna.Stav.Provozovna.Nazev, d.CisloDokladu, d.KodStolu, Pokladna.Datum(d.Zadano), d.Zarizeni, d.DokladDruh }
+                Radek(9, 1, p.Nazev, p.Adresa, p.ICO, d.CisloDokladu, d.Zadano.ToString("d.M.yyyy HH:mm"), d.KodStolu, d.Obsluha)
             };
-            rows.AddRange(d.Polozky.Select(p => new object[] { 10, p.Nazev, Pokladna.D(p.Mnozstvi), Pokladna.D(p.Cena) }));
-            rows.Add(new object[] { 11, Pokladna.D(d.Castka), Pokladna.D(d.Hotovost), Pokladna.D(d.Karta), Pokladna.D(d.Spropitne), d.SSebou ? "S sebou" : "Na místě" });
+            rows.AddRange(d.Polozky.Select(x => Radek(0, 2, Pokladna.D(x.Mnozstvi), x.Nazev, Pokladna.D(x.Mnozstvi == 0 ? 0 : x.Cena / x.Mnozstvi), Pokladna.D(x.Cena))));
+            rows.Add(Radek(0, 3, Pokladna.D(d.Castka)));
+            if (d.Hotovost != 0)
+                rows.Add(Radek(0, 4, "Hotově", Pokladna.D(d.Hotovost)));
+            if (d.Karta != 0)
+                rows.Add(Radek(0, 4, "Kartou", Pokladna.D(d.Karta)));
+            if (d.Spropitne != 0)
+                rows.Add(Radek(0, 4, "Spropitné", Pokladna.D(d.Spropitne)));
+            if (d.SSebou)
+                rows.Add(Radek(0, 4, "S sebou", null));
             var rpt = pokladna.Report(ReportTypeEnum.Uctenka, 0);
             if (rpt?.PrintWhere == ReportPrintWhereEnum.Server)
                 Console.WriteLine($"PosServer: účtenka {d.CisloDokladu} vytištěna na tiskárně {rpt.PrinterName}");
