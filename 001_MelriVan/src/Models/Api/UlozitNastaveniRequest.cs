@@ -1,4 +1,4 @@
-using MelriVan.Models.Network.Contracts.JXCisnikSessionInfo;
+using static MelriVan.Models.Network.Contracts.JXCisnikSessionInfo;
 using System.Drawing;
 
 namespace MelriVan.Models.Api

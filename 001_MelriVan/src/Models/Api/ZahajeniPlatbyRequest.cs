@@ -1,4 +1,4 @@
-using MelriVan.Models.Network.Contracts.JXGPokladna;
+using static MelriVan.Models.Network.Contracts.JXGPokladna;
 
 namespace MelriVan.Models.Api
 {

@@ -1,4 +1,3 @@
-using MelriVan.Models.Interface;
 using System;
 using System.Runtime.Serialization;
 

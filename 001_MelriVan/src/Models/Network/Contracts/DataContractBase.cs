@@ -1,5 +1,4 @@
 using MelriVan.Helpers;
-using MelriVan.Models.Interface;
 using MelriVan.Services;
 using MelriVan.Services.Interface;
 using System;

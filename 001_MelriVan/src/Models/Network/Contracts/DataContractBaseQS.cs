@@ -67,7 +67,7 @@ namespace MelriVan.Models.Network.Contracts
 
         public object ObjectFromQS(object obj)
         {
-            ObjectHelper.ObjectFromQS(obj, this.QS);
+            QueryStringHelper.ObjectFromQS(obj, this.QS);
             return obj;
         }
 

@@ -1,4 +1,3 @@
-using MelriVan.Models.Interface;
 using MelriVan.Reports;
 using MelriVan.Services;
 using System.Runtime.Serialization;
@@ -39,6 +38,7 @@ namespace MelriVan.Models.Network.Contracts
             UctenkyTisknoutVzdy,
             UctenkyTiskVychoziTisknout,
             UctenkyTiskVychoziNetisknout,
+            UctenkyTiskZakazat,
         }
     }
 }

@@ -7,7 +7,7 @@ namespace MelriVan.Models.Network.Contracts
     /// Spolecna trida
     /// </summary>
     [DataContract]
-    class JXCollectionBase<T> : DataContractBase
+    public class JXCollectionBase<T> : DataContractBase
     {
         [DataMember]
         public List<T> items { get; set; }

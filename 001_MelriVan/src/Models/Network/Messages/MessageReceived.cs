@@ -1,5 +1,4 @@
 using MelriVan.Helpers;
-using MelriVan.Models.Interface;
 using MelriVan.Services;
 using System;
 using System.IO;
@@ -91,7 +90,7 @@ namespace MelriVan.Models.Network.Messages
 
             // After decompression the buffer holds only the payload, so offset drops to 0 and both
             // lengths become the decompressed size.
-            if ((this.Options & MessageOptionsEnum.Zipped) > 0)
+            if ((this.Options & MessageOptionsEnum.Compressed) > 0)
             {
                 buffer = CompressHelper.Decompress(receivedBuffer, headerLen, dataLen);
                 dataLen = buffer.Length;
@@ -135,9 +134,10 @@ namespace MelriVan.Models.Network.Messages
         }
 
         /// <summary>Deserializuje a prida chybu je-li</summary>
-        public object DeserializeToJSONObject(Type toType, ref AppException aEx)
+        public object DeserializeToJSONObject(Type toType, out AppException aEx)
         {
             object retVal;
+            aEx = null;
             if (this.ContentType == MessageContentTypeEnum.Json)
             {
                 // Reads from the current Position to the end, skipping the header left before
