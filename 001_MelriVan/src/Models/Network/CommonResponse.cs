@@ -1,5 +1,3 @@
-using MelriVan.Common.Properties;
-using MelriVan.Common.Tools;
 using Xamarin.Forms;
 
 namespace MelriVan.Models.Network

@@ -1,5 +1,4 @@
 using MelriVan.Models.Core;
-using MelriVan.Resources;
 using MelriVan.Services;
 using System;
 using System.Threading;

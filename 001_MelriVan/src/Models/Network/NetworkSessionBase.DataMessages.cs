@@ -1,6 +1,6 @@
 using MelriVan.Models.Core;
 using MelriVan.Models.Network.Contracts;
-using MelriVan.Models.Network.Contracts.JXGCollection;
+using static MelriVan.Models.Network.Contracts.JXGCollection;
 using MelriVan.Models.Network.Messages;
 using System;
 using System.Threading.Tasks;
@@ -33,7 +33,7 @@ namespace MelriVan.Models.Network
             return DCRequestResponse(
                 Guid.Empty,
                 MessageRequestTypeEnum.Data_CollectionLoad,
-                MessageRequestOpTypeEnum.Data_CollectionLoad,
+                MessageRequestOpTypeEnum.LoadList,
                 MessageContentTypeEnum.Json,
                 request,
                 typeof(JXDataMultiresultResponse)
@@ -45,7 +45,7 @@ namespace MelriVan.Models.Network
             return DCRequestResponse(
                 uidHost,
                 MessageRequestTypeEnum.Data_CollectionLoad,
-                MessageRequestOpTypeEnum.Data_CollectionLoad,
+                MessageRequestOpTypeEnum.LoadList,
                 MessageContentTypeEnum.Json,
                 request,
                 typeof(JXDataMultiresultResponse)
@@ -87,7 +87,7 @@ namespace MelriVan.Models.Network
             return DCRequestResponse(
                 Guid.Empty,
                 MessageRequestTypeEnum.Data_CollectionSave,
-                MessageRequestOpTypeEnum.Data_CollectionSave,
+                MessageRequestOpTypeEnum.Save,
                 MessageContentTypeEnum.Json,
                 request,
                 typeof(JXDataMultiresultResponse)
@@ -99,7 +99,7 @@ namespace MelriVan.Models.Network
             return DCRequestResponse(
                 uidHost,
                 MessageRequestTypeEnum.Data_CollectionSave,
-                MessageRequestOpTypeEnum.Data_CollectionSave,
+                MessageRequestOpTypeEnum.Save,
                 MessageContentTypeEnum.Json,
                 request,
                 typeof(JXDataMultiresultResponse)
@@ -134,7 +134,7 @@ namespace MelriVan.Models.Network
             return DCRequestResponse(
                 idHost,
                 MessageRequestTypeEnum.Data_Methods,
-                MessageRequestOpTypeEnum.Data_Methods,
+                MessageRequestOpTypeEnum.Method,
                 MessageContentTypeEnum.Json,
 
                 new JXMethodRequest()

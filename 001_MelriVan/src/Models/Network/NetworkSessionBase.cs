@@ -1,7 +1,6 @@
 using MelriVan.Helpers;
 using MelriVan.Models.Core;
 using MelriVan.Models.Network.Contracts;
-using MelriVan.Models.Network.Contracts.JXGCollection;
 using MelriVan.Models.Network.Messages;
 using MelriVan.Models.Network.Wrappers;
 using System;
@@ -137,7 +136,7 @@ namespace MelriVan.Models.Network
         /// A repeated state only updates the description and exception, so a state change fires
         /// once per real transition.
         /// </summary>
-        public void ConnectStateChange(ConnectStateEnum state, string description, AppException aEx)
+        public void ConnectStateChange(ConnectStateEnum state, string description = null, AppException aEx = null)
         {
             if (ConnectState.State != state)
                 ConnectState.ChangeState(state, description, aEx);
@@ -150,7 +149,7 @@ namespace MelriVan.Models.Network
         /// Idempotent: a second call returns at once. IsReconnect is cleared so listeners treat
         /// this close as final.
         /// </summary>
-        public void CloseConnection(bool abort, AppException aexMessage)
+        public void CloseConnection(bool abort, AppException aexMessage = null)
         {
             if (IsClosed)
                 return;
@@ -287,7 +286,7 @@ namespace MelriVan.Models.Network
                         {
                             if (cacheItem.ResponseJSONType != null)
                             {
-                                msgReceived.DeserializeToJSONObject(cacheItem.ResponseJSONType, ref aex);
+                                msgReceived.DeserializeToJSONObject(cacheItem.ResponseJSONType, out aex);
 
                             }
                         }
@@ -485,7 +484,7 @@ namespace MelriVan.Models.Network
 
 
             // A value of -1 turns off compression for this reply.
-            if ((msgReceived.Options & HeaderOptionsEnum.CompressedReceiveNotWanted) > 0) //client dont wanted compressed response (slower cloud runtime) ...
+            if ((msgReceived.Options & MessageOptionsEnum.SuppressCompression) > 0) //client dont wanted compressed response (slower cloud runtime) ...
                 compressFrom = -1;
 
             //respone [to caller] is to host and vice versa

@@ -14,6 +14,7 @@ namespace MelriVan.Models.Network.Messages
 		/// </summary>
 		None = 0x00,
 		Info = 0x01,
+		Select = 0x02,
 		LoadList = 0x08, 
 		LoadDetail = 0x09,
 		Save = 0x0A,
