@@ -27,6 +27,11 @@ namespace MelriVan
         {
         }
 
+        public AppException(string msg, int id, int severity, int severityState)
+          : this(msg, id, severity, severityState, (Exception)null)
+        {
+        }
+
         public AppException(string msg, int id)
           : this(msg, id, 16, 0, ExceptionTypeEnum.Critical, null)
         {

@@ -1,6 +1,6 @@
 using Autofac;
 using MelriVan.Models.Network;
-using MelriVan.Models.Network.Contracts.JXGException;
+using static MelriVan.Models.Network.Contracts.JXGException;
 using MelriVan.Models.Network.Messages;
 using MelriVan.Models.Network.Wrappers;
 using MelriVan.Services;
