@@ -1,4 +1,3 @@
-using MelriVan.Models.Network.General.Transport;
 using System.Net.Http;
 
 namespace MelriVan.Models.Core
