@@ -29,7 +29,7 @@ namespace MelriVan
                 // Reads the container on each lookup, so BuildContainer must have run before Forms
                 // resolves any type. Unregistered types yield null so Forms handles them itself.
                 Xamarin.Forms.Internals.DependencyResolver.ResolveUsing(type => container.IsRegistered(type) ? container.Resolve(type) : null);
-                StartupInfo.Init("Pokladna Droid", null, AppInfo.Version, "Pokladna Droid", "Pokladna Droid", "Client", null, null, true, false, null, null, "console", 6100);
+                StartupInfo.Init("Pokladna Droid", null, AppInfo.Version, "Pokladna Droid", "Pokladna Droid", "Client", null, null, true, false, null, null, "console", 6100, null, null, null, null, null);
 
                 MainPage = new NavigationPage(new LoginPage());
                 ((NavigationPage)Current.MainPage).BarBackgroundColor = Color.FromHex("#505050");

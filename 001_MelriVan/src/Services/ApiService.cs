@@ -4,7 +4,7 @@ using MelriVan.Models.Api;
 using MelriVan.Models.Core;
 using MelriVan.Models.Network;
 using MelriVan.Models.Network.Contracts;
-using MelriVan.Models.Network.Contracts.JXGCollection;
+using static MelriVan.Models.Network.Contracts.JXGCollection;
 using MelriVan.Models.Network.Messages;
 using MelriVan.Reports;
 using MelriVan.Services.Interface;
@@ -571,8 +571,8 @@ namespace MelriVan.Services
             // Applying and cancelling a coupon share the same parameters and differ only in the
             // message type.
             MessageRequestTypeEnum rtyp = aplikovatSlevuRequest.ZrusitSlevu ?
-                MessageRequestTypeEnum.App_Pokladna_StulPlatbaKuponZrusit :
-                MessageRequestTypeEnum.App_Pokladna_StulPlatbaKuponAplikovat;
+                MessageRequestTypeEnum.App_Pokladna_StulPlatbaKartaZrusit :
+                MessageRequestTypeEnum.App_Pokladna_StulPlatbaKartaPridat;
 
             var response = await ClientCore.This.NetworkClient.DCRequestResponse(
                 rtyp,

@@ -2,8 +2,6 @@ using MelriVan.Models.Network.Contracts;
 using System;
 using System.Threading.Tasks;
 using Xamarin.Forms;
-using MelriVan.Views.Pane.Flyout;
-using MelriVan.Data;
 
 namespace MelriVan.Services
 {

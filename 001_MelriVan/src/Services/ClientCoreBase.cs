@@ -1,9 +1,8 @@
 using MelriVan.Helpers;
-using static MelriVan.Helpers.SecurityHelper;
 using MelriVan.Models.Core;
 using MelriVan.Models.Network;
 using MelriVan.Models.Network.Contracts;
-using MelriVan.Models.Network.Contracts.JXGSysConnection;
+using static MelriVan.Models.Network.Contracts.JXGSysConnection;
 using MelriVan.Models.Network.Messages;using MelriVan.Pages.Login;
 using MelriVan.Reports;
 using MelriVan.Services.Interface;
@@ -193,7 +192,7 @@ namespace MelriVan.Services
 
                         app_product_uid = StartupInfo.AppProdIdGuid.ToString(),
                         app_version = StartupInfo.AppVersion.ToString(),
-                        app_env_ltd = lastSelProfile.IsTest ? ProstrediLTDEnum.Test : ProstrediLTDEnum.Live,
+                        app_env_ltd = lastSelProfile.IsTest ? ProstrediLTDEnum.TEST : ProstrediLTDEnum.LIVE,
                         app_ci_uid = AppPropRuntime.CCId.ToString(),         //Client instance uid
 
                         app_ssn_uid = Props.SessionId.ToString(),   // Identifikuje prave prihlasenou session
@@ -313,7 +312,7 @@ namespace MelriVan.Services
             tryConnectNumber = 0;
             tryReconnectNumber = 0;
 
-            byte[] pwdBytes = SecurityHelper.GetPwdBytesFromLoginInfo(ICryptoKey, loginType, user, pwd, ref aEx);
+            byte[] pwdBytes = Common.SecurityUserClientBase.GetPwdBytesFromLoginInfo(this, loginType, user, pwd, ref aEx);
 
             if (aEx != null)
             {

@@ -1,9 +1,8 @@
 using MelriVan.Helpers;
 using MelriVan.Models.Core;
-using MelriVan.Models.Interface;
 using MelriVan.Models.Network;
 using MelriVan.Models.Network.Contracts;
-using MelriVan.Models.Network.Contracts.JXGSysConnection;
+using static MelriVan.Models.Network.Contracts.JXGSysConnection;
 using MelriVan.Models.Network.Wrappers;
 using MelriVan.Services.Interface;
 using System;
@@ -103,7 +102,7 @@ namespace MelriVan.Services
             }
 
             // Runs until the socket closes. The close status then decides what state comes next.
-            await ReceiveAwaitable(wrapper.WSWrapper, null, endlessConecting: true);
+            await ReceiveAwaitable(wrapper.WSWrapper, null, withRun: true);
 
             // Close codes 4100 and above mean a forced logout. The server's description, if any,
             // is shown to the user after logging out.
@@ -163,14 +162,14 @@ namespace MelriVan.Services
 				if (wsEx.ErrorCode != 1168 || ConnectionToServerPendingCanceled)
 				{
 					// A message mentioning "Upgrade" means the HTTP upgrade was refused. Its error
-					// is mapped by PokladnaHelper. The session is closed only when not connecting
-					// endlessly.
+					// is mapped by ErrorsUpgradeStringExToAEx. The session is closed only when not
+					// connecting endlessly.
 					if (wsEx.Message != null && wsEx.Message.Contains("Upgrade"))
 					{
 						if (!endlessConnecting)
 							IsClosed = true;
 
-						aEx = PokladnaHelper.ErrorsUpgradeStringExToAEx(wsEx);
+						aEx = ErrorsUpgradeStringExToAEx(wsEx);
 					}
 					else
 					{
@@ -199,7 +198,7 @@ namespace MelriVan.Services
 			if (aEx != null || wsState == WebSocketState.Aborted)
 			{
 				WSWrapper.WSDispose(ws);
-				if (ConnectState.AppException.Severity >= (int)SeverityErrorsEnum.SevereError && ConnectState.State != ConnectStateEnum.Disconnecting)
+				if (aEx?.Severity >= (int)SeverityErrorsEnum.SevereError && ConnectState.State != ConnectStateEnum.Disconnecting)
 					ConnectStateChange(ConnectStateEnum.Disconnecting, null, aEx);
 				else if (ConnectState.State != ConnectStateEnum.WsReconnect)
 					ConnectStateChange(ConnectStateEnum.WsReconnect, null, aEx);

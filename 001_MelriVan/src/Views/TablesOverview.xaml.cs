@@ -6,7 +6,7 @@ using MelriVan.Models.Api;
 using MelriVan.Models.Core;
 using MelriVan.Models.Pokladna;
 using MelriVan.Models.Network;
-using MelriVan.Models.Network.Contracts.CYTARIAPokladna;
+using static MelriVan.Models.Network.Contracts.JXGPokladna;
 using MelriVan.Pages.TableDetail;
 using MelriVan.Pages.NewTable;
 using MelriVan.Pages.TablesOverview;
@@ -961,7 +961,7 @@ namespace MelriVan.Views
                                 _toastService.ShowAlert(ex.GetAllMessages());
                                 break;
                             }
-                            ClientCoreBase.This.LoadLogoIfNeeded(resLogin.Logo, out ex);
+                            ClientCoreBase.This.LoadLogoIfNeeded(resLogin.Logo, ref ex);
                             if (ex != null)
                             {
                                 _toastService.ShowAlert(ex.GetAllMessages());
@@ -1011,7 +1011,7 @@ namespace MelriVan.Views
                             // the exact invariant format below, or ParseExact throws and the
                             // general error handler runs. Entries are appended without checking
                             // for duplicates.
-                            var resRowInfo = ((Models.Network.Contracts.CYTARIACollection.JXDataMultiresultResponse)pushMessage.DeserializeToJSONObject(typeof(Models.Network.Contracts.CYTARIACollection.JXDataMultiresultResponse), out ex)).GetFirstRow();
+                            var resRowInfo = ((Models.Network.Contracts.JXGCollection.JXDataMultiresultResponse)pushMessage.DeserializeToJSONObject(typeof(Models.Network.Contracts.JXGCollection.JXDataMultiresultResponse), out ex)).GetFirstRow();
                             if (ClientCoreBase.This.Props.Platby == null)
                             {
                                 ClientCoreBase.This.Props.Platby = new List<PlatbaInfo_DC>();
