@@ -187,88 +187,122 @@ namespace MelriVan.Models.Core
 
 			
 		}
+	}
 
+
+	/// <summary>
+	/// Config item url
+	/// </summary>
+	[DataContract]
+
+	public class ClientConfigItemURL
+	{
+		/// <summary>
+		/// Shared instance with all defaults, used when a profile has no internal address.
+		/// </summary>
+		internal static ClientConfigItemURL Empty = new ClientConfigItemURL();
+
+		[DataMember]
+		public string Addr { get; set; }
+
+		[DataMember]
+		public int? Port { get; set; }
+
+		[DataMember]
+		public bool Secured { get; set; }
 
 		/// <summary>
-		/// Config item url
+		/// ID profilu
 		/// </summary>
-		[DataContract]
+		[DataMember]
+		public int Id { get; set; }
 
-		public class ClientConfigItemURL
+		/// <summary>
+		/// Název profilu
+		/// </summary>
+		[DataMember]
+		public string Name { get; set; }
+
+		/// <summary>
+		/// Připojení přes cloudovou službu
+		/// </summary>
+		[DataMember]
+		public bool IsCloud { get; set; }
+
+		/// <summary>
+		/// Testovací prostředí
+		/// </summary>
+		[DataMember]
+		public bool IsTest { get; set; }
+
+		/// <summary>
+		/// Vybraný profil
+		/// </summary>
+		[DataMember]
+		public bool IsSelected { get; set; }
+
+		/// <summary>
+		/// Profil se teprve zakládá; neukládá se
+		/// </summary>
+		public bool IsNewProfile { get; set; }
+
+		public string GetUrl(NetworkProtocolTypeEnum protocolType, string suffix)
 		{
-			/// <summary>
-			/// Shared instance with all defaults, used when a profile has no internal address.
-			/// </summary>
-			internal static ClientConfigItemURL Empty = new ClientConfigItemURL();
+			string url;
 
-			[DataMember]
-			public string Addr { get; set; }
-
-			[DataMember]
-			public int? Port { get; set; }
-
-			[DataMember]
-			public bool Secured { get; set; }
-
-
-			public string GetUrl(NetworkProtocolTypeEnum protocolType, string suffix)
+			switch (protocolType)
 			{
-				string url;
-
-				switch (protocolType)
-				{
-					case NetworkProtocolTypeEnum.HTTP:
-						url = "http";
-						break;
-					case NetworkProtocolTypeEnum.WS:
-						url = "ws";
-						break;
-					default:
-						url = "http";
-						break;
-				}
-
-
-				if (suffix == null)
-					suffix = "";
-
-				// Secured appends "s", turning http into https and ws into wss.
-				if (this.Secured)
-					url += "s";
-
-				url += "://";
-
-				if (string.IsNullOrEmpty(this.Addr))
-					url += "127.0.0.1:";
-				else
-					url += this.Addr + ":";
-
-				// Port 0 is treated like a missing port and falls back to the default.
-				if (this.Port == null || this.Port == 0)
-					url += StartupInfo.DefNetworkPort;
-				else
-					url += this.Port.Value;
-
-				url += "/";
-
-
-				if (!string.IsNullOrEmpty(StartupInfo.DefNetworkAddressSuffix))
-				{
-					url += StartupInfo.DefNetworkAddressSuffix;
-					// Guarantees a trailing slash before the suffix is appended, whether or not
-					// the setting ends with one.
-					if (!url.EndsWith("/"))
-						url += "/";
-				}
-
-				if (suffix != "")
-				{
-					url += suffix + "/";
-				}
-
-				return url;
-
+				case NetworkProtocolTypeEnum.HTTP:
+					url = "http";
+					break;
+				case NetworkProtocolTypeEnum.WS:
+					url = "ws";
+					break;
+				default:
+					url = "http";
+					break;
 			}
+
+
+			if (suffix == null)
+				suffix = "";
+
+			// Secured appends "s", turning http into https and ws into wss.
+			if (this.Secured)
+				url += "s";
+
+			url += "://";
+
+			if (string.IsNullOrEmpty(this.Addr))
+				url += "127.0.0.1:";
+			else
+				url += this.Addr + ":";
+
+			// Port 0 is treated like a missing port and falls back to the default.
+			if (this.Port == null || this.Port == 0)
+				url += StartupInfo.DefNetworkPort;
+			else
+				url += this.Port.Value;
+
+			url += "/";
+
+
+			if (!string.IsNullOrEmpty(StartupInfo.DefNetworkAddressSuffix))
+			{
+				url += StartupInfo.DefNetworkAddressSuffix;
+				// Guarantees a trailing slash before the suffix is appended, whether or not
+				// the setting ends with one.
+				if (!url.EndsWith("/"))
+					url += "/";
+			}
+
+			if (suffix != "")
+			{
+				url += suffix + "/";
+			}
+
+			return url;
+
 		}
 	}
 }

@@ -10,7 +10,6 @@ using MelriVan.Models.Core;
 using Xamarin.Essentials;
 using MelriVan.Services.Interface;
  
-using BraneVik.Common;
 
 namespace MelriVan.Pages.AppSettings
 {
@@ -213,10 +212,9 @@ namespace MelriVan.Pages.AppSettings
                 {
                     if (item != null)
                     {
-                        // Removal uses the collection's equality on the passed item, so the item
-                        // must match an entry in Profiles for anything to be removed; the list is
-                        // saved either way.
-                        this.Profiles.Remove(item);
+                        // The passed item is a fresh copy, so the entry with its Id is removed;
+                        // the list is saved either way.
+                        this.Profiles.Remove(this.Profiles.FirstOrDefault(w => w.Id == item.Id));
                         await DependencyService.Resolve<IProfileService>().SaveProfilesAsync(this.Profiles);
                     }
                 }
