@@ -79,4 +79,14 @@ namespace MelriVan.Common
         /// </summary>
         void ICommand.Execute(object parameter) => ExecuteAsync((T)parameter).FireAndForgetSafeAsync(_errorHandler);
     }
+
+    /// <summary>
+    /// Command without a parameter; the parameter a binding passes is ignored.
+    /// </summary>
+    public class AsyncCommand : AsyncCommand<object>
+    {
+        public AsyncCommand(Func<Task> execute) : base(_ => execute())
+        {
+        }
+    }
 }

@@ -3,7 +3,6 @@ using MelriVan.Models.Api;
 using MelriVan.Models.Core;
 using MelriVan.Models.Pokladna;
 using MelriVan.Services.Interface;
-using MelriVan.Views.Pages;
 using System.Collections.Generic;
 using System.Windows.Input;
 using Xamarin.Forms;
@@ -120,6 +119,7 @@ namespace MelriVan.ViewModels
         }
         public string _activeCastProvozovnyNazev;
         public Color ActiveCastProvozovnyBgColor { get => _activeCastProvozovnyBgColor; set => SetProperty(ref _activeCastProvozovnyBgColor, value); }
+        Color _activeCastProvozovnyBgColor;
         #endregion
 
         #region ctor

@@ -1,4 +1,3 @@
-using MelriVan.Services.Config;
 using System.Collections.Generic;
 using System.Runtime.Serialization;
 using Xamarin.Forms;

@@ -1,4 +1,3 @@
-using MelriVan.Services.Config;
 using Xamarin.Essentials;
 
 namespace MelriVan.Models.Core

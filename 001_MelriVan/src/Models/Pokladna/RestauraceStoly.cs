@@ -1,7 +1,5 @@
 using MelriVan.Common;
-using MelriVan.Data;
 using MelriVan.Models.Core;
-using MelriVan.Models.Pokladna.Container;
 using MelriVan.Pages;
 using Xamarin.Forms;
 

@@ -5,7 +5,6 @@ using System.Security.Cryptography;
 using System.Text;
 using MelriVan.Common;
 using MelriVan.Models.Core;
-using MelriVan.Reporting;
 using Xamarin.Forms;
 using ZXing.Aztec.Internal;
 

@@ -1,15 +1,10 @@
 using System.Windows.Input;
-using Xamarin.CommunityToolkit.ObjectModel;
 using Xamarin.Forms;
-using MelriVan.Data;
 using MelriVan.Models.Core;
-using MelriVan.Reporting;
 using MelriVan.Common;
 using MelriVan.Services;
 using MelriVan.Pages.AppSettings;
 using MelriVan.Models;
-using MelriVan.Reporting.ReceiptTemplate;
-using MelriVan.Reporting.ReceiptTemplate.Labels;
 using MelriVan.Models.Pokladna;
 using Xamarin.Forms.PlatformConfiguration.TizenSpecific;
 

@@ -1,12 +1,7 @@
 using System;
-using MelriVan.Printer;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using Xamarin.Essentials;
-using MelriVan.ServiceClients;
-using MelriVan.Dialogs;
-using MelriVan.ServiceClient.Enums;
-using MelriVan.ServiceClient;
 
 namespace MelriVan.Pages.Coupon
 {

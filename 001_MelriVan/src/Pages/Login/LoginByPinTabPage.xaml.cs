@@ -4,7 +4,6 @@ using MelriVan.Services.Interface;
 using MelriVan.ViewModels;
 using System;
 using System.Linq;
-using Xamarin.CommunityToolkit.UI.Views.Options;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;

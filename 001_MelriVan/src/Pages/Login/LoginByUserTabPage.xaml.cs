@@ -1,6 +1,4 @@
 using MelriVan.Models.Core;
-using MelriVan.Models.ViewModels;
-using MelriVan.Pages.InsertOrder;
 using MelriVan.Services;
 using MelriVan.Services.Interface;
 using MelriVan.ViewModels;

@@ -62,9 +62,9 @@ namespace MelriVan.Pages.NewTable
 
         private void OpenTable(int? tableId, int? tableProvId, string tableName, string tableNote, ProvozovnaStulItem provStul = null)
         {
-            // Normalni sets only AktualniStul, PresaditZ and RozdelitZ set only NovyStul, and any
+            // None sets only AktualniStul, PresaditZ and RozdelitZ set only NovyStul, and any
             // other op type sets neither.
-            if (viewModel.PendingOpType == StulAktualniOpTypeEnum.Normalni)
+            if (viewModel.PendingOpType == StulAktualniOpTypeEnum.None)
                 AktualniStul = new StulAktualni(0, provStul, tableName, tableNote);
             else if (viewModel.PendingOpType == StulAktualniOpTypeEnum.PresaditZ)
             {

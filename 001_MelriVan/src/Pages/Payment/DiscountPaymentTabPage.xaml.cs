@@ -1,7 +1,6 @@
 using System.Threading.Tasks;
 using MelriVan.Services;
 using MelriVan.Services.Interface;
-using MelriVan.Services.Model;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 

@@ -2,7 +2,6 @@ using MelriVan.Models.Api;
 using MelriVan.Models.Core;
 using MelriVan.Services;
 using MelriVan.Services.Interface;
-using MelriVan.Services.Wrappers;
 using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;

@@ -47,7 +47,7 @@ namespace MelriVan.Pages.Payment
                 }
 
                 // Each time the tab is first shown, payment starts as cash.
-                viewModel.CalculateHotoveKartou(hotovost: true);
+                viewModel.CalculateHotoveKartou(bNewHotovoSelected: true);
             }
         }
 
@@ -76,12 +76,12 @@ namespace MelriVan.Pages.Payment
 
         private void PlatbaHotovostClicked(object sender, EventArgs e)
         {
-            viewModel.CalculateHotoveKartou(hotovost: true);
+            viewModel.CalculateHotoveKartou(bNewHotovoSelected: true);
         }
 
         private void PlatbaKartouClicked(object sender, EventArgs e)
         {
-            viewModel.CalculateHotoveKartou(hotovost: false);
+            viewModel.CalculateHotoveKartou(bNewHotovoSelected: false);
         }
 
         private void TiskUctenkyButton_Clicked(object sender, EventArgs e)

@@ -1,5 +1,3 @@
-using MelriVan.ViewModels.Payment;
-using MelriVan.ViewModels.Pages.Pokladna;
 using System;
 using Xamarin.CommunityToolkit.Effects;
 using Xamarin.Forms;
@@ -7,19 +5,13 @@ using Xamarin.Forms.Xaml;
 
 namespace MelriVan.Pages.Payment
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class PaymentPage : ContentPage
     {
-        /// <summary>
-        /// Hardware back is routed through the view model's GoBackCommand so leaving the bill
-        /// follows the same path as the Zpět bar button.
-        /// </summary>
-        protected override bool OnBackButtonPressed()
-        {
-            ((PaymentPageViewModel)BindingContext).GoBackCommand.Execute(null);
-            // Returning true stops the platform from popping the page itself.
-            return true;
-        }
+        private Entry TableEntry;
+        private Entry SumaSlevEntry;
+        private Entry KUhradeEntry;
+        private Entry UhradaEntry;
+        private ListView SlevyKartyListControl;
 
         /// <summary>
         /// Builds the whole page in code; the cards and promotions lists get their item templates
@@ -430,25 +422,164 @@ namespace MelriVan.Pages.Payment
             rootLayout.Children.Add(barLayout);
 
             // Item templates
-            var paymentCardTemplateLoader = new PaymentCardTemplateLoader { root = this };
-            var paymentCardTemplate = new DataTemplate(paymentCardTemplateLoader.LoadDataTemplate);
-            paymentCardTemplateLoader.parentValues = new object[]
-            {
-                paymentCardTemplate, SlevyKartyListControl, cardsLayout, cardsFrame, discountsPanel,
-                contentLayout, contentWrapper, mainLayout, scrollView, rootLayout, this
-            };
-            SlevyKartyListControl.ItemTemplate = paymentCardTemplate;
-
-            var akceTemplateLoader = new AkceTemplateLoader { root = this };
-            var akceTemplate = new DataTemplate(akceTemplateLoader.LoadDataTemplate);
-            akceTemplateLoader.parentValues = new object[]
-            {
-                akceTemplate, akceList, loyaltyPanel, contentLayout, contentWrapper,
-                mainLayout, scrollView, rootLayout, this
-            };
-            akceList.ItemTemplate = akceTemplate;
+            SlevyKartyListControl.ItemTemplate = CreateCaptionItemTemplate();
+            akceList.ItemTemplate = new DataTemplate(CreateUplatnitCell);
 
             Content = rootLayout;
+        }
+
+        private DataTemplate CreateCaptionItemTemplate()
+        {
+            // The factory runs once per created cell, so each row gets its own label and resolves
+            // the text color at that moment.
+            return new DataTemplate(() =>
+            {
+                var captionLabel = new Label
+                {
+                    FontSize = 26,
+                    TextColor = FindNormalTextColor()
+                };
+                // Binds to the Caption property of each row's binding context.
+                captionLabel.SetBinding(Label.TextProperty, "Caption");
+
+                var layout = new StackLayout
+                {
+                    Orientation = StackOrientation.Vertical,
+                    VerticalOptions = LayoutOptions.FillAndExpand,
+                    Padding = new Thickness(0, 10, 0, 0)
+                };
+                layout.Children.Add(captionLabel);
+
+                return new ViewCell { View = layout };
+            });
+        }
+
+        private Color FindNormalTextColor()
+        {
+            // Page resources take precedence over application resources. The application lookup
+            // uses the indexer, so a missing "NormalTextColor" key throws rather than falling
+            // back, and a value that isn't a Color fails the cast.
+            if (Resources != null && Resources.TryGetValue("NormalTextColor", out var pageValue))
+                return (Color)pageValue;
+            return (Color)Application.Current.Resources["NormalTextColor"];
+        }
+
+        /// <summary>
+        /// Creates the list cell of an item whose points can be applied.
+        /// </summary>
+        private ViewCell CreateUplatnitCell()
+        {
+            ViewCell cell = new ViewCell();
+            // The bottom padding of 10 separates consecutive items in the list.
+            StackLayout layout = new StackLayout
+            {
+                Padding = new Thickness(0, 0, 0, 10)
+            };
+
+            Label nazevLabel = new Label
+            {
+                LineBreakMode = LineBreakMode.TailTruncation,
+                FontSize = 18,
+                TextColor = GetResourceColor("NormalTextColor")
+            };
+            nazevLabel.SetBinding(Label.TextProperty, "Nazev");
+            layout.Children.Add(nazevLabel);
+
+            Label ziskLabel = new Label
+            {
+                LineBreakMode = LineBreakMode.TailTruncation,
+                FontSize = 18,
+                TextColor = GetResourceColor("NormalTextColor")
+            };
+            // The format "{0:0}" rounds the points to a whole number, so 12.6 shows as "Zisk za
+            // nákup je 13".
+            ziskLabel.SetBinding(Label.TextProperty, new Binding("BodyPlatbaZisk", stringFormat: "Zisk za nákup je {0:0}"));
+            layout.Children.Add(ziskLabel);
+
+            Grid grid = new Grid
+            {
+                HorizontalOptions = LayoutOptions.FillAndExpand
+            };
+            // One auto-height row holds minus, count and plus in columns 0 to 2; the columns are
+            // created implicitly with equal star widths.
+            grid.RowDefinitions.Add(new RowDefinition { Height = GridLength.Auto });
+
+            StackLayout subLayout = CreateUplatnitButton("Minus_36.png", BtnAkceUplatnitSub_Click);
+            Grid.SetRow(subLayout, 0);
+            Grid.SetColumn(subLayout, 0);
+            grid.Children.Add(subLayout);
+
+            Label pocetLabel = new Label
+            {
+                FontSize = 18,
+                TextColor = GetResourceColor("NormalTextColor"),
+                VerticalOptions = LayoutOptions.CenterAndExpand,
+                HorizontalOptions = LayoutOptions.CenterAndExpand
+            };
+            Grid.SetRow(pocetLabel, 0);
+            Grid.SetColumn(pocetLabel, 1);
+            pocetLabel.SetBinding(Label.TextProperty, "PlatbaPolozekUplatnit");
+            grid.Children.Add(pocetLabel);
+
+            StackLayout addLayout = CreateUplatnitButton("Add_New_35.png", BtnAkceUplatnitAdd_Click);
+            Grid.SetRow(addLayout, 0);
+            Grid.SetColumn(addLayout, 2);
+            grid.Children.Add(addLayout);
+
+            layout.Children.Add(grid);
+            cell.View = layout;
+            return cell;
+        }
+
+        /// <summary>
+        /// Creates a tappable button with an image for changing the applied count.
+        /// </summary>
+        private StackLayout CreateUplatnitButton(string imageSource, EventHandler tapped)
+        {
+            StackLayout buttonLayout = new StackLayout
+            {
+                Orientation = StackOrientation.Vertical,
+                HorizontalOptions = LayoutOptions.FillAndExpand,
+                VerticalOptions = LayoutOptions.FillAndExpand,
+                BackgroundColor = Color.FromRgb(80, 80, 80)
+            };
+            // Both buttons share one enabled flag from the bound item, so minus and plus are never
+            // enabled separately, and no limit on the count is enforced in this cell.
+            buttonLayout.SetBinding(VisualElement.IsEnabledProperty, "UplatnitBodyEnabled");
+            TouchEffect.SetNativeAnimation(buttonLayout, true);
+
+            TapGestureRecognizer tapGesture = new TapGestureRecognizer();
+            // The handler receives the tapped StackLayout as sender, and its BindingContext
+            // identifies the item to change.
+            tapGesture.Tapped += tapped;
+            buttonLayout.GestureRecognizers.Add(tapGesture);
+
+            Image image = new Image
+            {
+                Source = ImageSource.FromFile(imageSource),
+                Aspect = Aspect.AspectFit,
+                HeightRequest = 30,
+                WidthRequest = 30,
+                Margin = new Thickness(0, 7, 0, 7),
+                VerticalOptions = LayoutOptions.CenterAndExpand
+            };
+            buttonLayout.Children.Add(image);
+
+            return buttonLayout;
+        }
+
+        /// <summary>
+        /// Looks up a color resource on the page, then in the application.
+        /// </summary>
+        private Color GetResourceColor(string key)
+        {
+            // A page-level resource overrides an application resource with the same key. The cast
+            // throws if the found value is not a Color.
+            if (Resources != null && Resources.TryGetValue(key, out object value))
+                return (Color)value;
+
+            // The indexer throws if the key is missing from the application resources too.
+            return (Color)Application.Current.Resources[key];
         }
     }
 }

@@ -1,6 +1,5 @@
 using System;
 using System.Threading.Tasks;
-using MelriVan.Resources;
 using MelriVan.Services;
 using MelriVan.Services.Interface;
 using Xamarin.Forms;
@@ -15,6 +14,14 @@ namespace MelriVan.Pages.Payment
         private IToast _toastService { get; }
         internal PaymentViewModel viewModel;
         private TaskCompletionSource<bool> taskCompletion;
+
+        /// <summary>
+        /// Constructor.
+        /// </summary>
+        public PaymentPage()
+        {
+            InitializeComponent();
+        }
 
         public PaymentPage(
             TaskCompletionSource<bool> taskCompletion)
@@ -124,12 +131,12 @@ namespace MelriVan.Pages.Payment
 
         private void PlatbaHotovostClicked(object sender, EventArgs e)
         {
-            viewModel.CalculateHotoveKartou(isHotovost: true);
+            viewModel.CalculateHotoveKartou(bNewHotovoSelected: true);
         }
 
         private void PlatbaKartouClicked(object sender, EventArgs e)
         {
-            viewModel.CalculateHotoveKartou(isHotovost: false);
+            viewModel.CalculateHotoveKartou(bNewHotovoSelected: false);
         }
 
 
@@ -282,26 +289,26 @@ namespace MelriVan.Pages.Payment
         }
 
 
-        private void Uhrada_Focused(object sender, TextChangedEventArgs e)
+        private void Uhrada_Focused(object sender, FocusEventArgs e)
         {
             ClientCore.This.SelectAllText(sender);
         }
 
-        private void PlatbaHotovost_Focused(object sender, TextChangedEventArgs e)
+        private void PlatbaHotovost_Focused(object sender, FocusEventArgs e)
         {
             ClientCore.This.SelectAllText(sender);
         }
 
-        private void PlatbaKarta_Focused(object sender, TextChangedEventArgs e)
+        private void PlatbaKarta_Focused(object sender, FocusEventArgs e)
         {
             ClientCore.This.SelectAllText(sender);
         }
 
-        private void CustomDiscountCastka_Focused(object sender, TextChangedEventArgs e)
+        private void CustomDiscountCastka_Focused(object sender, FocusEventArgs e)
         {
             ClientCore.This.SelectAllText(sender);
         }
-        private void CustomDiscountProcento_Focused(object sender, TextChangedEventArgs e)
+        private void CustomDiscountProcento_Focused(object sender, FocusEventArgs e)
         {
             ClientCore.This.SelectAllText(sender);
         }
@@ -319,7 +326,7 @@ namespace MelriVan.Pages.Payment
                 // Otherwise the cast throws and the catch shows the message.
                 var b = (Models.Core.ResultPlatbaAkce)((StackLayout)sender).BindingContext;
                 viewModel.UplatnitBodyEnabled = false;
-                await viewModel.UplatnitBodyAkce(b, plus: true);
+                await viewModel.UplatnitBodyAkce(b, add: true);
                 viewModel.UplatnitBodyEnabled = true;
             }
             catch (Exception ex)
@@ -339,7 +346,7 @@ namespace MelriVan.Pages.Payment
             {
                 var b = (Models.Core.ResultPlatbaAkce)((StackLayout)sender).BindingContext;
                 viewModel.UplatnitBodyEnabled = false;
-                await viewModel.UplatnitBodyAkce(b, plus: false);
+                await viewModel.UplatnitBodyAkce(b, add: false);
                 viewModel.UplatnitBodyEnabled = true;
             }
             catch (Exception ex)

@@ -1,7 +1,7 @@
+using MelriVan.Common;
 using MelriVan.Helpers;
 using MelriVan.Models.Api;
 using MelriVan.Models.Core;
-using MelriVan.Pages.Table;
 using MelriVan.Reports;
 using MelriVan.Services;
 using MelriVan.Services.Interface;

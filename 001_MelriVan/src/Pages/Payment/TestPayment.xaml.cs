@@ -1,5 +1,4 @@
 using MelriVan.Models;
-using MelriVan.ViewModels.Payment;
 using System;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
