@@ -334,9 +334,9 @@ namespace MelriVan.Reports
                                                 rowFont = rowBold ? aCell.Font.FontBoldLeft : aCell.Font.FontNormalLeft;
                                                 break;
                                             case ReportJsonModel.StringAlignment.Center:
-                                                // This is half the remaining width and is not offset
-                                                // by PosLeft; e.g. 20 to 556 gives 268.
-                                                tmpPos = (Posright - PosLeft) / 2;
+                                                // Centre of the remaining band, e.g. 20 to 556 gives
+                                                // 288.
+                                                tmpPos = PosLeft + (Posright - PosLeft) / 2;
                                                 rowFont = rowBold ? aCell.Font.FontBoldCenter : aCell.Font.FontNormalCenter;
                                                 break;
                                             case ReportJsonModel.StringAlignment.Far:
