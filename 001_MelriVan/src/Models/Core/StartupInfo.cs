@@ -164,8 +164,7 @@ namespace MelriVan.Models.Core
             NetworkPwd = networkPwd;
 
             // ProductId comes from ObjectHelper, while the two Guids at the end are parsed from
-            // AppConstants; new Guid throws FormatException if either constant is not a valid Guid
-            // string.
+            // AppConstants; a constant that is not a Guid string (a placeholder) gives Guid.Empty.
             ProductId = ObjectHelper.GetAppGUID();
             DatabasePrefix = databasePrefix;
 
@@ -175,8 +174,8 @@ namespace MelriVan.Models.Core
             // GetEntryAssembly can return null when there is no managed entry point, so
             // AppAssembly may be null.
             AppAssembly = System.Reflection.Assembly.GetEntryAssembly();
-            AppAssemblyGuid = new Guid(AppConstants.IdProd);
-            AppProdIdGuid = new Guid(AppConstants.IdProdApp);
+            AppAssemblyGuid = Guid.TryParse(AppConstants.IdProd, out Guid idProd) ? idProd : Guid.Empty;
+            AppProdIdGuid = Guid.TryParse(AppConstants.IdProdApp, out Guid idProdApp) ? idProdApp : Guid.Empty;
         }
     }
 }
