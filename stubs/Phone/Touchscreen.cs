@@ -58,7 +58,21 @@ namespace Devices
 
         public void Quit() => looper.Quit();
 
-        public string Screen() => looper.Invoke(() => string.Join("\n", Render().Where(i => i.Line != null).Select(i => i.Line)));
+        // Buttons side by side in one layout share a line.
+        public string Screen() => looper.Invoke(() =>
+        {
+            var lines = new List<string>();
+            Element row = null;
+            foreach (var item in Render().Where(i => i.Line != null))
+            {
+                if (item.Row != null && item.Row == row)
+                    lines[lines.Count - 1] += " " + item.Line;
+                else
+                    lines.Add(item.Line);
+                row = item.Row;
+            }
+            return string.Join("\n", lines);
+        });
 
         /// <summary>Null when done, else why not.</summary>
         public string Tap(string text, int times) => looper.Invoke(() =>
@@ -142,6 +156,7 @@ namespace Devices
             public int Layer;
             public View Control;
             public bool Image;
+            public Element Row;
         }
 
         List<Item> items;
@@ -228,7 +243,7 @@ namespace Devices
                         Add(text, text);
                     break;
                 case Button button:
-                    Target($"[{button.Text}]", enabled, () => ((IButtonController)button).SendClicked(), button.Text);
+                    Target($"[{button.Text}]", enabled, () => ((IButtonController)button).SendClicked(), button.Text).Row = button.Parent;
                     break;
                 case ImageButton imageButton:
                     Target($"[{ImageName(imageButton.Source)}]", enabled, () => ((IButtonController)imageButton).SendClicked(), ImageName(imageButton.Source));
@@ -319,11 +334,12 @@ namespace Devices
             }
         }
 
-        void Target(string line, bool enabled, Action tap, params string[] texts)
+        Item Target(string line, bool enabled, Action tap, params string[] texts)
         {
             var item = Add(enabled ? line : line + " (disabled)", texts);
             item.Tap = tap;
             item.Enabled = enabled;
+            return item;
         }
 
         void Field(string line, View control, bool enabled)
