@@ -67,7 +67,7 @@ namespace Devices
             var end = DateTime.Now.AddMilliseconds(timeoutMs);
             while (true)
             {
-                WaitIdle(timeoutMs);
+                WaitIdle(Math.Max(0, (int)(end - DateTime.Now).TotalMilliseconds));
                 var shown = Screen();
                 if (shown.Contains(text))
                     return shown;
