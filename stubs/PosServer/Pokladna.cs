@@ -118,7 +118,7 @@ namespace MelriVan.Server
                     {
                         IdProvozovna = Stav.Provozovna.IdProvozovna,
                         ReportsCollection = Stav.Reporty,
-                        DruhProdeje = (ProvozovnaDruhProdejeEnum)Stav.Provozovna.DruhProdeje,
+                        DruhProdeje = (Models.Network.ProvozovnaDruhProdejeEnum)Stav.Provozovna.DruhProdeje,
                         StulBarvaObsazeny = z.StulBarvaObsazeny,
                         StulBarvaUzamceny = z.StulBarvaUzamceny,
                         PlatbaUctenkaTisk = (JXCisnikSessionInfo.PlatbaUctenkaTiskEnum)z.PlatbaUctenkaTisk
@@ -276,8 +276,7 @@ namespace MelriVan.Server
 
         static T Json<T>(MessageReceived msg)
         {
-            AppException aEx = null;
-            var o = msg.DeserializeToJSONObject(typeof(T), ref aEx);
+            var o = msg.DeserializeToJSONObject(typeof(T), out AppException aEx);
             if (aEx != null || !(o is T))
                 throw Chyba("Neplatný formát požadavku: " + aEx?.Message);
             return (T)o;
