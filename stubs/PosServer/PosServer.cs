@@ -123,10 +123,8 @@ namespace MelriVan.Server
                 File.WriteAllText(crt, server.UpdateCertificate.ExportCertificatePem());
                 Console.WriteLine($"PosServer: aktualizace na https://{UpdateHost}:{server.UpdatePort}/update/api/v1/ (certifikát {crt})");
             }
-            var konec = new ManualResetEventSlim();
-            Console.CancelKeyPress += (s, e) => { e.Cancel = true; konec.Set(); };
-            AppDomain.CurrentDomain.ProcessExit += (s, e) => konec.Set();
-            konec.Wait();
+            // Ctrl+C a SIGTERM zastaví hostitele (ConsoleLifetime)
+            server.app.Lifetime.ApplicationStopping.WaitHandle.WaitOne();
             server.Dispose();
         }
 
