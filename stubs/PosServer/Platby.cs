@@ -2,6 +2,7 @@
 // stored receipts, storno, payment history and device settings.
 using MelriVan.Models.Core;
 using MelriVan.Models.Network;
+using MelriVan.Models.Network.Contracts;
 using MelriVan.Models.Network.Messages;
 using MelriVan.Reports;
 using System;
@@ -180,8 +181,10 @@ namespace MelriVan.Server
             s.Objednavka++;
             var stul = Odemknout(s).Stul;
 
-            // Tiskne se vždy při PlatbaUctenkaTisk = UctenkyTisknoutVzdy, jinak podle netisknout
-            bool tisknout = !req.netisknout || r.Zarizeni.PlatbaUctenkaTisk == 0;
+            // Účtenka podle nastavení zařízení: vždy, nikdy (zakázáno), jinak podle volby netisknout
+            var tisk = (JXCisnikSessionInfo.PlatbaUctenkaTiskEnum)r.Zarizeni.PlatbaUctenkaTisk;
+            bool tisknout = tisk == JXCisnikSessionInfo.PlatbaUctenkaTiskEnum.UctenkyTisknoutVzdy
+                || (tisk != JXCisnikSessionInfo.PlatbaUctenkaTiskEnum.UctenkyTiskZakazat && !req.netisknout);
             pushe.Add((MessageRequestTypeEnum.App_Pokladna_StulPlatbaDokoncit, new ResultStolyExtList() { Stoly = new List<StulAktualni>() { stul } }));
             pushe.Add((MessageRequestTypeEnum.App_Pokladna_StulPlatbaInfo, Vysledek(null, new List<object[]>()
             { new object[] { d.IdStul, d.IdStulOp, d.KodStolu, D(d.Castka), Datum(d.Zadano), d.Zarizeni } })));
