@@ -20,6 +20,7 @@ namespace MelriVan.Models.Core
 
 		public List<ProvozovnaStulItem> Stoly { get; set; }
 
+		[IgnoreDataMember]
 		public AppException AEx { get; set; }
 
 		public System.Drawing.Color BarvaObsazeno { get; set; }

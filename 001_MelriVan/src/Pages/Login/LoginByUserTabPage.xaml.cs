@@ -84,7 +84,7 @@ namespace MelriVan.Pages.Login
                 viewModel.CancelTaskVisible = true;
 
                 await clientCoreBase.Login(viewModel.SelectedProfile.Name, LoginTypeEnum.User,
-                    viewModel.UserPassword, viewModel.UserPassword, Navigation);
+                    viewModel.UserName, viewModel.UserPassword, Navigation);
 
                 // The busy state is cleared only after Login returns, whatever its outcome.
                 viewModel.IsBusy = false;
