@@ -182,6 +182,8 @@ namespace MelriVan.Server
         {
             lock (this)
             {
+                if (w.State != WrapperStateEnum.Open)
+                    return;
                 r.Spojeni.Add(w);
                 Poslat(w, MessageRequestTypeEnum.Server_ServerAuthorization, new ResultStolyExtList()
                 {

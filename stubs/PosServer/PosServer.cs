@@ -165,7 +165,14 @@ namespace MelriVan.Server
                 return;
             }
             var w = new WSWrapper(ws);
-            w.ReceivingStarted += _ => Pokladna.Pripojit(r, w);
+            // Klient se po upgradu přepne do ConnectedAuthorized sám, až po Task.Yield na UI vlákně, a teprve
+            // pak vytvoří přehled stolů, který pushe přijímá; push, který už čeká v socketu, přečte dřív a ztratí.
+            // Plný stav proto jde s krátkým odstupem (protocol §1.4).
+            w.ReceivingStarted += async _ =>
+            {
+                await Task.Delay(200);
+                Pokladna.Pripojit(r, w);
+            };
             w.DataReceived += (_, rd) =>
             {
                 // Keep-alive FF a prázdné rámce klienta se ignorují
