@@ -304,8 +304,13 @@ namespace Devices
                     }
                     break;
                 default:
+                    int start = items.Count;
                     foreach (var child in ((IElementController)element).LogicalChildren.ToList())
                         Walk(child, enabled);
+                    // A red layout (a locked table's row) marks the first line drawn on it.
+                    var first = element is Layout layout && layout.BackgroundColor == Color.Red ? items.Skip(start).FirstOrDefault(i => i.Line != null) : null;
+                    if (first != null)
+                        first.Line = "(red) " + first.Line;
                     break;
             }
         }
