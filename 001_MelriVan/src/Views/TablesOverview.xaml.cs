@@ -1296,6 +1296,7 @@ namespace MelriVan.Views
             if (viewModel.CastiProvozovny != null && viewModel.CastiProvozovny.Count > 0)
             {
                 viewModel.CastiProvozovny[0].IsActive = true;
+                viewModel.AktualniCastProvozovnyId = viewModel.CastiProvozovny[0].IdCast;
                 viewModel.ActiveCastProvozovnyNazev = viewModel.CastiProvozovny[0].Nazev;
                 viewModel.ActiveCastProvozovnyBgColor = viewModel.CastiProvozovny[0].Barva;
             }
