@@ -1,8 +1,10 @@
+using System.Threading;
+using Devices;
 using Xunit;
 
 namespace MelriVan.Tests
 {
-    /// <summary>Logging in (J1) against PosServer.</summary>
+    /// <summary>Logging in (J1, J2, J3, J5) against PosServer.</summary>
     public class LoginTests
     {
         [Fact]
@@ -13,6 +15,56 @@ namespace MelriVan.Tests
             var overview = waiter.LogInByPin();
 
             Assert.Contains("[Stůl 1]", overview);
+        }
+
+        [Fact]
+        public void User_name_login_shows_the_open_tables_and_the_next_start_offers_that_profile_and_user()
+        {
+            var device = StartTests.NewDevice();
+            using (var waiter = new Waiter(device))
+            {
+                waiter.Phone.Type(0, "petr");
+                waiter.Phone.Type(1, "lipa2024");
+                waiter.Phone.Tap("Přihlásit");
+
+                Assert.Contains("[Zahrádka 1 | Rezervace Novák]", waiter.Phone.WaitFor("[TablesOverview]"));
+            }
+
+            using var phone = Phone.Start(device);
+            var login = phone.Screen();
+            Assert.Contains("entry 0: petr", login);
+            Assert.Contains("picker 0: Vyberte profil: Pokladna ", login);
+        }
+
+        [Fact]
+        public void Wrong_pin_shows_the_servers_message_and_stays_on_the_login_page()
+        {
+            using var waiter = new Waiter();
+            waiter.Phone.Tap("Pin");
+            waiter.Phone.Tap("9", 4);
+            waiter.Phone.Tap("Přihlásit");
+
+            Assert.Contains("Neplatný PIN.", waiter.Phone.WaitFor("-- dialog --"));
+            waiter.Phone.Answer("ok");
+            Assert.Contains("[LoginByPinTabPage]", waiter.Phone.Screen());
+        }
+
+        [Fact]
+        public void Ukoncit_on_the_busy_overlay_ends_a_login_that_cannot_reach_the_server()
+        {
+            using var waiter = new Waiter();
+            waiter.Server.Dispose();
+            waiter.Phone.Tap("Pin");
+            waiter.Phone.Tap("1");
+            waiter.Phone.Tap("Přihlásit");
+            waiter.Phone.WaitFor("Výpadek spojení. Pokoušíme se připojit...");
+
+            waiter.Phone.Tap("Ukončit");
+            Thread.Sleep(1000);
+
+            var login = waiter.Phone.Screen();
+            Assert.Contains("[LoginByPinTabPage]", login);
+            Assert.DoesNotContain("(busy)", login);
         }
     }
 }
