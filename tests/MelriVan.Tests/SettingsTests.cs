@@ -1,0 +1,63 @@
+using System.IO;
+using Xunit;
+
+namespace MelriVan.Tests
+{
+    /// <summary>The settings menu of the tables overview and what it opens (J23, J26–J28, J30).</summary>
+    public class SettingsTests
+    {
+        static Waiter LogInToSettings()
+        {
+            var waiter = new Waiter();
+            waiter.LogInByPin();
+            waiter.Phone.Tap("Settings_35");
+            return waiter;
+        }
+
+        [Fact]
+        public void Payment_history_lists_the_stored_payments_shows_a_receipt_reprints_and_voids_it()
+        {
+            using var waiter = LogInToSettings();
+            var phone = waiter.Phone;
+
+            phone.Tap("Historie plateb");
+            phone.Tap("Stůl 2 | 394.00");
+            phone.Tap("Detail platby");
+            var detail = phone.WaitFor("Svíčková na smetaně | 1.00 | 189.00");
+            Assert.Contains("2025000001", detail);
+            Assert.Contains("Pivo 0,5 l | 3.00 | 156.00", detail);
+
+            phone.Tap("Opakovaný tisk");
+            phone.WaitFor("Účtenka byla odeslána na tiskárnu");
+            Assert.True(File.Exists(Path.Combine(phone.PrinterFolder, "0001.png")));
+
+            phone.Tap("Stornovat platbu");
+            phone.Answer("yes");
+            var history = phone.WaitFor("Účtenka se podařilo úspěšně stornovat");
+            Assert.Contains("[PaymentHistory]", history);
+            Assert.Contains("Stůl 2 | -394.00", history);
+        }
+
+        [Fact]
+        public void Voided_receipt_and_its_voiding_document_cannot_be_voided()
+        {
+            using var waiter = LogInToSettings();
+            var phone = waiter.Phone;
+            phone.Tap("Historie plateb");
+            phone.Tap("Stůl 1 | 98.00");
+            phone.Tap("Detail platby");
+            phone.WaitFor("Účtenka");
+            phone.Tap("Stornovat platbu");
+            phone.Answer("yes");
+            phone.WaitFor("Stůl 1 | -98.00");
+
+            phone.Tap("Stůl 1 | 98.00");
+            phone.Tap("Detail platby");
+            Assert.Contains("[Stornovat platbu] (disabled)", phone.WaitFor("Stornovaný doklad"));
+            phone.Tap("Zpět");
+            phone.Tap("Stůl 1 | -98.00");
+            phone.Tap("Detail platby");
+            Assert.Contains("[Stornovat platbu] (disabled)", phone.WaitFor("Stornující doklad"));
+        }
+    }
+}
