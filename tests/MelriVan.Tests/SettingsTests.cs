@@ -59,5 +59,29 @@ namespace MelriVan.Tests
             phone.Tap("Detail platby");
             Assert.Contains("[Stornovat platbu] (disabled)", phone.WaitFor("Stornující doklad"));
         }
+
+        [Fact]
+        public void Client_settings_are_saved_on_the_server_and_come_back_with_the_next_login()
+        {
+            using var waiter = LogInToSettings();
+            var phone = waiter.Phone;
+            phone.Tap("Nastavení klienta");
+            phone.Pick(1, "Výchozí netisknout");
+            phone.Type(0, "#FF008000");
+            phone.Tap("Barva uzamčeného stolu");
+            phone.Type(2, "#FF0000FF");
+            phone.Tap("Uložit");
+            phone.Tap("Uložit");
+            phone.WaitFor("[SettingsMenu]");
+
+            phone.Tap("Odhlásit");
+            waiter.LogInByPin();
+            phone.Tap("Settings_35");
+            phone.Tap("Nastavení klienta");
+            var settings = phone.Screen();
+            Assert.Contains("Tisk účtenky při platbě: Výchozí netisknout", settings);
+            Assert.Contains("entry 0: #FF008000", settings);
+            Assert.Contains("entry 1: #FF0000FF", settings);
+        }
     }
 }

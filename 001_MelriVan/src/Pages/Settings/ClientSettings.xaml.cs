@@ -40,8 +40,10 @@ namespace MelriVan.Pages.Settings
 
         async void StulBarvaUzamceny_Clicked(object sender, EventArgs e)
         {
-            var popup = new ColorPickerDialog(viewModel.StulBarvaObsazeny);
-            await Navigation.ShowPopupAsync(popup);
+            var popup = new ColorPickerDialog(viewModel.StulBarvaUzamceny);
+            // A null result (Zrušit) keeps the colour.
+            if (await Navigation.ShowPopupAsync(popup) is Color color)
+                viewModel.StulBarvaUzamceny = color;
         }
     }
 }

@@ -7,7 +7,7 @@ using MelriVan.Services.Interface;
 using MelriVan.Models.Core;
 using MelriVan.Models.Network.Contracts;
 using SkiaSharp;
-using System.Drawing;
+using Xamarin.Forms;
 using MelriVan.Models.Api;
 using static MelriVan.Services.ClientCoreBase;
 
@@ -113,8 +113,8 @@ namespace MelriVan.Pages.Settings
             // selection is never persisted here.
             SelectedDruhProdeje = DruhProdejeList[0];
 
-            // The session colours are cast to System.Drawing.Color because the properties here use
-            // that type; the same cast is repeated in Store for comparison.
+            // The session colours are cast to Xamarin.Forms.Color because the properties here use
+            // that type (the colour pickers bind them); the same cast is repeated in Store for comparison.
             StulBarvaObsazeny = (Color)This.CisnikAppSessionInfo.StulBarvaObsazeny;
             StulBarvaUzamceny = (Color)This.CisnikAppSessionInfo.StulBarvaUzamceny;
         }

@@ -37,9 +37,9 @@ namespace MelriVan.Pages.Settings
 
     public class ColorPickerDialogViewModel : BaseViewModel
     {
-        private System.Drawing.Color _selectedColor;
+        private Color _selectedColor;
         public System.Drawing.Color OriginalColor { get; set; }
-        public System.Drawing.Color SelectedColor
+        public Color SelectedColor
         {
             get => _selectedColor;
             set => SetProperty(ref _selectedColor, value);
