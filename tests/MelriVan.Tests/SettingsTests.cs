@@ -83,5 +83,34 @@ namespace MelriVan.Tests
             Assert.Contains("entry 0: #FF008000", settings);
             Assert.Contains("entry 1: #FF0000FF", settings);
         }
+
+        [Fact]
+        public void Printer_settings_are_saved_on_the_server_and_the_next_login_prints_by_them()
+        {
+            using var waiter = LogInToSettings();
+            var phone = waiter.Phone;
+            phone.Tap("Nastavení tisku");
+            phone.WaitFor("Bon bar");
+            phone.Pick(0, "Na serveru");
+            phone.Pick(1, "Kuchyně");
+            phone.Type(0, "40");
+            phone.Tap("Uložit");
+            phone.WaitFor("[SettingsMenu]");
+
+            phone.Tap("Odhlásit");
+            waiter.LogInByPin();
+            phone.Tap("Settings_35");
+            phone.Tap("Nastavení tisku");
+            var settings = phone.WaitFor("Bon bar");
+            Assert.Contains("picker 0: Tisk: Na serveru", settings);
+            Assert.Contains("picker 1: Tiskárna serveru: Kuchyně", settings);
+            Assert.Contains("entry 0: 40", settings);
+            phone.Back();
+            phone.Tap("Historie plateb");
+            phone.Tap("Stůl 2 | 394.00");
+            phone.Tap("Vytisknout účtenku");
+            phone.WaitFor("Účtenka byla odeslána na tiskárnu");
+            Assert.False(Directory.Exists(phone.PrinterFolder) && Directory.GetFiles(phone.PrinterFolder).Length > 0);
+        }
     }
 }

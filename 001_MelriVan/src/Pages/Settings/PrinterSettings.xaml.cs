@@ -18,9 +18,21 @@ namespace MelriVan.Pages.Settings
             BindingContext = viewModel = new PrinterSettingsViewModel();
         }
 
+        protected override async void OnAppearing()
+        {
+            base.OnAppearing();
+
+            if (viewModel.ReportSettingsList == null)
+                await viewModel.Load();
+        }
+
         async void Save_Clicked(object sender, EventArgs e)
         {
-            await Navigation.PopAsync();
+            // On failure the page stays open with the user's choices.
+            if (await viewModel.Store())
+            {
+                await Navigation.PopAsync();
+            }
         }
 
         async void Cancel_Clicked(object sender, EventArgs e)

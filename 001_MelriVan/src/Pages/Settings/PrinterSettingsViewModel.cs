@@ -1,8 +1,12 @@
+using MelriVan.Models.Api;
 using MelriVan.Models.Core;
 using MelriVan.Reports;
+using MelriVan.Services.Interface;
 using Xamarin.Forms;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
+using System.Linq;
+using System.Threading.Tasks;
 
 namespace MelriVan.Pages.Settings
 {
@@ -40,6 +44,87 @@ namespace MelriVan.Pages.Settings
         public PrinterSettingsViewModel()
         {
 
+        }
+
+        IApiService _apiService { get; } = DependencyService.Resolve<IApiService>();
+        IPrintService _printService { get; } = DependencyService.Resolve<IPrintService>();
+
+        /// <summary>
+        /// Mista tisku, ktera lze sestave vybrat
+        /// </summary>
+        static readonly List<ReportTypeSource> ReportTypeSources = new List<ReportTypeSource>()
+        {
+            new ReportTypeSource() { Name = "Na serveru", Value = ReportPrintWhereEnum.Server },
+            new ReportTypeSource() { Name = "Na tiskárně", Value = ReportPrintWhereEnum.Klient },
+            new ReportTypeSource() { Name = "Netisknout", Value = ReportPrintWhereEnum.Netisknout },
+            new ReportTypeSource() { Name = "Výchozí", Value = ReportPrintWhereEnum.Inherit }
+        };
+
+        /// <summary>
+        /// Nacte parametry sestav ze serveru, serverove tiskarny a sparovane Bluetooth tiskarny
+        /// </summary>
+        public async Task Load()
+        {
+            IsBusy = true;
+            var reportParams = await _apiService.GetReportParams(new GetReportParamsRequest());
+            var printers = reportParams.IsSuccess ? await _apiService.GetPrinters(new GetPrintersRequest()) : null;
+            IsBusy = false;
+            // The API service has already shown the error.
+            if (printers == null || !printers.IsSuccess)
+                return;
+
+            var clientPrinters = _printService.GetDevices().Select(d => new NameValue() { Name = d, Value = d }).ToList();
+            var list = new ObservableCollection<ReportSettings>();
+            foreach (ReportItem report in reportParams.Reports)
+            {
+                list.Add(new ReportSettings()
+                {
+                    ReportName = report.ReportName,
+                    ReportType = report.ReportType,
+                    IdReport = report.IdReport,
+                    BonTyp = report.IdBonTyp,
+                    ReportItemOrg = report,
+                    ReportTypeSourceList = ReportTypeSources,
+                    // The source is set before the view binds, so the visibility flags can read it.
+                    SelectedReportTypeSource = ReportTypeSources.FirstOrDefault(s => s.Value == report.PrintWhere) ?? ReportTypeSources.Last(),
+                    ServerPrinterList = printers.ServerPrinters,
+                    ClientPrinterList = clientPrinters,
+                    SelectedServerPrinter = printers.ServerPrinters.FirstOrDefault(p => p.Value == report.PrinterName),
+                    SelectedClientPrinter = clientPrinters.FirstOrDefault(p => p.Value == report.PrinterName),
+                    MarginLeft = report.Margins?.LeftUM ?? 0,
+                    MarginTop = report.Margins?.TopUM ?? 0,
+                    MarginRight = report.Margins?.RightUM ?? 0
+                });
+            }
+            ReportSettingsList = list;
+        }
+
+        /// <summary>
+        /// Ulozi nastaveni vsech sestav na server; plati od pristiho prihlaseni
+        /// </summary>
+        public async Task<bool> Store()
+        {
+            if (ReportSettingsList == null)
+                return false;
+
+            var reports = new ReportsCollection();
+            foreach (ReportSettings item in ReportSettingsList)
+            {
+                var report = new ReportItem();
+                item.ReportItemOrg.CopyTo(report, false);
+                report.PrintWhere = item.SelectedReportTypeSource.Value;
+                // A printer is chosen only for the server or the client; otherwise the stored name stays.
+                NameValue printer = item.ServerPrinterListVisible ? item.SelectedServerPrinter : item.ClientPrinterListVisible ? item.SelectedClientPrinter : null;
+                if (printer != null)
+                    report.PrinterName = printer.Value;
+                report.Margins = new ReportMargins() { LeftUM = item.MarginLeft, TopUM = item.MarginTop, RightUM = item.MarginRight };
+                reports.Add(report);
+            }
+
+            IsBusy = true;
+            var result = await _apiService.SetReportParams(new SetReportParamsRequest() { Reports = reports });
+            IsBusy = false;
+            return result.IsSuccess;
         }
 
 
