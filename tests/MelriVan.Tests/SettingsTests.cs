@@ -1,4 +1,6 @@
 using System.IO;
+using System.Linq;
+using System.Threading;
 using Xunit;
 
 namespace MelriVan.Tests
@@ -58,6 +60,27 @@ namespace MelriVan.Tests
             phone.Tap("Stůl 1 | -98.00");
             phone.Tap("Detail platby");
             Assert.Contains("[Stornovat platbu] (disabled)", phone.WaitFor("Stornující doklad"));
+        }
+
+        [Fact]
+        public void Logout_returns_to_the_login_page_and_the_server_releases_the_locks_of_the_session()
+        {
+            using var waiter = new Waiter();
+            var phone = waiter.Phone;
+            waiter.LogInByPin();
+            phone.Tap("Stůl 1");
+            phone.Tap("Přesadit");
+            phone.WaitFor("Zrušit přesazení stolu Stůl 1");
+            var stul = waiter.Server.Pokladna.Stav.Stoly.Single(s => s.Nazev == "Stůl 1");
+            Assert.NotNull(stul.Zamek);
+
+            phone.Tap("Settings_35");
+            phone.Tap("Odhlásit");
+
+            Assert.Contains("[LoginByPinTabPage]", phone.WaitFor("[Přihlásit]"));
+            for (int i = 0; i < 50 && stul.Zamek != null; i++)
+                Thread.Sleep(100);
+            Assert.Null(stul.Zamek);
         }
 
         [Fact]
