@@ -165,7 +165,9 @@ namespace MelriVan.Server
                 return;
             }
             var w = new WSWrapper(ws);
-            w.ReceivingStarted += _ => Pokladna.Pripojit(r, w);
+            // Stav až po krátké prodlevě (protocol §4.2): klient přejde do ConnectedAuthorized a vytvoří přehled
+            // stolů asynchronně po otevření socketu, okamžitý push by mohl předběhnout jeho odběratele
+            w.ReceivingStarted += _ => Task.Delay(300).ContinueWith(_ => Pokladna.Pripojit(r, w));
             w.DataReceived += (_, rd) =>
             {
                 // Keep-alive FF a prázdné rámce klienta se ignorují
