@@ -8,6 +8,8 @@ namespace MelriVan.Droid
     [Activity(Label = "MelriVan", MainLauncher = true)]
     public class MainActivity : Xamarin.Forms.Platform.Android.FormsAppCompatActivity
     {
+        CardPaymentService cardPayment;
+
         protected override void OnCreate(Bundle savedInstanceState)
         {
             base.OnCreate(savedInstanceState);
@@ -21,6 +23,9 @@ namespace MelriVan.Droid
             App.RegisterType<IProfileService, ProfileService>();
             App.RegisterType<IPrintService, PrintService>();
             App.BuildContainer();
+
+            // MessagingCenter keeps its subscribers weakly, so the activity holds the card payment handler.
+            cardPayment = new CardPaymentService(this);
 
             LoadApplication(new App());
         }

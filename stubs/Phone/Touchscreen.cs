@@ -27,7 +27,10 @@ namespace Devices
         Activity activity;
         readonly ConditionalWeakTable<CollectionView, Dictionary<object, View>> itemViews = new ConditionalWeakTable<CollectionView, Dictionary<object, View>>();
 
-        /// <summary>Installs the app (its manifest's version), gives it the device folder, and starts its launcher activity.</summary>
+        /// <summary>
+        /// Installs the app (its manifest's version), gives it the device folder, pairs the printer, installs the card
+        /// terminal's app, and starts the app's launcher activity.
+        /// </summary>
         public void Launch(string folder, string app, string printer)
         {
             var process = AssemblyLoadContext.GetLoadContext(GetType().Assembly);
@@ -37,6 +40,7 @@ namespace Devices
                 AppInfo.VersionString = (string)manifest.Root.Attribute(XName.Get("versionName", "http://schemas.android.com/apk/res/android"));
                 Environment.SetEnvironmentVariable("XDG_DOCUMENTS_DIR", Directory.CreateDirectory(Path.Combine(folder, "files")).FullName);
                 BluetoothAdapter.DefaultAdapter.Pair(printer, Path.Combine(folder, "printer"));
+                Android.Content.Context.InstallService(Terminal.Action, new Terminal());
                 Looper.PrepareMainLooper();
                 looper = Looper.MainLooper;
             }
