@@ -1,4 +1,5 @@
 using Android.App;
+using Android.Content;
 using Android.OS;
 using MelriVan.Services;
 using MelriVan.Services.Interface;
@@ -26,6 +27,7 @@ namespace MelriVan.Droid
 
             // MessagingCenter keeps its subscribers weakly, so the activity holds the card payment handler.
             cardPayment = new CardPaymentService(this);
+            RegisterReceiver(new BarCodeBroadcastReceiver(), new IntentFilter(BarCodeBroadcastReceiver.ScanAction));
 
             LoadApplication(new App());
         }

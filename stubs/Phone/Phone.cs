@@ -48,6 +48,9 @@ namespace Devices
 
         public void Back() => Act("Back");
 
+        /// <summary>Holds a code to the camera while the app scans with it, else to the hardware scanner.</summary>
+        public void Scan(string code) => Act("Scan", code);
+
         /// <summary>Answers the open dialog: "ok" or "yes" (its positive button), or "no".</summary>
         public void Answer(string answer) => Act("Answer", answer);
 

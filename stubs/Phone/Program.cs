@@ -6,7 +6,7 @@ using Devices;
 var folder = args.SkipWhile(a => a != "--device").Skip(1).FirstOrDefault();
 using var phone = Phone.Start(folder);
 Console.WriteLine($"device folder: {phone.Folder} (printer output: {phone.PrinterFolder})");
-Console.WriteLine("commands: tap [Nx ]<text>, type <n> <text>, pick <n> <item>, back, ok, yes, no, show, quit");
+Console.WriteLine("commands: tap [Nx ]<text>, type <n> <text>, pick <n> <item>, back, scan <code>, ok, yes, no, show, quit");
 Console.WriteLine(phone.Screen());
 string line;
 while ((line = Console.ReadLine()) != null)
@@ -31,6 +31,9 @@ while ((line = Console.ReadLine()) != null)
             case "pick":
                 var picker = rest.Split(' ', 2);
                 phone.Pick(int.Parse(picker[0]), picker.Length > 1 ? picker[1] : "");
+                break;
+            case "scan":
+                phone.Scan(rest);
                 break;
             case "back":
                 phone.Back();

@@ -10,14 +10,20 @@ using System.Reflection;
 using System.Runtime.CompilerServices;
 using System.Runtime.Loader;
 using System.Text;
+using System.Threading.Tasks;
 using System.Xml.Linq;
 using Android.App;
 using Android.Bluetooth;
+using Android.Content;
 using Android.OS;
 using Android.Views;
 using Xamarin.CommunityToolkit.UI.Views;
 using Xamarin.Essentials;
 using Xamarin.Forms;
+using ZXing;
+using ZXing.Common;
+using ZXing.Mobile;
+using ZXing.OneD;
 
 namespace Devices
 {
@@ -25,6 +31,7 @@ namespace Devices
     {
         Looper looper;
         Activity activity;
+        TaskCompletionSource<LuminanceSource> camera;
         readonly ConditionalWeakTable<CollectionView, Dictionary<object, View>> itemViews = new ConditionalWeakTable<CollectionView, Dictionary<object, View>>();
 
         /// <summary>
@@ -40,7 +47,8 @@ namespace Devices
                 AppInfo.VersionString = (string)manifest.Root.Attribute(XName.Get("versionName", "http://schemas.android.com/apk/res/android"));
                 Environment.SetEnvironmentVariable("XDG_DOCUMENTS_DIR", Directory.CreateDirectory(Path.Combine(folder, "files")).FullName);
                 BluetoothAdapter.DefaultAdapter.Pair(printer, Path.Combine(folder, "printer"));
-                Android.Content.Context.InstallService(Terminal.Action, new Terminal());
+                Context.InstallService(Terminal.Action, new Terminal());
+                MobileBarcodeScanner.Camera = () => (camera = new TaskCompletionSource<LuminanceSource>()).Task;
                 Looper.PrepareMainLooper();
                 looper = Looper.MainLooper;
             }
@@ -118,10 +126,47 @@ namespace Devices
             return null;
         });
 
-        /// <summary>The back key goes to the top window: a dialog, a popup, else the activity.</summary>
+        /// <summary>
+        /// A code held to the camera while the app scans with it (an EAN-13, drawn as the camera sees it), else to the
+        /// hardware scanner, which broadcasts it to the app.
+        /// </summary>
+        public string Scan(string code) => looper.Invoke(() =>
+        {
+            if (camera == null)
+            {
+                activity.SendBroadcast(new Intent(MelriVan.Droid.BarCodeBroadcastReceiver.ScanAction).PutExtra(MelriVan.Droid.BarCodeBroadcastReceiver.ScanExtra, code));
+                return null;
+            }
+            BitMatrix bars;
+            try
+            {
+                bars = new EAN13Writer().encode(code, BarcodeFormat.EAN_13, 300, 120);
+            }
+            catch (ArgumentException e)
+            {
+                return "the camera sees no EAN-13 code: " + e.Message;
+            }
+            var pixels = new byte[bars.Width * bars.Height];
+            for (int y = 0; y < bars.Height; y++)
+                for (int x = 0; x < bars.Width; x++)
+                    pixels[y * bars.Width + x] = bars[x, y] ? (byte)0 : (byte)255;
+            Shoot(new PlanarYUVLuminanceSource(pixels, bars.Width, bars.Height, 0, 0, bars.Width, bars.Height, false));
+            return null;
+        });
+
+        void Shoot(LuminanceSource frame)
+        {
+            var open = camera;
+            camera = null;
+            open.SetResult(frame);
+        }
+
+        /// <summary>The back key goes to the top window: the camera, a dialog, a popup, else the activity.</summary>
         public string Back() => looper.Invoke(() =>
         {
-            if (WindowManager.Dialogs.LastOrDefault() is Dialog dialog)
+            if (camera != null)
+                Shoot(null);
+            else if (WindowManager.Dialogs.LastOrDefault() is Dialog dialog)
                 dialog.OnBackPressed();
             else if (Popup.OpenPopups.LastOrDefault() is Popup popup)
                 popup.Dismiss(null);
@@ -187,6 +232,8 @@ namespace Devices
             if (toolbar.Count > 0)
                 Bar("toolbar:", toolbar.Select(t => (string.IsNullOrEmpty(t.Text) ? ImageName(t.IconImageSource) : t.Text, false, (Action)(() => ((IMenuItemController)t).Activate()), t.IsEnabled)));
             Walk(leaf, true);
+            if (camera != null)
+                Add("(camera open: scan <code>, or back)");
             foreach (var popup in Popup.OpenPopups.ToList())
             {
                 layer++;
