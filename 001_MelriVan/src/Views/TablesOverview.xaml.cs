@@ -799,8 +799,17 @@ namespace MelriVan.Views
 
             var orderPage = new OrderHistoryPickItem(tableClicked, tableClicked, viewModel.StulAktualni.Polozky, OrderHistoryPickItemTypeEnum.Payment);
             orderPage.OnProcessClicked += PartPayement_Callback;
+            orderPage.CancelProcess += PartPaymentCancel_Callback;
 
             await Navigation.PushAsync(orderPage);
+        }
+
+        /// <summary>
+        /// Cancelling the item picker releases the lock that opening the table took.
+        /// </summary>
+        private async void PartPaymentCancel_Callback(object sender, EventArgs e)
+        {
+            await ActionZamkyZrusit(viewModel.RestauraceStolyPaymentTable.IdStul.Value);
         }
 
         private async void PartPayement_Callback(object sender, EventArgs e)
