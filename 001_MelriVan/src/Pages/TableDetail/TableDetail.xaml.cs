@@ -428,12 +428,18 @@ namespace MelriVan.Pages.TableDetail
             // payment page.
             PaymentPage paymentPage = new PaymentPage(viewModel.IdStul, rocko.PlatbaCastkaNezaok, rocko.PlatbaCastkaZaok, false, taskCompletionSource);
             await Navigation.PushAsync(paymentPage);
-            // Only a completed payment also closes the table page. Otherwise the user comes back
-            // to it.
-            if (await taskCompletionSource.Task)
+            // The order is already completed and the server holds the table in payment, so a
+            // payment left without paying is cancelled there, which releases the table, and the
+            // table page closes either way.
+            if (!await taskCompletionSource.Task)
             {
-                await Navigation.PopAsync();
+                viewModel.IsBusy = true;
+                viewModel.BusyText = "Rušení platby";
+                await _apiService.ZruseniPlatby(new ZruseniPlatbyRequest { IdStul = viewModel.IdStul });
+                viewModel.BusyText = null;
+                viewModel.IsBusy = false;
             }
+            await Navigation.PopAsync();
             return true; ;
         }
     }
