@@ -606,6 +606,10 @@ namespace MelriVan.Pages.Payment
         /// </summary>
         private void cardPaymentProgress(CardPaymentProgressMessage progressMessage)
         {
+            // Every payment page's view model stays subscribed until it is collected, so only the one
+            // whose card payment is pending reacts.
+            if (taskCompletion == null || taskCompletion.Task.IsCompleted)
+                return;
             string sOutput = "";
             switch (progressMessage.ProgressType)
             {
@@ -630,16 +634,14 @@ namespace MelriVan.Pages.Payment
                 case CardPaymentProgressTypeEnum.PaymentOk:
                     sOutput += "Platba kartou úspěšně provedena. ";
                     _toastService.Show(sOutput);
-                    // TrySetResult ignores a second completion, and the null check covers messages
-                    // that arrive when no payment is waiting.
-                    taskCompletion?.TrySetResult(true);
+                    taskCompletion.TrySetResult(true);
                     return;
                 case CardPaymentProgressTypeEnum.PaymentError:
                     sOutput += "Platba kartou nebyla provedena. ";
                     if (!string.IsNullOrEmpty(progressMessage.Message))
                         sOutput += progressMessage.Message;
                     _toastService.ShowAlert(sOutput);
-                    taskCompletion?.TrySetResult(false);
+                    taskCompletion.TrySetResult(false);
                     return;
                 default:
                     return;
