@@ -63,6 +63,29 @@ namespace MelriVan.Tests
         }
 
         [Fact]
+        public void Test_payment_sends_each_amount_to_the_terminal_and_logs_its_progress()
+        {
+            using var waiter = LogInToSettings();
+            var phone = waiter.Phone;
+            phone.Tap("Test platby");
+
+            phone.Tap("Úspěšná platba (1111)");
+            var log = phone.WaitFor("Platba úspěšně provedena. Transakce schválena, 1111.00 Kč");
+            Assert.Contains("Platba zahájena.", log);
+            Assert.Contains("Registrace transakce. cz.vellanor.melrivan-", log);
+            Assert.Contains("Požadavek na platbu. 1111.00 Kč", log);
+
+            phone.Tap("Karta zamítnuta (1122)");
+            phone.WaitFor("Platba nebyla provedena. Karta zamítnuta");
+            phone.Answer("ok");
+
+            phone.Type(0, "20");
+            phone.Type(1, "250");
+            phone.Tap("Test platby");
+            phone.WaitFor("Platba úspěšně provedena. Transakce schválena, 270.00 Kč");
+        }
+
+        [Fact]
         public void Logout_returns_to_the_login_page_and_the_server_releases_the_locks_of_the_session()
         {
             using var waiter = new Waiter();
