@@ -141,8 +141,10 @@ namespace MelriVan
         {
             NavigationPage curretPage = ((NavigationPage)Current.MainPage);
             // Scans are ignored on payment, discount-card and coupon-detail pages, so a scan never
-            // stacks a second CouponDetail.
-            if (!(curretPage.CurrentPage is PaymentPage) && !(curretPage.CurrentPage is DiscountAddCardPage) && !(curretPage.CurrentPage is CouponDetail))
+            // stacks a second CouponDetail, and before login, when there is no connection to look
+            // the card up on.
+            if (!(curretPage.CurrentPage is PaymentPage) && !(curretPage.CurrentPage is DiscountAddCardPage) && !(curretPage.CurrentPage is CouponDetail)
+                && ClientCore.This.NetworkClient.ConnectState.State == ConnectStateEnum.ConnectedAuthorized)
             {
                 await curretPage.Navigation.PushAsync(new CouponDetail(e.EAN.ToString()));
             }
