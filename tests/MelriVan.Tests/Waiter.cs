@@ -33,7 +33,8 @@ namespace MelriVan.Tests
             foreach (var digit in pin)
                 Phone.Tap(digit.ToString());
             Phone.Tap("Přihlásit");
-            return Phone.WaitFor("[TablesOverview]");
+            // The sections button names a section once the server's state has arrived.
+            return Phone.WaitFor("[NEZAŘAZENO]");
         }
 
         public void Dispose()
