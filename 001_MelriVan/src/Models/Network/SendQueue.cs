@@ -93,7 +93,11 @@ namespace MelriVan.Models.Network
                 iWaitingCycle++;
             }
             if (sendThread.IsAlive)
-                sendThread.Abort();
+            {
+                // .NET (Core) has no Thread.Abort; there the loop ends by itself, as the state is no longer Started.
+                try { sendThread.Abort(); }
+                catch (PlatformNotSupportedException) { }
+            }
             SendThread = null;
         }
 
