@@ -40,6 +40,8 @@ namespace MelriVan.Server
         public int UpdatePort { get; private set; }
         /// <summary>Certifikát služby aktualizací pro svc1.example, vytvořený při startu (bez klíče na disku)</summary>
         public X509Certificate2 UpdateCertificate { get; }
+        /// <summary>Veřejná část certifikátu (PEM), kterou tento stroj důvěřuje (.ci/run)</summary>
+        public static string UpdateCertificateFile => Path.Combine(Path.GetTempPath(), "PosServer", UpdateHost + ".crt");
 
         PosServer(Pokladna pokladna, int port, int updatePort)
         {
@@ -48,7 +50,12 @@ namespace MelriVan.Server
             builder.Logging.SetMinimumLevel(LogLevel.Warning);
             builder.Services.Configure<HostOptions>(o => o.ShutdownTimeout = TimeSpan.FromSeconds(2));
             if (updatePort >= 0)
+            {
+                // Před startem Kestrelu, který už čte důvěryhodné kořeny tohoto procesu (a drží si je)
                 UpdateCertificate = Certifikat();
+                Directory.CreateDirectory(Path.GetDirectoryName(UpdateCertificateFile));
+                File.WriteAllText(UpdateCertificateFile, UpdateCertificate.ExportCertificatePem());
+            }
             builder.WebHost.ConfigureKestrel(k =>
             {
                 k.Listen(IPAddress.Loopback, port);
@@ -117,12 +124,7 @@ namespace MelriVan.Server
             }
             Console.WriteLine($"PosServer: pokladna na http://127.0.0.1:{server.Port}/pokladna/");
             if (server.UpdatePort > 0)
-            {
-                string crt = Path.Combine(Path.GetTempPath(), "PosServer", UpdateHost + ".crt");
-                Directory.CreateDirectory(Path.GetDirectoryName(crt));
-                File.WriteAllText(crt, server.UpdateCertificate.ExportCertificatePem());
-                Console.WriteLine($"PosServer: aktualizace na https://{UpdateHost}:{server.UpdatePort}/update/api/v1/ (certifikát {crt})");
-            }
+                Console.WriteLine($"PosServer: aktualizace na https://{UpdateHost}:{server.UpdatePort}/update/api/v1/ (certifikát {UpdateCertificateFile})");
             // Ctrl+C a SIGTERM zastaví hostitele (ConsoleLifetime)
             server.app.Lifetime.ApplicationStopping.WaitHandle.WaitOne();
             server.Dispose();
