@@ -10,6 +10,7 @@ namespace MelriVan.Droid
     public class MainActivity : Xamarin.Forms.Platform.Android.FormsAppCompatActivity
     {
         CardPaymentService cardPayment;
+        ApplicationUpdateService applicationUpdate;
 
         protected override void OnCreate(Bundle savedInstanceState)
         {
@@ -25,8 +26,9 @@ namespace MelriVan.Droid
             App.RegisterType<IPrintService, PrintService>();
             App.BuildContainer();
 
-            // MessagingCenter keeps its subscribers weakly, so the activity holds the card payment handler.
+            // MessagingCenter keeps its subscribers weakly, so the activity holds the card payment and update handlers.
             cardPayment = new CardPaymentService(this);
+            applicationUpdate = new ApplicationUpdateService(this);
             RegisterReceiver(new BarCodeBroadcastReceiver(), new IntentFilter(BarCodeBroadcastReceiver.ScanAction));
 
             LoadApplication(new App());

@@ -36,7 +36,7 @@ namespace Devices
 
         /// <summary>
         /// Installs the app (its manifest's version), gives it the device folder, pairs the printer, installs the card
-        /// terminal's app, and starts the app's launcher activity.
+        /// terminal's app, keeps what the package installer installs in installed/, and starts the app's launcher activity.
         /// </summary>
         public void Launch(string folder, string app, string printer)
         {
@@ -48,6 +48,7 @@ namespace Devices
                 Environment.SetEnvironmentVariable("XDG_DOCUMENTS_DIR", Directory.CreateDirectory(Path.Combine(folder, "files")).FullName);
                 BluetoothAdapter.DefaultAdapter.Pair(printer, Path.Combine(folder, "printer"));
                 Context.InstallService(Terminal.Action, new Terminal());
+                Context.InstallPackagesTo(Path.Combine(folder, "installed"));
                 MobileBarcodeScanner.Camera = () => (camera = new TaskCompletionSource<LuminanceSource>()).Task;
                 Looper.PrepareMainLooper();
                 looper = Looper.MainLooper;

@@ -1,7 +1,9 @@
-// Stand-in for Android's Context, Intent, broadcasts and bound services: receivers registered by the app get
-// each matching broadcast on the main thread, as Android delivers them; a bound service's binder comes the same way.
+// Stand-in for Android's Context, Intent, broadcasts, bound services and the package installer: receivers registered
+// by the app get each matching broadcast on the main thread, as Android delivers them; a bound service's binder comes
+// the same way; an APK viewed through its content URI is installed.
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using Android.OS;
 using Android.Runtime;
@@ -57,6 +59,25 @@ namespace Android.Content
         public void UnbindService(IServiceConnection conn)
         {
         }
+
+        static string installed;
+
+        /// <summary>Device side: the system's package installer, which keeps each package that it installs in the given folder.</summary>
+        public static void InstallPackagesTo(string folder) => installed = folder;
+
+        /// <summary>
+        /// The one activity of another app on this device is the system's package installer (ACTION_VIEW of an APK): it
+        /// reads the package through the content URI, if the intent grants that, and installs it.
+        /// </summary>
+        public void StartActivity(Intent intent)
+        {
+            if (intent.Action != Intent.ActionView || intent.Type != "application/vnd.android.package-archive" || installed == null)
+                throw new InvalidOperationException("No Activity found to handle the intent " + intent.Action);
+            if (!intent.Flags.HasFlag(ActivityFlags.GrantReadUriPermission) || intent.Data?.File == null)
+                throw new UnauthorizedAccessException("Permission denial: the package installer cannot read " + intent.Data);
+            Directory.CreateDirectory(installed);
+            File.Copy(intent.Data.File, Path.Combine(installed, Path.GetFileName(intent.Data.File)), true);
+        }
     }
 
     public interface IServiceConnection : IJavaObject, IDisposable, IJavaPeerable
@@ -79,6 +100,13 @@ namespace Android.Content
         AutoCreate = 1
     }
 
+    [Flags]
+    public enum ActivityFlags
+    {
+        GrantReadUriPermission = 0x1,
+        NewTask = 0x10000000
+    }
+
     public abstract class BroadcastReceiver
     {
         public abstract void OnReceive(Context context, Intent intent);
@@ -97,9 +125,30 @@ namespace Android.Content
     {
         readonly Dictionary<string, string> extras = new Dictionary<string, string>();
 
+        public const string ActionView = "android.intent.action.VIEW";
+
         public Intent(string action) => Action = action;
 
         public string Action { get; set; }
+
+        public Android.Net.Uri Data { get; private set; }
+
+        public string Type { get; private set; }
+
+        public ActivityFlags Flags { get; private set; }
+
+        public Intent SetDataAndType(Android.Net.Uri data, string type)
+        {
+            Data = data;
+            Type = type;
+            return this;
+        }
+
+        public Intent AddFlags(ActivityFlags flags)
+        {
+            Flags |= flags;
+            return this;
+        }
 
         public Intent PutExtra(string name, string value)
         {
