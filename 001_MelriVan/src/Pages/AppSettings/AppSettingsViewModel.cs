@@ -284,6 +284,10 @@ namespace MelriVan.Pages.AppSettings
                 {
                     this.BusyText = "Probíhá stahování";
                 }
+                else
+                {
+                    this.BusyText = null;
+                }
             }
         }
 
