@@ -1,4 +1,5 @@
 using Android.App;
+using Android.Content;
 using Android.OS;
 using MelriVan.Services;
 using MelriVan.Services.Interface;
@@ -8,6 +9,9 @@ namespace MelriVan.Droid
     [Activity(Label = "MelriVan", MainLauncher = true)]
     public class MainActivity : Xamarin.Forms.Platform.Android.FormsAppCompatActivity
     {
+        CardPaymentService cardPayment;
+        ApplicationUpdateService applicationUpdate;
+
         protected override void OnCreate(Bundle savedInstanceState)
         {
             base.OnCreate(savedInstanceState);
@@ -21,6 +25,11 @@ namespace MelriVan.Droid
             App.RegisterType<IProfileService, ProfileService>();
             App.RegisterType<IPrintService, PrintService>();
             App.BuildContainer();
+
+            // MessagingCenter keeps its subscribers weakly, so the activity holds the card payment and update handlers.
+            cardPayment = new CardPaymentService(this);
+            applicationUpdate = new ApplicationUpdateService(this);
+            RegisterReceiver(new BarCodeBroadcastReceiver(), new IntentFilter(BarCodeBroadcastReceiver.ScanAction));
 
             LoadApplication(new App());
         }
