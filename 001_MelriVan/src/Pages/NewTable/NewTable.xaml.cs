@@ -54,10 +54,16 @@ namespace MelriVan.Pages.NewTable
             viewModel.Tables = ClientCore.This.Props.ProvozovnaCastiStoly.Stoly.Where(w => w.Cast.IdCast == idProvozovny).ToList();            
         }
 
-        private async void OnBackButtonClicked(object sender, EventArgs e)
+        internal async void OnBackButtonClicked(object sender, EventArgs e)
         {
             await Navigation.PopAsync();
             taskCompletion.SetResult(false);
+        }
+
+        protected override bool OnBackButtonPressed()
+        {
+            OnBackButtonClicked(this, EventArgs.Empty);
+            return true;
         }
 
         private void OpenTable(int? tableId, int? tableProvId, string tableName, string tableNote, ProvozovnaStulItem provStul = null)

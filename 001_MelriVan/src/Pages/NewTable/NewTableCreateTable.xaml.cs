@@ -41,9 +41,9 @@ namespace MelriVan.Pages.NewTable
             parent.CreateNewTable();
         }
 
-        public async void Back_Clicked(object sender, EventArgs e)
+        public void Back_Clicked(object sender, EventArgs e)
         {
-            await Navigation.PopAsync();
+            ((NewTable)Parent).OnBackButtonClicked(sender, e);
         }
 
     }

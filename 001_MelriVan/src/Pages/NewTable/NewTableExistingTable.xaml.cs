@@ -35,9 +35,9 @@ namespace MelriVan.Pages.NewTable
             ((NewTable)Parent).OpenExistingTable(item);
         }
 
-         public async void Back_Clicked(object sender, EventArgs e)
+         public void Back_Clicked(object sender, EventArgs e)
         {
-            await Navigation.PopAsync();
+            ((NewTable)Parent).OnBackButtonClicked(sender, e);
         }
     }
 }
