@@ -175,7 +175,7 @@ namespace MelriVan.Pages.TableDetail
 			// runs on the main thread after the method returns.
 			Device.BeginInvokeOnMainThread(async () => {
 				var answer = await DisplayAlert("Zrušení objednávky", "Zrušit objednávku?", "Ano", "Ne");
-				if (answer) { await CancelOrder(); await Navigation.PopAsync(); }
+				if (answer) { await CancelOrder(); }
 			});
 			return true;
 		}
