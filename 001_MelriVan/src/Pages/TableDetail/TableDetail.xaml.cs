@@ -80,6 +80,8 @@ namespace MelriVan.Pages.TableDetail
             viewModel.StulBackgroundColor = Color.White;
             viewModel.ZamekSsnIdent = stulAktualni.ZamekSsnIdent;
             viewModel.LastOrder = null;
+            // The order note belongs to one order; the page is reused for the next table.
+            viewModel.PoznamkaObj = null;
 
             // Replaced with an empty list, so the else branch below is never reached.
             if (stulAktualni.Polozky == null)
