@@ -380,10 +380,14 @@ namespace MelriVan.Pages.TableDetail
                     }
                     else
                     {
-                        StulObjednavkyWorker.AkceZmena_PolozkaNaKterouMenimeExistuje
-                            (seletedItem, viewModel.StulPolozky_WorkCopy, polNaKterouSePridava, editOrder.ViewModel.Poznamka);
+                        // The changed quantity goes with the movement that moves over.
+                        seletedItem.MnozstviUpdateDiff(editOrder.ViewModel.MnozstviDiff, true, true, ref jeDelete);
+                        if (!jeDelete)
+                            StulObjednavkyWorker.AkceZmena_PolozkaNaKterouMenimeExistuje
+                                (seletedItem, viewModel.StulPolozky_WorkCopy, polNaKterouSePridava, editOrder.ViewModel.Poznamka);
                     }
                 }
+                viewModel.CastkaSumaRefresh();
             }
             // Returns true whether the edit was confirmed or not.
             return true;

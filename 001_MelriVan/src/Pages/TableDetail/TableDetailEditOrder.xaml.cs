@@ -57,6 +57,11 @@ public partial class TableDetailEditOrder : ContentPage
         taskCompletion.SetResult(false);
         await Navigation.PopAsync();
     }
+    protected override bool OnBackButtonPressed()
+    {
+        Cancel_Clicked(this, System.EventArgs.Empty);
+        return true;
+    }
     async void Ok_Clicked(object sender, System.EventArgs e)
     {
         // Failed checks return without completing the task; the page stays open until a valid
