@@ -55,6 +55,8 @@ namespace MelriVan.Pages.TableDetail {
         }
 
         private void OrderHistoryList_ItemSelected(object sender, SelectedItemChangedEventArgs e) {
+            if (e.SelectedItem == null)
+                return;
             TableDetail tableDetail = (TableDetail)Parent;
             var lstOrderHistory = tableDetail.viewModel.OrderHistoryList;
             int idPolozkaClicked = ((StulPolozka)e.SelectedItem).IdPolozka;
