@@ -38,6 +38,8 @@ namespace MelriVan.Views
         public PoznamkaEdit(PoznamkaEditViewModel poznamkaEditViewModel, TaskCompletionSource<bool> taskCompletion) : this(taskCompletion)
         {
             BindingContext = ViewModel = poznamkaEditViewModel;
+            // The caller sets Note after the view model's constructor, so the note to compare with is taken here.
+            ViewModel.OldNote = ViewModel.Note;
 
             if (ViewModel.IsObjPoznamka)
             {
@@ -58,7 +60,14 @@ namespace MelriVan.Views
 
         async void OnBackButtonClicked(object sender, EventArgs e)
         {
+            taskCompletion.SetResult(false);
             await Navigation.PopAsync();
+        }
+
+        protected override bool OnBackButtonPressed()
+        {
+            OnBackButtonClicked(this, EventArgs.Empty);
+            return true;
         }
 
         async void OnOkButtonClicked(object sender, EventArgs e)
