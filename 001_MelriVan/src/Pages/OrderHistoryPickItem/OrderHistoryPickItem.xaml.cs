@@ -94,7 +94,7 @@ namespace MelriVan.Pages.OrderHistoryPickItem
 
         private void FromTableOrderList_ItemTapped(object sender, EventArgs e)
         {
-
+            moveQuantity((StulPolozka)((ItemTappedEventArgs)e).Item, moveItemFrom);
         }
 
         private void FromTableOrderList_ItemSelected(object sender, EventArgs e)
@@ -104,7 +104,19 @@ namespace MelriVan.Pages.OrderHistoryPickItem
 
         private void ToTableOrderList_ItemTapped(object sender, EventArgs e)
         {
+            moveQuantity((StulPolozka)((ItemTappedEventArgs)e).Item, moveItemTo);
+        }
 
+        /// <summary>
+        /// The keypad page asks how much of the tapped row to move, at most what the row has; its OK
+        /// moves that amount.
+        /// </summary>
+        private async void moveQuantity(StulPolozka polozka, Action<StulPolozka, decimal?> move)
+        {
+            var quantity = new MoveQuantityViewModel { Title = polozka.Nazev, IdKod = polozka.IdKod, MaxQuantity = (int)polozka.DerMnozstviPolozkaPlusObj };
+            var page = new MoveQuantity(quantity);
+            page.OKClicked += (s, e) => move(polozka, quantity.Quantity);
+            await Navigation.PushModalAsync(page);
         }
 
         private void ToTableOrderList_ItemSelected(object sender, EventArgs e)
