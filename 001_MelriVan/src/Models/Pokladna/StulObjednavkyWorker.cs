@@ -506,6 +506,7 @@ namespace MelriVan.Models.Pokladna
                 polozkaAc.MnozstviCenaUpdated(true);
 
                 pohyb.MnozstviUpdateDiff(mnozstviDiff, true, true, ref pohybDiffRounded);
+                pohyb.Poznamka = poznamka;
                 pohyb.OnChanged(true);
             }
         }
