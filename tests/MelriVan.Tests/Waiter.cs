@@ -36,6 +36,27 @@ namespace MelriVan.Tests
             return Phone.WaitFor("[TablesOverview]");
         }
 
+        /// <summary>Opens a row of the overview through "Detail stolu"; returns the table detail's screen.</summary>
+        public string OpenTable(string table, Phone phone = null)
+        {
+            phone ??= Phone;
+            phone.Tap(table);
+            phone.Tap("Detail stolu");
+            return phone.WaitFor("Souhrn");
+        }
+
+        /// <summary>Another waiter: a second app process on this phone's folder (its profile), logged in by PIN.</summary>
+        public Phone AnotherPhone(string pin = "1234")
+        {
+            var phone = Devices.Phone.Start(Phone.Folder);
+            phone.Tap("Pin");
+            foreach (var digit in pin)
+                phone.Tap(digit.ToString());
+            phone.Tap("Přihlásit");
+            phone.WaitFor("[TablesOverview]");
+            return phone;
+        }
+
         public void Dispose()
         {
             Phone.Dispose();
