@@ -36,13 +36,18 @@ namespace MelriVan.Tests
             return Phone.WaitFor("[TablesOverview]");
         }
 
-        /// <summary>Opens a row of the overview through "Detail stolu"; returns the table detail's screen.</summary>
-        public string OpenTable(string table, Phone phone = null)
+        public void Dispose()
         {
-            phone ??= Phone;
-            phone.Tap(table);
-            phone.Tap("Detail stolu");
-            return phone.WaitFor("Souhrn");
+            Phone.Dispose();
+            Server.Dispose();
+        }
+
+        /// <summary>Opens a row of the overview through "Detail stolu"; returns the table detail's screen.</summary>
+        public string OpenTable(string table)
+        {
+            Phone.Tap(table);
+            Phone.Tap("Detail stolu");
+            return Phone.WaitFor("Souhrn");
         }
 
         /// <summary>Another waiter: a second app process on this phone's folder (its profile), logged in by PIN.</summary>
@@ -53,14 +58,8 @@ namespace MelriVan.Tests
             foreach (var digit in pin)
                 phone.Tap(digit.ToString());
             phone.Tap("Přihlásit");
-            phone.WaitFor("[TablesOverview]");
+            phone.WaitFor("[NEZAŘAZENO]");
             return phone;
-        }
-
-        public void Dispose()
-        {
-            Phone.Dispose();
-            Server.Dispose();
         }
     }
 }
