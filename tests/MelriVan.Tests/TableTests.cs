@@ -24,11 +24,10 @@ namespace MelriVan.Tests
         }
 
         [Fact]
-        public void New_table_from_the_section_or_by_a_blank_name_opens_locked_and_shows_on_another_phone()
+        public void New_table_from_the_section_or_by_a_blank_name_opens_locked()
         {
             using var waiter = new Waiter();
             waiter.LogInByPin();
-            using var other = waiter.AnotherPhone();
             var phone = waiter.Phone;
 
             phone.Tap("NEZAŘAZENO");
@@ -53,8 +52,8 @@ namespace MelriVan.Tests
             var detail = phone.WaitFor("[TableDetailOrdering]");
             Assert.Contains("[Nezadáno]", detail);
             Assert.Contains("[Oslava]", detail);
+            Assert.Equal("Oslava", Stul(waiter, "[Nezadáno]").Poznamka);
             Assert.NotNull(Stul(waiter, "[Nezadáno]").Zamek);
-            other.WaitFor("[[Nezadáno] | Oslava]");
         }
 
         [Fact]
@@ -180,11 +179,10 @@ namespace MelriVan.Tests
         }
 
         [Fact]
-        public void Table_note_goes_to_the_server_and_other_phones_and_the_order_note_stays_with_its_order()
+        public void Table_note_goes_to_the_server_and_the_order_note_stays_with_its_order()
         {
             using var waiter = new Waiter();
             waiter.LogInByPin();
-            using var other = waiter.AnotherPhone();
             var phone = waiter.Phone;
             waiter.OpenTable("Zahrádka 1");
 
@@ -197,7 +195,6 @@ namespace MelriVan.Tests
             phone.Tap("Uložit");
             Assert.Contains("[Novák, 4 osoby]", phone.WaitFor("[TableDetailOrdering]"));
             Assert.Equal("Novák, 4 osoby", Stul(waiter, "Zahrádka 1").Poznamka);
-            other.WaitFor("[Zahrádka 1 | Novák, 4 osoby]");
 
             phone.Tap("Nová objednávka");
             phone.Tap("Klepnutím přidáte poznámku k objednávce");

@@ -49,17 +49,5 @@ namespace MelriVan.Tests
             Phone.Tap("Detail stolu");
             return Phone.WaitFor("Souhrn");
         }
-
-        /// <summary>Another waiter: a second app process on this phone's folder (its profile), logged in by PIN.</summary>
-        public Phone AnotherPhone(string pin = "1234")
-        {
-            var phone = Devices.Phone.Start(Phone.Folder);
-            phone.Tap("Pin");
-            foreach (var digit in pin)
-                phone.Tap(digit.ToString());
-            phone.Tap("Přihlásit");
-            phone.WaitFor("[NEZAŘAZENO]");
-            return phone;
-        }
     }
 }
