@@ -42,5 +42,13 @@ namespace MelriVan.Tests
             Phone.Dispose();
             Server.Dispose();
         }
+
+        /// <summary>Opens a row of the overview through "Detail stolu"; returns the table detail's screen.</summary>
+        public string OpenTable(string table)
+        {
+            Phone.Tap(table);
+            Phone.Tap("Detail stolu");
+            return Phone.WaitFor("Souhrn");
+        }
     }
 }

@@ -80,6 +80,8 @@ namespace MelriVan.Pages.TableDetail
             viewModel.StulBackgroundColor = Color.White;
             viewModel.ZamekSsnIdent = stulAktualni.ZamekSsnIdent;
             viewModel.LastOrder = null;
+            // The order note belongs to one order; the page is reused for the next table.
+            viewModel.PoznamkaObj = null;
 
             // Replaced with an empty list, so the else branch below is never reached.
             if (stulAktualni.Polozky == null)
@@ -175,7 +177,7 @@ namespace MelriVan.Pages.TableDetail
 			// runs on the main thread after the method returns.
 			Device.BeginInvokeOnMainThread(async () => {
 				var answer = await DisplayAlert("Zrušení objednávky", "Zrušit objednávku?", "Ano", "Ne");
-				if (answer) { await CancelOrder(); await Navigation.PopAsync(); }
+				if (answer) { await CancelOrder(); }
 			});
 			return true;
 		}
@@ -378,10 +380,14 @@ namespace MelriVan.Pages.TableDetail
                     }
                     else
                     {
-                        StulObjednavkyWorker.AkceZmena_PolozkaNaKterouMenimeExistuje
-                            (seletedItem, viewModel.StulPolozky_WorkCopy, polNaKterouSePridava, editOrder.ViewModel.Poznamka);
+                        // The changed quantity goes with the movement that moves over.
+                        seletedItem.MnozstviUpdateDiff(editOrder.ViewModel.MnozstviDiff, true, true, ref jeDelete);
+                        if (!jeDelete)
+                            StulObjednavkyWorker.AkceZmena_PolozkaNaKterouMenimeExistuje
+                                (seletedItem, viewModel.StulPolozky_WorkCopy, polNaKterouSePridava, editOrder.ViewModel.Poznamka);
                     }
                 }
+                viewModel.CastkaSumaRefresh();
             }
             // Returns true whether the edit was confirmed or not.
             return true;
