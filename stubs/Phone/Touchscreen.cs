@@ -181,7 +181,7 @@ namespace Devices
         {
             if (!(WindowManager.Dialogs.LastOrDefault() is AlertDialog dialog))
                 return "no dialog is open";
-            var buttons = dialog.Choices.Where(c => c.Which < 0).ToList();
+            var buttons = dialog.Choices;
             var which = answer == "no" ? (int)DialogButtonType.Negative : buttons.Count == 1 ? buttons[0].Which : (int)DialogButtonType.Positive;
             if (!buttons.Any(b => b.Which == which))
                 return $"the dialog has no {answer} button";
@@ -290,9 +290,8 @@ namespace Devices
                     Group(view, enabled, "[{0}]", () => tap.SendTapped(view), true);
                     break;
                 case Label label:
-                    var text = label.FormattedText?.ToString() ?? label.Text;
-                    if (!string.IsNullOrWhiteSpace(text))
-                        Add(text, text);
+                    if (!string.IsNullOrWhiteSpace(label.Text))
+                        Add(label.Text, label.Text);
                     break;
                 case Button button:
                     Target($"[{button.Text}]", enabled, () => ((IButtonController)button).SendClicked(), button.Text).Row = button.Parent;
@@ -309,9 +308,6 @@ namespace Devices
                     break;
                 case Picker picker:
                     Field($"picker {pickers++}: {picker.Title}: {(picker.SelectedIndex >= 0 ? picker.Items[picker.SelectedIndex] : "-")}  {{{string.Join(" | ", picker.Items)}}}", picker, enabled);
-                    break;
-                case Switch toggle:
-                    Toggle(toggle, toggle.IsToggled, () => toggle.IsToggled = !toggle.IsToggled, enabled);
                     break;
                 case CheckBox check:
                     Toggle(check, check.IsChecked, () => check.IsChecked = !check.IsChecked, enabled);
@@ -330,10 +326,7 @@ namespace Devices
                         int index = i;
                         var cell = cells[i];
                         var mark = list.SelectedItem != null && list.SelectedItem == cell.BindingContext ? " *" : "";
-                        if (cell is ViewCell viewCell)
-                            Group(viewCell.View, enabled, "  - {0}" + mark, () => list.NotifyRowTapped(index, cell));
-                        else if (cell is TextCell textCell)
-                            Target($"  - {textCell.Text}{mark}", enabled, () => list.NotifyRowTapped(index, cell), textCell.Text);
+                        Group(((ViewCell)cell).View, enabled, "  - {0}" + mark, () => list.NotifyRowTapped(index, cell));
                     }
                     break;
                 case CollectionView collection:
@@ -419,8 +412,7 @@ namespace Devices
                 return null;
             if (!views.TryGetValue(item, out var view))
             {
-                var template = collection.ItemTemplate is DataTemplateSelector selector ? selector.SelectTemplate(item, collection) : collection.ItemTemplate;
-                view = (View)template.CreateContent();
+                view = (View)collection.ItemTemplate.CreateContent();
                 view.BindingContext = item;
                 collection.AddLogicalChild(view);
                 views[item] = view;

@@ -18,8 +18,8 @@ namespace MelriVan.Views
 
         /// <summary>
         /// Creates its own view model; the two-argument overload replaces it with the caller's. The
-        /// caller awaits taskCompletion, which is set only on the success paths, after which the
-        /// page is popped.
+        /// caller awaits taskCompletion: true when the note is kept, false on back; then the page is
+        /// popped.
         /// </summary>
         public PoznamkaEdit(TaskCompletionSource<bool> taskCompletion)
         {
@@ -72,8 +72,8 @@ namespace MelriVan.Views
 
         async void OnOkButtonClicked(object sender, EventArgs e)
         {
-            // If Note is null, noteTrim is null. It equals OldNote only when OldNote is also null;
-            // otherwise the Contains calls below throw.
+            // OldNote is taken from Note when the page opens, so a null Note is an unchanged one and
+            // returns below; a note that reaches the Contains calls is never null.
             var noteTrim = ViewModel.Note?.Trim();
 
             // An unchanged note skips validation and the server call but still reports success.

@@ -1,5 +1,5 @@
 // Stand-in for Android's Dialog and AlertDialog: a shown dialog stays in WindowManager.Dialogs until one of
-// its buttons or items is clicked (device side: PerformClick) or it is cancelled (back, when cancelable).
+// its buttons is clicked (device side: PerformClick) or it is cancelled (back, when cancelable).
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -11,10 +11,6 @@ namespace Android.App
     public class Dialog
     {
         bool cancelable = true;
-
-        protected Dialog(Context context) => Context = context;
-
-        public Context Context { get; }
 
         public bool IsShowing { get; private set; }
 
@@ -56,7 +52,6 @@ namespace Android.App
 
     public enum DialogButtonType
     {
-        Neutral = -3,
         Negative = -2,
         Positive = -1
     }
@@ -65,28 +60,19 @@ namespace Android.App
     {
         readonly SortedDictionary<int, (string Text, EventHandler<DialogClickEventArgs> Handler)> buttons =
             new SortedDictionary<int, (string, EventHandler<DialogClickEventArgs>)>();
-        string[] items = new string[0];
-        EventHandler<DialogClickEventArgs> itemsHandler;
-
-        protected AlertDialog(Context context) : base(context)
-        {
-        }
 
         public string Title { get; private set; }
 
         public string Message { get; private set; }
 
-        /// <summary>Device side: the list items, then the buttons (positive first), as they are shown.</summary>
-        public IReadOnlyList<(int Which, string Text)> Choices =>
-            items.Select((text, i) => (i, text)).Concat(buttons.Reverse().Select(b => (b.Key, b.Value.Text))).ToList();
+        /// <summary>Device side: the buttons (positive first), as they are shown.</summary>
+        public IReadOnlyList<(int Which, string Text)> Choices => buttons.Reverse().Select(b => (b.Key, b.Value.Text)).ToList();
 
-        /// <summary>Device side: a click on an item (its index) or a button (DialogButtonType).</summary>
+        /// <summary>Device side: a click on a button (DialogButtonType).</summary>
         public void PerformClick(int which)
         {
             Dismiss();
-            if (which >= 0)
-                itemsHandler?.Invoke(this, new DialogClickEventArgs(which));
-            else if (buttons.TryGetValue(which, out var button))
+            if (buttons.TryGetValue(which, out var button))
                 button.Handler?.Invoke(this, new DialogClickEventArgs(which));
         }
 
@@ -94,7 +80,7 @@ namespace Android.App
         {
             readonly AlertDialog dialog;
 
-            public Builder(Context context) => dialog = new AlertDialog(context);
+            public Builder(Context context) => dialog = new AlertDialog();
 
             public Builder SetTitle(string title)
             {
@@ -111,13 +97,6 @@ namespace Android.App
             public Builder SetPositiveButton(string text, EventHandler<DialogClickEventArgs> handler) => SetButton(DialogButtonType.Positive, text, handler);
 
             public Builder SetNegativeButton(string text, EventHandler<DialogClickEventArgs> handler) => SetButton(DialogButtonType.Negative, text, handler);
-
-            public Builder SetItems(string[] items, EventHandler<DialogClickEventArgs> handler)
-            {
-                dialog.items = items;
-                dialog.itemsHandler = handler;
-                return this;
-            }
 
             public Builder SetCancelable(bool cancelable)
             {

@@ -14,8 +14,6 @@ namespace Android.Bluetooth
 
         public static BluetoothAdapter DefaultAdapter { get; } = new BluetoothAdapter();
 
-        public bool IsEnabled => true;
-
         public ICollection<BluetoothDevice> BondedDevices
         {
             get
@@ -68,8 +66,6 @@ namespace Android.Bluetooth
         MemoryStream received;
 
         internal BluetoothSocket(BluetoothPrinter printer) => this.printer = printer;
-
-        public bool IsConnected => received != null;
 
         public Stream OutputStream => received ?? throw new IOException("socket not connected");
 

@@ -23,12 +23,6 @@ namespace Android.Content
             return null;
         }
 
-        public void UnregisterReceiver(BroadcastReceiver receiver)
-        {
-            lock (receivers)
-                receivers.RemoveAll(r => r.Receiver == receiver);
-        }
-
         public void SendBroadcast(Intent intent)
         {
             List<BroadcastReceiver> matching;
@@ -52,7 +46,7 @@ namespace Android.Content
             lock (services)
                 if (!services.TryGetValue(service.Action, out binder))
                     return false;
-            new Handler(Looper.MainLooper).Post(() => conn.OnServiceConnected(new ComponentName(service.Action), binder));
+            new Handler(Looper.MainLooper).Post(() => conn.OnServiceConnected(new ComponentName(), binder));
             return true;
         }
 
@@ -89,9 +83,6 @@ namespace Android.Content
 
     public sealed class ComponentName
     {
-        internal ComponentName(string className) => ClassName = className;
-
-        public string ClassName { get; }
     }
 
     [Flags]
@@ -117,8 +108,6 @@ namespace Android.Content
         internal readonly List<string> Actions = new List<string>();
 
         public IntentFilter(string action) => Actions.Add(action);
-
-        public void AddAction(string action) => Actions.Add(action);
     }
 
     public class Intent
@@ -129,7 +118,7 @@ namespace Android.Content
 
         public Intent(string action) => Action = action;
 
-        public string Action { get; set; }
+        public string Action { get; }
 
         public Android.Net.Uri Data { get; private set; }
 

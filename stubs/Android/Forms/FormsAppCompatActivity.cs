@@ -1,6 +1,6 @@
 // Stand-in for Xamarin.Forms' Android activity (FormsAppCompatActivity): shows the application's pages with no
 // native views. It sends Appearing/Disappearing as pages come and go, forwards the back key to the shown page,
-// and answers DisplayAlert/DisplayActionSheet with AlertDialogs, as the Android platform does.
+// and answers DisplayAlert with AlertDialogs, as the Android platform does.
 using System.Collections.Generic;
 using System.Linq;
 using Android.App;
@@ -35,18 +35,6 @@ namespace Xamarin.Forms.Platform.Android
                 alert.CancelEvent += (o, e) => arguments.SetResult(false);
                 alert.Show();
             });
-            MessagingCenter.Subscribe<Page, ActionSheetArguments>(this, Page.ActionSheetSignalName, (page, arguments) =>
-            {
-                var items = arguments.Buttons?.ToArray() ?? new string[0];
-                var builder = new AlertDialog.Builder(this).SetTitle(arguments.Title).SetItems(items, (o, e) => arguments.SetResult(items[e.Which]));
-                if (arguments.Cancel != null)
-                    builder.SetPositiveButton(arguments.Cancel, (o, e) => arguments.SetResult(arguments.Cancel));
-                if (arguments.Destruction != null)
-                    builder.SetNegativeButton(arguments.Destruction, (o, e) => arguments.SetResult(arguments.Destruction));
-                var sheet = builder.Create();
-                sheet.CancelEvent += (o, e) => arguments.SetResult(null);
-                sheet.Show();
-            });
         }
 
         protected internal override void OnResume()
@@ -71,7 +59,6 @@ namespace Xamarin.Forms.Platform.Android
         protected internal override void OnDestroy()
         {
             MessagingCenter.Unsubscribe<Page, AlertArguments>(this, Page.AlertSignalName);
-            MessagingCenter.Unsubscribe<Page, ActionSheetArguments>(this, Page.ActionSheetSignalName);
             if (shown.Count > 0)
                 shown[0].SendDisappearing();
             shown.Clear();

@@ -30,8 +30,6 @@ namespace Android.OS
         /// <summary>Device side: why the app stopped, once an exception escaped on the main thread.</summary>
         public Exception Crash { get; private set; }
 
-        public Thread Thread => thread;
-
         public static Looper MyLooper() => current;
 
         /// <summary>Device side: starts the process's main thread.</summary>
@@ -160,7 +158,7 @@ namespace Android.OS
         }
     }
 
-    public class Handler : IDisposable
+    public class Handler
     {
         static readonly HashSet<Timer> pending = new HashSet<Timer>();
         readonly Looper looper;
@@ -187,10 +185,6 @@ namespace Android.OS
                 pending.Add(timer);
             timer.Change(Math.Max(0, delayMillis), Timeout.Infinite);
             return true;
-        }
-
-        public void Dispose()
-        {
         }
     }
 }

@@ -8,20 +8,11 @@ namespace Android.Runtime
     {
         public RegisterAttribute(string name)
         {
-            Name = name;
         }
 
-        public RegisterAttribute(string name, string signature, string connector) : this(name)
+        public RegisterAttribute(string name, string signature, string connector)
         {
-            Signature = signature;
-            Connector = connector;
         }
-
-        public string Name { get; }
-
-        public string Signature { get; }
-
-        public string Connector { get; }
 
         public bool DoNotGenerateAcw { get; set; }
     }
