@@ -5,11 +5,11 @@ namespace CN.Nexgo.Smartconnect {
 	[Register ("cn/nexgo/smartconnect/ISmartconnectService", "", "CN.Nexgo.Smartconnect.ISmartconnectServiceInvoker")]
 	public partial interface ISmartconnectService : global::Android.OS.IInterface, IJavaObject, IDisposable, IJavaPeerable {
 		/// <summary>
-		/// In each Register entry, the first string must match the Java method name exactly, here
-		/// with its leading capital. The second is the JNI signature, and the third names the
-		/// handler method and assembly. Changing any of them breaks the call lookup.
+		/// In each Register entry, the first string must match the Java method name exactly. The
+		/// second is the JNI signature, and the third names the handler method and assembly.
+		/// Changing any of them breaks the call lookup.
 		/// </summary>
-		[Register ("TransactionInquire", "(Ljava/lang/String;Lcn/nexgo/smartconnect/listener/IInquireResultListener;)V", "GetTransactionInquire_Ljava_lang_String_Lcn_nexgo_smartconnect_listener_IInquireResultListener_Handler:CN.Nexgo.Smartconnect.ISmartconnectServiceInvoker, MelriVan.Binding")]
+		[Register ("transactionInquire", "(Ljava/lang/String;Lcn/nexgo/smartconnect/listener/IInquireResultListener;)V", "GetTransactionInquire_Ljava_lang_String_Lcn_nexgo_smartconnect_listener_IInquireResultListener_Handler:CN.Nexgo.Smartconnect.ISmartconnectServiceInvoker, MelriVan.Binding")]
 		void TransactionInquire (string? p0, global::CN.Nexgo.Smartconnect.Listener.IInquireResultListener? p1);
 
 		/// <summary>
