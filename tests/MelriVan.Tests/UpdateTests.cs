@@ -3,7 +3,9 @@ using System.IO;
 using System.IO.Compression;
 using System.Threading;
 using Devices;
+using MelriVan.Pages.AppSettings;
 using MelriVan.Server;
+using Xamarin.Essentials;
 using Xunit;
 
 namespace MelriVan.Tests
@@ -65,11 +67,31 @@ namespace MelriVan.Tests
 
                 phone.Tap("Vyhledat aktualizace");
 
-                Assert.DoesNotContain("Na serveru je dostupná aktualizace", phone.WaitFor("Vaše verze je aktuální"));
+                var screen = phone.WaitFor("Vaše verze je aktuální");
+                Assert.DoesNotContain("Na serveru je dostupná aktualizace", screen);
+                Assert.DoesNotContain("Aktualizovat na verzi", screen);
             }
             finally
             {
                 server.Pokladna.Stav.Aktualizace.Verze = verze;
+            }
+        }
+
+        [Fact]
+        public void Installed_version_of_two_three_or_four_parts_is_shown_in_four()
+        {
+            var verze = AppInfo.VersionString;
+            try
+            {
+                foreach (var (installed, shown) in new[] { ("1.2", "1.2.0.0"), ("1.2.3", "1.2.3.0"), ("1.2.3.4", "1.2.3.4") })
+                {
+                    AppInfo.VersionString = installed;
+                    Assert.Equal(shown, new AppSettingsViewModel().AppVersion);
+                }
+            }
+            finally
+            {
+                AppInfo.VersionString = verze;
             }
         }
     }

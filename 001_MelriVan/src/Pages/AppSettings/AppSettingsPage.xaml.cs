@@ -67,9 +67,9 @@ namespace MelriVan.Pages.AppSettings
             }
             
             viewModel.GetProfilesCommand.Execute(null);
-            // This assigns the saved config object itself, which is not an instance from
-            // EnvironmentList.
-            viewModel.SelectedEnvironment = AppPropRuntime.AppConfig.Environment;
+            // The saved environment is matched by EnvironmentItem again, so the picker gets an
+            // instance from EnvironmentList.
+            viewModel.SelectedEnvironment = viewModel.EnvironmentList.Where(w => w.EnvironmentItem == AppPropRuntime.AppConfig.Environment.EnvironmentItem).FirstOrDefault();
         }
 
         async void OnProfileSelected(object sender, SelectedItemChangedEventArgs args)
@@ -122,8 +122,8 @@ namespace MelriVan.Pages.AppSettings
 
 
                             // CompareTo returns -1 only when the installed version is older. An
-                            // equal or newer installed version shows "up to date", yet the update
-                            // button stays visible in both branches.
+                            // equal or newer installed version shows "up to date" and no update
+                            // button.
                             if (currentVersion.CompareTo(serverVersion) == -1)
                             {
                                 viewModel.SearchUpdateVisible = false;
@@ -135,7 +135,7 @@ namespace MelriVan.Pages.AppSettings
                             else
                             {
                                 viewModel.SearchUpdateVisible = false;
-                                viewModel.UpdateButtonVisible = true;
+                                viewModel.UpdateButtonVisible = false;
                                 viewModel.CurrentVersionUpdatedVisible = true;
                                 viewModel.NewVersionAvailableVisible = false;
                                 viewModel.ServerAppVersion = serverVersion.ToString();

@@ -142,9 +142,10 @@ namespace MelriVan.Pages.AppSettings
 
             #region appVersion
             string[] partsOfVersionName = VersionTracking.CurrentVersion?.Split('.');
-            if (partsOfVersionName != null && partsOfVersionName.Length == 3)
+            if (partsOfVersionName != null && partsOfVersionName.Length >= 2 && partsOfVersionName.Length <= 4)
             {
-                AppVersion = VersionTracking.CurrentVersion + ".0"; }
+                // Filled up to four parts, e.g. "1.2" gives "1.2.0.0" and "1.2.3.4" stays.
+                AppVersion = VersionTracking.CurrentVersion + string.Concat(Enumerable.Repeat(".0", 4 - partsOfVersionName.Length)); }
                 else{
                         AppVersion = "0.0.0.0";
                     }
