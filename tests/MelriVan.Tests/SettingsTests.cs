@@ -1,6 +1,13 @@
+using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Threading;
+using System.Threading.Tasks;
+using MelriVan.Reports;
+using MelriVan.Services;
+using MelriVan.Services.Interface;
+using Xamarin.Forms.Internals;
 using Xunit;
 
 namespace MelriVan.Tests
@@ -157,6 +164,58 @@ namespace MelriVan.Tests
             phone.Tap("Vytisknout účtenku");
             phone.WaitFor("Účtenka byla odeslána na tiskárnu");
             Assert.False(Directory.Exists(phone.PrinterFolder) && Directory.GetFiles(phone.PrinterFolder).Length > 0);
+        }
+
+        /// <summary>The phone's printer for PrintDocumentDroidEx run here: keeps the ESC/POS raster it receives.</summary>
+        sealed class Printer : IPrintService
+        {
+            public byte[] Raster;
+            public IList<string> GetDevices() => new[] { "BT Printer" };
+            public Task Print(string deviceName, string text) => throw new NotSupportedException();
+            public Task Print(string deviceName, byte[] buffer) { Raster = buffer; return Task.CompletedTask; }
+            public void Store(byte[] data) { }
+        }
+
+        /// <summary>Prints a report of these regions (576 px, the data offset 1 of the app's callers); returns the raster.</summary>
+        static byte[] Print(string regions, List<object[]> data = null, int left = 0)
+        {
+            var model = (ReportJsonModel)JSONHelper.NetDeserialize(
+                "{\"ReportType\":1,\"ReportWidthPx\":576,\"DsRTColumn\":0,\"DefaultFont\":{\"Size\":24},\"Regions\":" + regions + "}", typeof(ReportJsonModel));
+            model.PreInitialize();
+            var report = new ReportItem { PrinterName = "BT Printer", Margins = new ReportMargins { LeftUM = left }, ReportModel = model };
+            var printer = new Printer();
+            DependencyResolver.ResolveUsing(type => type == typeof(IPrintService) ? printer : null);
+            try
+            {
+                Assert.Null(ReportEngine.Print(report, data, 1, null).Result);
+            }
+            finally
+            {
+                DependencyResolver.ResolveUsing((Func<Type, object[], object>)null);
+            }
+            return printer.Raster;
+        }
+
+        [Fact]
+        public void Printout_rows_without_data_take_their_height_enable_columns_follow_the_data_offset_and_centred_text_the_margins()
+        {
+            // A row enabled by a value is left out with no data row; a row cut short by a bound cell keeps the
+            // height of what it drew; the enable column is counted from the data offset like cell columns.
+            var printed = Print(@"[{""Rows"":[{""DsEnableColumn"":1,""DsEnableValue"":5,""Cells"":[{""Value"":""Skryto""}]},
+                                               {""Cells"":[{""Value"":""Stůl 1""},{""DsColumn"":1}]},{""Cells"":[{""Value"":""Obsluha""}]}]},
+                                   {""DsRTValue"":1,""Rows"":[{""DsEnableColumn"":1,""DsEnableValue"":5,""Cells"":[{""Value"":""Pivo""}]}]}]",
+                new List<object[]> { new object[] { 9, 1, 5 } });
+            var expected = Print(@"[{""Rows"":[{""Cells"":[{""Value"":""Stůl 1""}]},{""Cells"":[{""Value"":""Obsluha""}]}]},
+                                    {""DsRTValue"":1,""Rows"":[{""Cells"":[{""Value"":""Pivo""}]}]}]",
+                new List<object[]> { new object[] { 9, 1, 5 } });
+            Assert.Equal(expected, printed);
+
+            // Centred in the band from the left margin 100 to 576: around 338.
+            var raster = Print(@"[{""Rows"":[{""Cells"":[{""Value"":""Děkujeme za návštěvu"",""CellAlign"":1,""ContentAlign"":1}]}]}]", left: 100);
+            int widthBytes = raster[6] + raster[7] * 256, height = raster[8] + raster[9] * 256;
+            var ink = Enumerable.Range(0, widthBytes * 8)
+                .Where(x => Enumerable.Range(0, height).Any(y => (raster[10 + y * widthBytes + x / 8] & (0x80 >> (x % 8))) != 0)).ToList();
+            Assert.InRange((ink.First() + ink.Last()) / 2, 334, 342);
         }
     }
 }

@@ -147,9 +147,9 @@ namespace MelriVan.Reports
                 //Filter managment
                 if (aRow.DsEnableColumn != null && aRow.DsEnableValue != null)
                 {
-                    // Unlike cell lookups, this index does not add dataOffset, and the cast
-                    // requires the stored value to be a boxed int.
-                    if (aRow.DsEnableColumn == null || aRow.DsEnableValue == null || (int)dataRow[(int)aRow.DsEnableColumn] != (int)aRow.DsEnableValue)
+                    // Like cell lookups, this index adds dataOffset, and the cast requires the
+                    // stored value to be a boxed int; with no data row the row is not drawn.
+                    if (aRow.DsEnableColumn == null || aRow.DsEnableValue == null || dataRow == null || (int)dataRow[(int)aRow.DsEnableColumn + dataOffset] != (int)aRow.DsEnableValue)
                     {
                         continue;
                     }
@@ -193,9 +193,9 @@ namespace MelriVan.Reports
                             {
                                 if (dataRow == null)
                                 {
-                                    // A bound cell with no data row abandons the whole row,
-                                    // including the height advance at the end.
-                                    return;
+                                    // A bound cell with no data row ends the row; what the
+                                    // earlier cells drew still advances top at the end.
+                                    break;
                                 }
                                 // Column indexes in the model are relative; dataOffset shifts them
                                 // into the data row.
