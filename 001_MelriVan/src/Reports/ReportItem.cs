@@ -86,6 +86,7 @@ namespace MelriVan.Reports
             int logoMaxWidth;
             float resizeScale;
             SKImage tmpLogo;
+            SKBitmap tmpLogoBitmap;
             SKBitmap tmpLogoResize;
 
             // Logo is cleared first, so it stays null when there is no model, no session or no
@@ -108,7 +109,9 @@ namespace MelriVan.Reports
                     // Scales both sides by the same factor to keep the aspect ratio, e.g. 800 by
                     // 400 into 536 gives 536 by 268.
                     resizeScale = (float)logoMaxWidth / (float)tmpLogo.Width;
-                    tmpLogoResize = SKBitmap.FromImage(tmpLogo).Resize(new SKImageInfo((int)(tmpLogo.Width * resizeScale), (int)(tmpLogo.Height * resizeScale), SKColorType.Gray8), SKFilterQuality.High);
+                    tmpLogoBitmap = SKBitmap.FromImage(tmpLogo);
+                    tmpLogoResize = tmpLogoBitmap.Resize(new SKImageInfo((int)(tmpLogo.Width * resizeScale), (int)(tmpLogo.Height * resizeScale), SKColorType.Gray8), SKFilterQuality.High);
+                    tmpLogoBitmap.Dispose();
                     Logo = SKImage.FromBitmap(tmpLogoResize);
                     tmpLogoResize.Dispose();
                 }
