@@ -76,7 +76,16 @@ namespace MelriVan.Reports
             // Pro test ulozeni
             System.IO.MemoryStream stream = new System.IO.MemoryStream();
             // The PNG is encoded into a memory stream that is not used afterwards.
-            SkiaSharp.SKImage.FromBitmap(BitmapPrint).Encode(SkiaSharp.SKEncodedImageFormat.Png, 100).SaveTo(stream);
+            using (var image = SkiaSharp.SKImage.FromBitmap(BitmapPrint))
+            using (var png = image.Encode(SkiaSharp.SKEncodedImageFormat.Png, 100))
+            {
+                png.SaveTo(stream);
+            }
+            // The native bitmaps, canvas and paint are released once the raster data is made.
+            BitmapPrint.Dispose();
+            RptCanvas.Dispose();
+            RptBitmap.Dispose();
+            PenBlack.Dispose();
             // Client print
             await DependencyService.Resolve<IPrintService>().Print(RptItem.PrinterName, DataPrinterRawStr);
             #endregion
