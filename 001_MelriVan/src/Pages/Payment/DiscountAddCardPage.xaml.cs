@@ -19,8 +19,9 @@ namespace MelriVan.Pages.Payment
         /// </summary>
         public AddEanViewModel ViewModel { get; private set; }
         /// <summary>
-        /// Owned by the opener and completed exactly once per page; a second SetResult on the same
-        /// source throws InvalidOperationException.
+        /// Owned by the opener and completed once per page: the first of Add, Back or a scan
+        /// completes it and closes the page, a later one (a second tap, a scan while the page is
+        /// closing) does nothing.
         /// </summary>
         private TaskCompletionSource<bool> taskCompletion;
 
@@ -51,12 +52,16 @@ namespace MelriVan.Pages.Payment
 
         private async void EANReceived(object sender, BarCodeReceiver.BarCodeReceivedEventArgs e)
         {
+            // A scan while the page is closing leaves the Ean the opener is about to read.
+            if (taskCompletion.Task.IsCompleted)
+                return;
             EanEntry.Unfocus();
-            // Ean is set before the pop, so the value is in place by the time the opener resumes
-            // on the true result.
+            // Ean is set before the task completes, so the value is in place by the time the
+            // opener resumes on the true result.
             ViewModel.Ean = e.EAN.ToString();
+            if (!taskCompletion.TrySetResult(true))
+                return;
             await Navigation.PopModalAsync();
-            taskCompletion.SetResult(true);
         }
 
         private async void ScanEanButton_Clicked(object sender, EventArgs e)
@@ -70,8 +75,9 @@ namespace MelriVan.Pages.Payment
                     // A null result means the camera scan ended without a code; the page then
                     // stays open.
                     ViewModel.Ean = scanResult.Text.Trim();
+                    if (!taskCompletion.TrySetResult(true))
+                        return;
                     await Navigation.PopModalAsync();
-                    taskCompletion.SetResult(true);
                 }
             }
             catch (Exception ex)
@@ -87,21 +93,24 @@ namespace MelriVan.Pages.Payment
                 ViewModel.Ean = result.Text;
             }
 
+            if (!taskCompletion.TrySetResult(true))
+                return;
             await Navigation.PopModalAsync();
-            taskCompletion.SetResult(true);
         }
 
         private async void BackButton_Clicked(object sender, EventArgs e)
         {
-            await Navigation.PopModalAsync();
             // False tells the opener the card was not added.
-            taskCompletion.SetResult(false);
+            if (!taskCompletion.TrySetResult(false))
+                return;
+            await Navigation.PopModalAsync();
         }
 
         private async void AddButton_Clicked(object sender, EventArgs e)
         {
+            if (!taskCompletion.TrySetResult(true))
+                return;
             await Navigation.PopModalAsync();
-            taskCompletion.SetResult(true);
         }
     }
 }
