@@ -117,8 +117,11 @@ namespace MelriVan.Tests
             Assert.Contains("[PaymentPage]", screen);
         }
 
-        [Fact]
-        public void Card_part_of_a_tendered_amount_with_tip_is_approved_by_the_terminal()
+        [Theory]
+        [InlineData(300, 200)]
+        // mostly cash: the card part is smaller than the tip of 81
+        [InlineData(450, 50)]
+        public void Card_part_of_a_tendered_amount_with_tip_is_approved_by_the_terminal(int cash, int card)
         {
             using var waiter = new Waiter();
             var phone = waiter.Phone;
@@ -129,15 +132,33 @@ namespace MelriVan.Tests
             Assert.Contains("entry 3: 419.00", phone.Screen());
             phone.Type(3, "500");
             Assert.Contains("entry 4: 500.00", phone.Screen());
-            phone.Type(4, "300");
-            Assert.Contains("entry 5: 200.00", phone.Screen());
+            phone.Type(4, cash.ToString());
+            Assert.Contains($"entry 5: {card}.00", phone.Screen());
             phone.Tap("S účtenkou");
             phone.Tap("Platba na místě bez účtenky");
             Assert.Contains("Platba kartou úspěšně provedena", phone.WaitFor("Platba provedena"));
 
             var doklad = waiter.Server.Pokladna.Stav.Platby.Last();
-            Assert.Equal((419m, 300m, 200m, 81m), (doklad.Castka, doklad.Hotovost, doklad.Karta, doklad.Spropitne));
+            Assert.Equal((419m, (decimal)cash, (decimal)card, 81m), (doklad.Castka, doklad.Hotovost, doklad.Karta, doklad.Spropitne));
             Assert.False(Directory.Exists(phone.PrinterFolder) && Directory.EnumerateFiles(phone.PrinterFolder).Any());
+        }
+
+        [Fact]
+        public void Card_page_closes_once_when_its_button_is_tapped_twice()
+        {
+            using var waiter = new Waiter();
+            var phone = waiter.Phone;
+            OpenPayment(waiter);
+
+            phone.Tap("Přidat");
+            phone.Tap("Zpět", 2);
+            Assert.Contains("entry 2: 419.00", phone.Screen());
+            phone.Tap("Přidat");
+            phone.Type(0, "8590000000039");
+            phone.Tap("Přidat", 2);
+            var screen = phone.WaitFor("Slevová karta 10%");
+            Assert.Contains("[PaymentPage]", screen);
+            Assert.Contains("entry 2: 377.00", screen);
         }
 
         [Fact]

@@ -544,10 +544,13 @@ namespace MelriVan.Pages.Payment
                 // A fresh completion source is created per card payment; cardPaymentProgress
                 // completes it when the terminal reports PaymentOk or PaymentError.
                 taskCompletion = new TaskCompletionSource<bool>();
+                // The tip goes to the card only when the card part is larger than it; a card part
+                // of a mostly cash payment is charged without tip.
+                decimal spropitneKartou = requestDokoncovaniPlatby.platbaKarta > requestDokoncovaniPlatby.dyskoCiste ? requestDokoncovaniPlatby.dyskoCiste : 0;
                 MessagingCenter.Send<CardPaymentRequestMessage>(new CardPaymentRequestMessage
                 {
-                    Amount = (double)(requestDokoncovaniPlatby.platbaKarta - requestDokoncovaniPlatby.dyskoCiste),
-                    TipAmount = (double)requestDokoncovaniPlatby.dyskoCiste
+                    Amount = (double)(requestDokoncovaniPlatby.platbaKarta - spropitneKartou),
+                    TipAmount = (double)spropitneKartou
                 }, "CardPaymentRequestMessage");
                 // Waits until a PaymentOk or PaymentError message arrives; other progress messages
                 // only update BusyText, so without a final message this await never returns.
