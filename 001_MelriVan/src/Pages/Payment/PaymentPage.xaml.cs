@@ -49,7 +49,7 @@ namespace MelriVan.Pages.Payment
             }
             else if (ClientCoreBase.This.CisnikAppSessionInfo.PlatbaUctenkaTisk == Models.Network.Contracts.JXCisnikSessionInfo.PlatbaUctenkaTiskEnum.UctenkyTiskZakazat)
             {
-                viewModel.NetisknoutUctenku = false; viewModel.TiskUctenkyVisible = false;
+                viewModel.NetisknoutUctenku = true; viewModel.TiskUctenkyVisible = false;
             }
             else
             {

@@ -144,6 +144,7 @@ namespace MelriVan.Pages.Payment
             {
                 SetProperty(ref _kUhrade, value);
                 OnPropertyChanged("Vratit");
+                OnPropertyChanged("VratitColor");
             }
         }
 
@@ -279,6 +280,7 @@ namespace MelriVan.Pages.Payment
             {
                 SetProperty(ref _platba, value);
                 OnPropertyChanged("Vratit");
+                OnPropertyChanged("VratitColor");
             }
         }
 
@@ -733,12 +735,13 @@ namespace MelriVan.Pages.Payment
             else
             {
                 // CastkaSlevyStul is a negative amount; if its size is above the undiscounted
-                // price, the amount due is set to zero. Example: discounts -120 on a 100 bill give
-                // KUhrade 0.
+                // price, the amount due and the amount to pay are set to zero. Example: discounts
+                // -120 on a 100 bill give KUhrade 0.
                 if ((-1 * result.CastkaSlevyStul) > result.CastkaBezSlev)
                 {
                     _toastService.ShowAlert("Slevy na účtu jsou větší než hrazená částka.");
                     KUhrade = 0;
+                    Uhrada = KUhrade;
                 }
                 else
                 {

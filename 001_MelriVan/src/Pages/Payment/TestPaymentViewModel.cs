@@ -45,9 +45,8 @@ namespace MelriVan.Pages.Payment
 
         private void paymentProgress(CardPaymentProgressMessage progressMessage)
         {
-            // "hh" is the 12-hour clock with no AM/PM marker, so 14:05:09 and 02:05:09 both show
-            // as "02:05:09".
-            var progressString = DateTime.Now.ToString("hh:mm:ss") + " ";
+            // "HH" is the 24-hour clock, so 14:05:09 and 02:05:09 show as they are.
+            var progressString = DateTime.Now.ToString("HH:mm:ss") + " ";
 
             switch (progressMessage.ProgressType)
             {
