@@ -96,7 +96,7 @@ namespace MelriVan.Services
         {
             if (vytvoritStulRequest == null)
             {
-                throw new ArgumentNullException(vytvoritStulRequest.GetType().Name);
+                throw new ArgumentNullException(nameof(vytvoritStulRequest));
             }
 
             VytvoritStulResponse result = new VytvoritStulResponse();
@@ -199,7 +199,7 @@ namespace MelriVan.Services
         {
             if (otevritStulRequest == null)
             {
-                throw new ArgumentNullException(otevritStulRequest.GetType().Name);
+                throw new ArgumentNullException(nameof(otevritStulRequest));
             }
 
             OtevritStulResponse result = new OtevritStulResponse();
@@ -300,7 +300,7 @@ namespace MelriVan.Services
 
             if (dokoncitObjednavkuRequest == null)
             {
-                throw new ArgumentNullException(dokoncitObjednavkuRequest.GetType().Name);
+                throw new ArgumentNullException(nameof(dokoncitObjednavkuRequest));
             }
 
             var response = await ClientCore.This.NetworkClient.DCRequestResponse(
@@ -329,7 +329,7 @@ namespace MelriVan.Services
 
             if (zrusitObjednavkuRequest == null)
             {
-                throw new ArgumentNullException(zrusitObjednavkuRequest.GetType().Name);
+                throw new ArgumentNullException(nameof(zrusitObjednavkuRequest));
             }
 
             var response = await ClientCore.This.NetworkClient.DCRequestResponse(
@@ -356,7 +356,7 @@ namespace MelriVan.Services
         {
             if (zmenitPoznamkuRequest == null)
             {
-                throw new ArgumentNullException(zmenitPoznamkuRequest.GetType().Name);
+                throw new ArgumentNullException(nameof(zmenitPoznamkuRequest));
             }
 
             ZmenitPoznamkuResponse result = new ZmenitPoznamkuResponse();
@@ -378,10 +378,11 @@ namespace MelriVan.Services
                 );
 
             // The methods in this class check failure in two ways, by State != OK or by
-            // AppException != null. In this branch the alert reads AppException.
+            // AppException != null. In this branch the alert reads AppException, which a failure
+            // can arrive without.
             if (response.State != ResponseStateEnum.OK)
             {
-                await _toastService.ShowAlert(response.AppException.GetAllMessages());
+                await _toastService.ShowAlert(response.AppException?.GetAllMessages());
                 result.IsSuccess = false;
                 return result;
             }
@@ -401,7 +402,7 @@ namespace MelriVan.Services
 
             if (requestPlatba == null)
             {
-                throw new ArgumentNullException(requestPlatba.GetType().Name);
+                throw new ArgumentNullException(nameof(requestPlatba));
             }
 
             var response = await ClientCore.This.NetworkClient.DCRequestResponse(
@@ -430,7 +431,7 @@ namespace MelriVan.Services
 
             if (zruseniPlatbyRequest == null)
             {
-                throw new ArgumentNullException(zruseniPlatbyRequest.GetType().Name);
+                throw new ArgumentNullException(nameof(zruseniPlatbyRequest));
             }
 
             // Passing null as the result type means no response body is converted. Only the
@@ -463,7 +464,7 @@ namespace MelriVan.Services
         {
             if (dokonceniPlatbyRequest == null)
             {
-                throw new ArgumentNullException(dokonceniPlatbyRequest.GetType().Name);
+                throw new ArgumentNullException(nameof(dokonceniPlatbyRequest));
             }
 
             var result = new DokonceniPlatbyResponse();
@@ -479,7 +480,7 @@ namespace MelriVan.Services
             if (response.State != ResponseStateEnum.OK)
             {
 
-                await _toastService.ShowAlert(response.AppException.GetAllMessages());
+                await _toastService.ShowAlert(response.AppException?.GetAllMessages());
                 result.IsSuccess = false;
                 return result;
             }
@@ -503,7 +504,7 @@ namespace MelriVan.Services
 
             if (platbaStornovatDokladRequest == null)
             {
-                throw new ArgumentNullException(platbaStornovatDokladRequest.GetType().Name);
+                throw new ArgumentNullException(nameof(platbaStornovatDokladRequest));
             }
 
             string aqrq = "idprovozovna=" + platbaStornovatDokladRequest.IdProvozovna + "&idstul=" + platbaStornovatDokladRequest.IdStul + "&idstulop=" + platbaStornovatDokladRequest.IdStulOp;
@@ -518,7 +519,7 @@ namespace MelriVan.Services
 
             if (response.State != ResponseStateEnum.OK)
             {
-                await _toastService.ShowAlert("Účtenku se nepodařilo stonovat" + Environment.NewLine + response.AppException.GetAllMessages());
+                await _toastService.ShowAlert("Účtenku se nepodařilo stonovat" + Environment.NewLine + response.AppException?.GetAllMessages());
                 result.IsSuccess = false;
                 return result;
             }
@@ -533,7 +534,7 @@ namespace MelriVan.Services
         {
             if (aplikovatSlevuRequest == null)
             {
-                throw new ArgumentNullException(aplikovatSlevuRequest.GetType().Name);
+                throw new ArgumentNullException(nameof(aplikovatSlevuRequest));
             }
 
             var result = new AplikovatSlevuResponse();
@@ -583,7 +584,7 @@ namespace MelriVan.Services
 
             if (response.State != ResponseStateEnum.OK)
             {
-                await _toastService.ShowAlert(response.AppException.GetAllMessages());
+                await _toastService.ShowAlert(response.AppException?.GetAllMessages());
                 result.IsSuccess = false;
                 return result;
             }
@@ -601,7 +602,7 @@ namespace MelriVan.Services
         {
             if (platbaUplatnitBodyRequest == null)
             {
-                throw new ArgumentNullException(platbaUplatnitBodyRequest.GetType().Name);
+                throw new ArgumentNullException(nameof(platbaUplatnitBodyRequest));
             }
             var result = new PlatbaUplatnitBodyResponse();
 
@@ -635,7 +636,7 @@ namespace MelriVan.Services
 
             if (response.State != ResponseStateEnum.OK)
             {
-                await _toastService.ShowAlert(response.AppException.GetAllMessages());
+                await _toastService.ShowAlert(response.AppException?.GetAllMessages());
                 result.IsSuccess = false;
                 return result;
             }
@@ -651,7 +652,7 @@ namespace MelriVan.Services
 
             if (nahledUctenkyRequest == null)
             {
-                throw new ArgumentNullException(nahledUctenkyRequest.GetType().Name);
+                throw new ArgumentNullException(nameof(nahledUctenkyRequest));
             }
 
             var response = await ClientCore.This.NetworkClient.DCRequestResponse(
@@ -663,10 +664,10 @@ namespace MelriVan.Services
 
             if (response.State != ResponseStateEnum.OK)
             {
-                await _toastService.ShowAlert(response.AppException.GetAllMessages());
-                // IsSuccess is true even when the server reports an error. Callers rely on the
-                // alert shown here, and PrintWhere keeps its default value.
-                result.IsSuccess = true;
+                await _toastService.ShowAlert(response.AppException?.GetAllMessages());
+                // The alert has shown the server's error, so callers only stop; PrintWhere keeps
+                // its default value.
+                result.IsSuccess = false;
                 return result;
             }
             else
@@ -687,7 +688,7 @@ namespace MelriVan.Services
 
             if (uctenkaOpakovanyTiskRequest == null)
             {
-                throw new ArgumentNullException(uctenkaOpakovanyTiskRequest.GetType().Name);
+                throw new ArgumentNullException(nameof(uctenkaOpakovanyTiskRequest));
             }
 
             string aqrq = "idstul=" + uctenkaOpakovanyTiskRequest.IdStul + "&idstulop=" + uctenkaOpakovanyTiskRequest.IdStulOp;
@@ -701,10 +702,10 @@ namespace MelriVan.Services
 
             if (response.State != ResponseStateEnum.OK)
             {
-                await _toastService.ShowAlert(response.AppException.GetAllMessages());
-                // As with the preview, a failed reprint still reports success after the alert, and
+                await _toastService.ShowAlert(response.AppException?.GetAllMessages());
+                // As with the preview, a failed reprint reports failure after the alert, and
                 // PrintData stays unset.
-                result.IsSuccess = true;
+                result.IsSuccess = false;
                 return result;
             }
             else
@@ -728,7 +729,7 @@ namespace MelriVan.Services
 
             if (presaditRozdelitRequest == null)
             {
-                throw new ArgumentNullException(presaditRozdelitRequest.GetType().Name);
+                throw new ArgumentNullException(nameof(presaditRozdelitRequest));
             }
 
             var response = await ClientCore.This.NetworkClient.DCRequestResponse(
@@ -757,7 +758,7 @@ namespace MelriVan.Services
 
             if (getKuponInfoRequest == null)
             {
-                throw new ArgumentNullException(getKuponInfoRequest.GetType().Name);
+                throw new ArgumentNullException(nameof(getKuponInfoRequest));
             }
 
             var response = await ClientCore.This.NetworkClient.DCRequestResponse(
@@ -774,14 +775,14 @@ namespace MelriVan.Services
                 result.Typ = "U"; // unknown
                 // Severity state 41 is reported as a card that is not registered. Any other
                 // failure shows the full server messages.
-                if (response.AppException.SeverityState == 41)
+                if (response.AppException?.SeverityState == 41)
                 {
                     result.Error = "Karta není v systému evidovaná";
                 }
                 else
                 {
                     result.Error = "Nepodařilo se načíst informace o kartě" + Environment.NewLine +
-                        response.AppException.GetAllMessages();
+                        response.AppException?.GetAllMessages();
                 }
                 result.IsSuccess = false;
                 return result;
@@ -837,18 +838,18 @@ namespace MelriVan.Services
 
             if (kuponAktivovatRequest == null)
             {
-                throw new ArgumentNullException(kuponAktivovatRequest.GetType().Name);
+                throw new ArgumentNullException(nameof(kuponAktivovatRequest));
             }
 
             var response = await ClientCore.This.NetworkClient.DCRequestResponse(
                 MessageRequestTypeEnum.App_Pokladna_Kupon_Aktivovat,
                 MessageRequestOpTypeEnum.Select,
                 MessageContentTypeEnum.QueryString,
-                "idkupon=" + kuponAktivovatRequest.IdKupon + "&email=" + kuponAktivovatRequest.Email,
+                "idkupon=" + kuponAktivovatRequest.IdKupon + "&email=" + HttpUtility.UrlEncode(kuponAktivovatRequest.Email),
                 null);
             if (response.State != ResponseStateEnum.OK)
             {
-                await _toastService.ShowAlert("Nepodařilo se vytvořit aktivaci" + Environment.NewLine + response.AppException.GetAllMessages());
+                await _toastService.ShowAlert("Nepodařilo se vytvořit aktivaci" + Environment.NewLine + response.AppException?.GetAllMessages());
                 result.IsSuccess = false;
                 return result;
             }
@@ -863,7 +864,7 @@ namespace MelriVan.Services
 
             if (getUctenkaInfoRequest == null)
             {
-                throw new ArgumentNullException(getUctenkaInfoRequest.GetType().Name);
+                throw new ArgumentNullException(nameof(getUctenkaInfoRequest));
             }
 
             string aqrq = "idprovozovna=" + getUctenkaInfoRequest.IdProvozovna +
@@ -932,7 +933,7 @@ namespace MelriVan.Services
         {
             if (getHistoriePlatebRequest == null)
             {
-                throw new ArgumentNullException(getHistoriePlatebRequest.GetType().Name);
+                throw new ArgumentNullException(nameof(getHistoriePlatebRequest));
             }
             var result = new GetHistoriePlatebResponse();
             result.PaymentHistoryList = new List<PaymentHistoryItem>();
@@ -949,7 +950,7 @@ namespace MelriVan.Services
 
             if (response.State != ResponseStateEnum.OK)
             {
-                await _toastService.ShowAlert("Nepodařilo se načíst platby. Chyba: " + response.AppException.GetAllMessages());
+                await _toastService.ShowAlert("Nepodařilo se načíst platby. Chyba: " + response.AppException?.GetAllMessages());
                 result.IsSuccess = false;
                 return result;
             }
@@ -982,7 +983,7 @@ namespace MelriVan.Services
         {
             if (ulozitNastaveniRequest == null)
             {
-                throw new ArgumentNullException(ulozitNastaveniRequest.GetType().Name);
+                throw new ArgumentNullException(nameof(ulozitNastaveniRequest));
             }
             var result = new UlozitNastaveniResponse();
 
@@ -1032,7 +1033,7 @@ namespace MelriVan.Services
         {
             if (getPrintersRequest == null)
             {
-                throw new ArgumentNullException(getPrintersRequest.GetType().Name);
+                throw new ArgumentNullException(nameof(getPrintersRequest));
             }
             var result = new GetPrintersResponse();
 
@@ -1045,7 +1046,7 @@ namespace MelriVan.Services
 
             if (response.State != ResponseStateEnum.OK)
             {
-                await _toastService.ShowAlert(response.AppException.GetAllMessages());
+                await _toastService.ShowAlert(response.AppException?.GetAllMessages());
                 result.IsSuccess = false;
                 return result;
             }
@@ -1072,7 +1073,7 @@ namespace MelriVan.Services
         {
             if (getReportParamsRequest == null)
             {
-                throw new ArgumentNullException(getReportParamsRequest.GetType().Name);
+                throw new ArgumentNullException(nameof(getReportParamsRequest));
             }
             var result = new GetReportParamsResponse();
 
@@ -1085,7 +1086,7 @@ namespace MelriVan.Services
 
             if (response.State != ResponseStateEnum.OK)
             {
-                await _toastService.ShowAlert(response.AppException.GetAllMessages());
+                await _toastService.ShowAlert(response.AppException?.GetAllMessages());
                 result.IsSuccess = false;
                 return result;
             }
@@ -1101,7 +1102,7 @@ namespace MelriVan.Services
         {
             if (setReportParamsRequest == null)
             {
-                throw new ArgumentNullException(setReportParamsRequest.GetType().Name);
+                throw new ArgumentNullException(nameof(setReportParamsRequest));
             }
             var result = new SetReportParamsResponse();
 
@@ -1115,7 +1116,7 @@ namespace MelriVan.Services
 
             if (response.State != ResponseStateEnum.OK)
             {
-                await _toastService.ShowAlert(response.AppException.GetAllMessages());
+                await _toastService.ShowAlert(response.AppException?.GetAllMessages());
                 result.IsSuccess = false;
                 return result;
             }
