@@ -144,6 +144,7 @@ namespace MelriVan.Pages.Payment
             {
                 SetProperty(ref _kUhrade, value);
                 OnPropertyChanged("Vratit");
+                OnPropertyChanged("VratitColor");
             }
         }
 
@@ -279,6 +280,7 @@ namespace MelriVan.Pages.Payment
             {
                 SetProperty(ref _platba, value);
                 OnPropertyChanged("Vratit");
+                OnPropertyChanged("VratitColor");
             }
         }
 
@@ -544,10 +546,13 @@ namespace MelriVan.Pages.Payment
                 // A fresh completion source is created per card payment; cardPaymentProgress
                 // completes it when the terminal reports PaymentOk or PaymentError.
                 taskCompletion = new TaskCompletionSource<bool>();
+                // The tip goes to the card only when the card part is larger than it; a card part
+                // of a mostly cash payment is charged without tip.
+                decimal spropitneKartou = requestDokoncovaniPlatby.platbaKarta > requestDokoncovaniPlatby.dyskoCiste ? requestDokoncovaniPlatby.dyskoCiste : 0;
                 MessagingCenter.Send<CardPaymentRequestMessage>(new CardPaymentRequestMessage
                 {
-                    Amount = (double)(requestDokoncovaniPlatby.platbaKarta - requestDokoncovaniPlatby.dyskoCiste),
-                    TipAmount = (double)requestDokoncovaniPlatby.dyskoCiste
+                    Amount = (double)(requestDokoncovaniPlatby.platbaKarta - spropitneKartou),
+                    TipAmount = (double)spropitneKartou
                 }, "CardPaymentRequestMessage");
                 // Waits until a PaymentOk or PaymentError message arrives; other progress messages
                 // only update BusyText, so without a final message this await never returns.
@@ -730,12 +735,13 @@ namespace MelriVan.Pages.Payment
             else
             {
                 // CastkaSlevyStul is a negative amount; if its size is above the undiscounted
-                // price, the amount due is set to zero. Example: discounts -120 on a 100 bill give
-                // KUhrade 0.
+                // price, the amount due and the amount to pay are set to zero. Example: discounts
+                // -120 on a 100 bill give KUhrade 0.
                 if ((-1 * result.CastkaSlevyStul) > result.CastkaBezSlev)
                 {
                     _toastService.ShowAlert("Slevy na účtu jsou větší než hrazená částka.");
                     KUhrade = 0;
+                    Uhrada = KUhrade;
                 }
                 else
                 {
