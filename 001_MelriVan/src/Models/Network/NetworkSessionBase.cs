@@ -26,10 +26,10 @@ namespace MelriVan.Models.Network
         public DateTime CreateDate { get; } = DateTime.Now;
 
         /// <summary>
-        /// Pending requests keyed by request id. Created lazily by the first DCRequestResponse, so
-        /// it is null until a request has been sent.
+        /// Pending requests keyed by request id. Created with the session, so concurrent first
+        /// requests share one dictionary.
         /// </summary>
-        private ConcurrentDictionary<Guid, RequestResponseCacheItem> DCRequestResponseCache { get; set; }
+        private ConcurrentDictionary<Guid, RequestResponseCacheItem> DCRequestResponseCache { get; set; } = new ConcurrentDictionary<Guid, RequestResponseCacheItem>();
 
         internal byte[] ReceiveBuffer { get; set; }
         public DateTime LastConnectSince { get; set; }
