@@ -1,5 +1,8 @@
 using System.Threading;
+using System.Threading.Tasks;
 using Devices;
+using MelriVan.Models.Network;
+using MelriVan.Server;
 using Xunit;
 
 namespace MelriVan.Tests
@@ -65,6 +68,18 @@ namespace MelriVan.Tests
             var login = waiter.Phone.Screen();
             Assert.Contains("[LoginByPinTabPage]", login);
             Assert.DoesNotContain("(busy)", login);
+        }
+
+        [Fact]
+        public async Task Closing_the_connection_ends_a_request_still_awaiting_its_answer_with_an_error()
+        {
+            using var server = PosServer.Start(0);
+            var session = await ClientSession.LogIn(server);
+
+            var pending = session.Send(MessageRequestTypeEnum.App_Pokladna_StulDetailNahledUctenky, "idstul=1");
+            session.Dispose();
+
+            Assert.NotNull((await pending).AppException);
         }
     }
 }

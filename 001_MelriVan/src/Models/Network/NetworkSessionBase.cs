@@ -129,6 +129,12 @@ namespace MelriVan.Models.Network
                 //already disconnected...so dont care
                 KeepAliveTimer?.Change(-1, -1);
 
+                // Requests still awaiting a response get none on a closed connection, so each
+                // completes with an error instead of leaving its caller waiting.
+                foreach (var uidRequest in DCRequestResponseCache.Keys)
+                    if (DCRequestResponseCache.TryRemove(uidRequest, out RequestResponseCacheItem cacheItem))
+                        cacheItem.SetComplete(MessageReceived.CreateAExResp(new AppException("Spojení se serverem bylo přerušeno")));
+
             }
         }
 
@@ -451,7 +457,8 @@ namespace MelriVan.Models.Network
                 return MessageReceived.CreateAExResp(aex);
             }
 
-            // There is no timeout here. The task completes only when a matching Response arrives.
+            // There is no timeout here. The task completes when a matching Response arrives or,
+            // with an error, when the connection closes.
             MessageReceived msgReceived = await itemResponseCache.TCS.Task;
             return msgReceived;
         }
