@@ -440,9 +440,12 @@ namespace MelriVan.Models.Network
             if (!DCRequestResponseCache.TryAdd(itemResponseCache.UIdRequest, itemResponseCache))
                 return MessageReceived.CreateAExResp(new AppException("DCRequestResponse failed to add queue item"));
 
-            // When this check fails, the entry added above stays in the cache.
+            // When this check fails, the entry added above is removed again.
             if (contentType != MessageContentTypeEnum.None && message == null)
+            {
+                DCRequestResponseCache.TryRemove(itemResponseCache.UIdRequest, out _);
                 return MessageReceived.CreateAExResp(new AppException("DCRequestResponse content type [" + contentType.ToString() + "] message null"));
+            }
 
             // Route 0 targets the server itself and route 1 targets the host given by uidHost.
             byte routeTo = (byte)(uidHost == Guid.Empty ? 0 : 1);
