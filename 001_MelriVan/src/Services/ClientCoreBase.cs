@@ -317,6 +317,7 @@ namespace MelriVan.Services
             if (aEx != null)
             {
                 NetworkClient.ConnectState.ChangeState(ConnectStateEnum.Disconnected, null, aEx);
+                return;
             }
 
             //save for continious connect loop
