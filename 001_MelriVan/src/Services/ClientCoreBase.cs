@@ -351,7 +351,7 @@ namespace MelriVan.Services
             LastTryConnect = DateTime.Now;
             NetworkClient.ConnectStateChange(ConnectStateEnum.Connecting, "Přihlášení k serveru...", aEx);
 
-            HttpClient client = new HttpClient() { BaseAddress = new Uri(url) };
+            using HttpClient client = new HttpClient() { BaseAddress = new Uri(url) };
             client.DefaultRequestHeaders.Add("user-agent", StartupInfo.CCId.ToString());
 
             //Autorizace
