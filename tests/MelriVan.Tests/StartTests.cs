@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using Devices;
+using MelriVan.Models.Core;
 using Xunit;
 
 // Phones share the process's data-folder setting, so the tests run one at a time.
@@ -52,6 +53,21 @@ namespace MelriVan.Tests
                 Assert.Contains("\"IsTest\":true", profiles);
                 Assert.DoesNotContain("Druhý", profiles);
             }
+        }
+
+        [Fact]
+        public void Selecting_a_disabled_profile_clears_the_selection_and_reports_no_profile()
+        {
+            var vypnuty = new ClientConfigs.ClientConfigItem() { Id = Guid.NewGuid(), Name = "Vypnutý", Enabled = false };
+            var configs = new ClientConfigs();
+            configs.Items.Add(vypnuty);
+            var reported = vypnuty;
+            configs.SelectedConfigChanged += (sender, item) => reported = item;
+
+            configs.SelectedConfig = vypnuty.Id;
+
+            Assert.Equal(Guid.Empty, configs.SelectedConfig);
+            Assert.Null(reported);
         }
 
         static void AddProfile(Phone phone, string name)

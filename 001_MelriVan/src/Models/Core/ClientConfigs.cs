@@ -27,6 +27,7 @@ namespace MelriVan.Models.Core
 				if (item == null || !item.Enabled)
 				{
 					value = Guid.Empty;
+					item = null;
 				}
 				m_SelectedConfig = value;
 				// Fires on every assignment, even an unchanged one; the handler gets null when the
