@@ -1,8 +1,12 @@
+using System;
 using System.Threading;
 using System.Threading.Tasks;
+using System.Web;
 using Devices;
 using MelriVan.Models.Network;
+using MelriVan.Models.Network.Contracts;
 using MelriVan.Server;
+using MelriVan.Services;
 using Xunit;
 
 namespace MelriVan.Tests
@@ -80,6 +84,18 @@ namespace MelriVan.Tests
             session.Dispose();
 
             Assert.NotNull((await pending).AppException);
+        }
+
+        [Fact]
+        public void Idx_address_carries_the_contract_unchanged()
+        {
+            var contract = new DataB64_DC() { DataB64 = "ab>c?" };
+
+            var uri = WSClient.WSConnectPrepareIdxURI("ws://127.0.0.1:6100/pokladna/", contract);
+
+            var idx = HttpUtility.ParseQueryString(uri.Query)["idx"];
+            var received = (DataB64_DC)JSONHelper.NetDeserialize(Convert.FromBase64String(idx), typeof(DataB64_DC));
+            Assert.Equal("ab>c?", received.DataB64);
         }
     }
 }

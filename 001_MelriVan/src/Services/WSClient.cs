@@ -304,8 +304,9 @@ namespace MelriVan.Services
             {
                 var idxStream = JSONHelper.NetSerializeToMS(idxContract, 0);
                 // Only the bytes written, up to Position, are encoded. GetBuffer returns the whole
-                // 4096-byte backing array.
-                url = url + "?idx=" + Convert.ToBase64String(idxStream.GetBuffer(), 0, (int)idxStream.Position);
+                // 4096-byte backing array. The Base64 text is escaped, so its plus, slash and
+                // padding reach the server unchanged.
+                url = url + "?idx=" + Uri.EscapeDataString(Convert.ToBase64String(idxStream.GetBuffer(), 0, (int)idxStream.Position));
                 idxStream.Close();
             }
 
