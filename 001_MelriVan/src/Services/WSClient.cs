@@ -123,6 +123,7 @@ namespace MelriVan.Services
         {
             IsClosed = false;
             ConnectionToServerPending = true;
+            ConnectionToServerPendingCanceled = false;
             AppException aEx = null;
 
             WSWrapper ws_wrapper = null;
@@ -224,8 +225,8 @@ namespace MelriVan.Services
 				ConnectStateChange(ConnectStateEnum.Disconnected);
 			}
 
-			// On success the pending flags are left set. They are reset only on the failure paths
-			// below.
+			// On success the pending flags are left set. They are reset on the failure paths below,
+			// and the cancelled flag also at the start of the next attempt.
 			if (ws_wrapper != null)
 				return new WsConnectResult { WSWrapper = ws_wrapper };
 
