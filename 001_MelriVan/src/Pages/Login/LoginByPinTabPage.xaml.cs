@@ -45,6 +45,7 @@ namespace MelriVan.Pages.Login
             }
 
             // Progress messages from the client during login are shown as the busy text.
+            clientCoreBase.LoginMessageChanged -= OnLoginMessageChanged;
             clientCoreBase.LoginMessageChanged += OnLoginMessageChanged;
 
             if (viewModel.ProfileList != null)

@@ -42,6 +42,7 @@ namespace MelriVan.Pages.Login
                 clientCoreBase = ((LoginPage)Parent).clientCoreBase;
             }
 
+            clientCoreBase.LoginMessageChanged -= OnLoginMessageChanged;
             clientCoreBase.LoginMessageChanged += OnLoginMessageChanged;
             //úprava profilu dle naposlední k načtnému profilu
             if (viewModel.ProfileList != null)
