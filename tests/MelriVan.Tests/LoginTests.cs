@@ -1,4 +1,8 @@
 using System;
+using System.IO;
+using System.Net;
+using System.Net.Http;
+using System.Net.Sockets;
 using System.Threading;
 using System.Threading.Tasks;
 using System.Web;
@@ -72,6 +76,51 @@ namespace MelriVan.Tests
             var login = waiter.Phone.Screen();
             Assert.Contains("[LoginByPinTabPage]", login);
             Assert.DoesNotContain("(busy)", login);
+        }
+
+        [Fact]
+        public void Login_whose_socket_is_refused_shows_the_outage_and_the_app_keeps_running()
+        {
+            using var waiter = new Waiter();
+            // A front for PosServer that passes sessioninit through and refuses the socket's upgrade.
+            var free = new TcpListener(IPAddress.Loopback, 0);
+            free.Start();
+            var port = ((IPEndPoint)free.LocalEndpoint).Port;
+            free.Stop();
+            using var http = new HttpClient();
+            var front = new HttpListener();
+            front.Prefixes.Add($"http://127.0.0.1:{port}/");
+            front.Start();
+            _ = Task.Run(async () =>
+            {
+                while (true)
+                {
+                    var ctx = await front.GetContextAsync();
+                    if (ctx.Request.HttpMethod == "POST")
+                    {
+                        var body = new StringContent(new StreamReader(ctx.Request.InputStream).ReadToEnd());
+                        var resp = await http.PostAsync($"http://127.0.0.1:{waiter.Server.Port}{ctx.Request.RawUrl}", body);
+                        await ctx.Response.OutputStream.WriteAsync(await resp.Content.ReadAsByteArrayAsync());
+                    }
+                    else
+                        ctx.Response.StatusCode = 404;
+                    ctx.Response.Close();
+                }
+            });
+            waiter.Phone.Tap("Settings_Black_32");
+            waiter.Phone.Tap("Pokladna");
+            waiter.Phone.Type(2, port.ToString());
+            waiter.Phone.Tap("Uložit");
+            waiter.Phone.Back();
+            waiter.Phone.Pick(0, "Pokladna");
+
+            waiter.Phone.Tap("Pin");
+            foreach (var digit in "1234")
+                waiter.Phone.Tap(digit.ToString());
+            waiter.Phone.Tap("Přihlásit");
+
+            waiter.Phone.WaitFor("Výpadek spojení. Pokoušíme se připojit...");
+            front.Stop();
         }
 
         [Fact]
