@@ -123,6 +123,7 @@ namespace MelriVan.Services
         {
             IsClosed = false;
             ConnectionToServerPending = true;
+            ConnectionToServerPendingCanceled = false;
             AppException aEx = null;
 
             WSWrapper ws_wrapper = null;
@@ -224,8 +225,8 @@ namespace MelriVan.Services
 				ConnectStateChange(ConnectStateEnum.Disconnected);
 			}
 
-			// On success the pending flags are left set. They are reset only on the failure paths
-			// below.
+			// On success the pending flags are left set. They are reset on the failure paths below,
+			// and the cancelled flag also at the start of the next attempt.
 			if (ws_wrapper != null)
 				return new WsConnectResult { WSWrapper = ws_wrapper };
 
@@ -304,8 +305,9 @@ namespace MelriVan.Services
             {
                 var idxStream = JSONHelper.NetSerializeToMS(idxContract, 0);
                 // Only the bytes written, up to Position, are encoded. GetBuffer returns the whole
-                // 4096-byte backing array.
-                url = url + "?idx=" + Convert.ToBase64String(idxStream.GetBuffer(), 0, (int)idxStream.Position);
+                // 4096-byte backing array. The Base64 text is escaped, so its plus, slash and
+                // padding reach the server unchanged.
+                url = url + "?idx=" + Uri.EscapeDataString(Convert.ToBase64String(idxStream.GetBuffer(), 0, (int)idxStream.Position));
                 idxStream.Close();
             }
 

@@ -26,10 +26,10 @@ namespace MelriVan.Models.Network
         public DateTime CreateDate { get; } = DateTime.Now;
 
         /// <summary>
-        /// Pending requests keyed by request id. Created lazily by the first DCRequestResponse, so
-        /// it is null until a request has been sent.
+        /// Pending requests keyed by request id. Created with the session, so concurrent first
+        /// requests share one dictionary.
         /// </summary>
-        private ConcurrentDictionary<Guid, RequestResponseCacheItem> DCRequestResponseCache { get; set; }
+        private ConcurrentDictionary<Guid, RequestResponseCacheItem> DCRequestResponseCache { get; set; } = new ConcurrentDictionary<Guid, RequestResponseCacheItem>();
 
         internal byte[] ReceiveBuffer { get; set; }
         public DateTime LastConnectSince { get; set; }
@@ -128,6 +128,12 @@ namespace MelriVan.Models.Network
                 //<OPEN>
                 //already disconnected...so dont care
                 KeepAliveTimer?.Change(-1, -1);
+
+                // Requests still awaiting a response get none on a closed connection, so each
+                // completes with an error instead of leaving its caller waiting.
+                foreach (var uidRequest in DCRequestResponseCache.Keys)
+                    if (DCRequestResponseCache.TryRemove(uidRequest, out RequestResponseCacheItem cacheItem))
+                        cacheItem.SetComplete(MessageReceived.CreateAExResp(new AppException("Spojení se serverem bylo přerušeno")));
 
             }
         }
@@ -434,9 +440,12 @@ namespace MelriVan.Models.Network
             if (!DCRequestResponseCache.TryAdd(itemResponseCache.UIdRequest, itemResponseCache))
                 return MessageReceived.CreateAExResp(new AppException("DCRequestResponse failed to add queue item"));
 
-            // When this check fails, the entry added above stays in the cache.
+            // When this check fails, the entry added above is removed again.
             if (contentType != MessageContentTypeEnum.None && message == null)
+            {
+                DCRequestResponseCache.TryRemove(itemResponseCache.UIdRequest, out _);
                 return MessageReceived.CreateAExResp(new AppException("DCRequestResponse content type [" + contentType.ToString() + "] message null"));
+            }
 
             // Route 0 targets the server itself and route 1 targets the host given by uidHost.
             byte routeTo = (byte)(uidHost == Guid.Empty ? 0 : 1);
@@ -451,7 +460,8 @@ namespace MelriVan.Models.Network
                 return MessageReceived.CreateAExResp(aex);
             }
 
-            // There is no timeout here. The task completes only when a matching Response arrives.
+            // There is no timeout here. The task completes when a matching Response arrives or,
+            // with an error, when the connection closes.
             MessageReceived msgReceived = await itemResponseCache.TCS.Task;
             return msgReceived;
         }
