@@ -150,7 +150,7 @@ namespace MelriVan.Helpers
             }
             else
             {
-                buffer = new byte[2 * 1024];
+                buffer = new byte[HeaderSize + Encoding.UTF8.GetByteCount(queryString)];
                 // GetBytes writes behind the header and returns the UTF-8 byte count, which can
                 // exceed the character count. For example, "č" takes two bytes.
                 bufferLen = Encoding.UTF8.GetBytes(queryString, 0, queryString.Length, buffer, HeaderSize) + HeaderSize;
@@ -172,7 +172,7 @@ namespace MelriVan.Helpers
             }
             else
             {
-                buffer = new byte[2 * 1024];
+                buffer = new byte[HeaderSize + Encoding.UTF8.GetByteCount(text)];
                 bufferLen = Encoding.UTF8.GetBytes(text, 0, text.Length, buffer, HeaderSize) + HeaderSize;
             }
             SendHeaderSet(buffer, dcType, MessageContentTypeEnum.Text, (uint)(bufferLen - HeaderSize), MessageOptionsEnum.None, requestType, requestOpType, routeTo, uidHost, uidCaller, uidRequest);
