@@ -117,7 +117,7 @@ namespace MelriVan.Models.Network.Messages
                     object obj = this.DeserializeInternal(buffer, typeof(JXGException.JXAppException), offset, dataLen);
                     // On a failed parse DeserializeInternal has already set AppException and State
                     // to Ex, so nothing more is done here.
-                    if (obj == null)
+                    if (!(obj is JXGException.JXAppException))
                         break;
                     this.AppException = MessageHelper.AppExceptionDeserialize((JXGException.JXAppException)obj);
                     // A parsed server exception is marked ServerLogicError, unlike local failures,
