@@ -203,7 +203,8 @@ namespace MelriVan.Models.Network
             if (qs.Get(name) == null)
                 return false;
 
-            GetLong(qs, name, ref longValue);
+            if (!GetLong(qs, name, ref longValue))
+                return false;
             value = new DateTime(longValue);
             return true;
         }
@@ -214,7 +215,8 @@ namespace MelriVan.Models.Network
             if (qs.Get(name) == null)
                 return false;
 
-            GetLong(qs, name, ref longValue);
+            if (!GetLong(qs, name, ref longValue))
+                return false;
             value = new DateTime(longValue);
             return true;
         }
@@ -434,7 +436,7 @@ namespace MelriVan.Models.Network
 
             foreach (FieldInfo fi in obj.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
             {
-                fValue = null;
+                fValue = fi.GetValue(obj);
                 fName = fi.Name;
                 fType = fi.FieldType;
                 if (GetValue(qs, fName, fType, ref fValue))
