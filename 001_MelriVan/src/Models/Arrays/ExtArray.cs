@@ -206,8 +206,6 @@ namespace MelriVan.Models.Arrays
                     returnItem = _items[index];
                     if (returnItem != null)
                     {
-                        // A slot holding a different item returns that item even though nothing is
-                        // removed, so a non-null result does not always mean removal happened.
                         if (returnItem.Ident == ident)
                         {
                             _items[index] = null;
@@ -233,6 +231,11 @@ namespace MelriVan.Models.Arrays
                                     }
                                 }
                             }
+                        }
+                        else
+                        {
+                            // A slot holding a different item is not removed, and null is returned.
+                            returnItem = null;
                         }
                     }
                 }
@@ -315,9 +318,8 @@ namespace MelriVan.Models.Arrays
                         _items[i] = null;
                     }
                     _itemsCount = 0;
-                    // MaxUsedIndex is set to 0 here, not -1, so after Close it no longer marks an
-                    // empty array.
-                    _maxUsedIndex = 0;
+                    // MaxUsedIndex is -1 here, as for an empty array, so no slot is read afterwards.
+                    _maxUsedIndex = -1;
                     _upperIndex = -1;
                     _items = null;
                 }
