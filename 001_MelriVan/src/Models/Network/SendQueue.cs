@@ -109,9 +109,11 @@ namespace MelriVan.Models.Network
 
         public bool Enqueue(MessageToSend item)
         {
-            if (StateInternal != (int)SendQueueStateEnum.Started)
+            // Close may null the queue at any moment, so it is read once.
+            var queue = InnerQueue;
+            if (StateInternal != (int)SendQueueStateEnum.Started || queue == null)
                 return false;
-            InnerQueue.Enqueue(item);
+            queue.Enqueue(item);
             return true;
         }
 
@@ -121,7 +123,7 @@ namespace MelriVan.Models.Network
 
             while (InnerQueue != null)
             {
-                while (InnerQueue != null && !InnerQueue.TryDequeue(out item))
+                while (InnerQueue?.TryDequeue(out item) == false)
                 {
                     Thread.Sleep(5);
                     if (StateInternal != (int)SendQueueStateEnum.Started)
