@@ -227,7 +227,8 @@ namespace MelriVan.Models.Network.Wrappers
         {
             AppException aEx = null;
             MessageToSend mts = MessageHelper.SendMessagePrepare(contentType, message, dcType, requestType, requestOpType, routeTo, compressFrom, uidHost, uidCaller, uidRequest, sendAEx);
-            SendMtS(mts);
+            if (!SendMtS(mts))
+                aEx = new AppException("WSSendMessage:Nepodařilo se zařadit data k odeslání");
             return aEx;
         }
 
