@@ -9,13 +9,16 @@ using System.Net.WebSockets;
 using System.Text;
 using System.Threading;
 using System.Threading.Tasks;
+using System.Web;
 using MelriVan.Models.Api;
+using MelriVan.Models.Arrays;
 using MelriVan.Models.Core;
 using MelriVan.Models.Network;
 using MelriVan.Models.Network.Contracts;
 using MelriVan.Models.Network.Messages;
 using MelriVan.Models.Network.Wrappers;
 using MelriVan.Services;
+using MelriVan.Services.Interface;
 using Xunit;
 using static MelriVan.Models.Network.Contracts.JXGPokladna;
 
@@ -118,6 +121,73 @@ namespace MelriVan.Tests
             var msg = await response.WaitAsync(TimeSpan.FromSeconds(10));
             Assert.Equal(ResponseStateEnum.ServerLogicError, msg.State);
             Assert.Equal(shown.Replace("\n", Environment.NewLine), msg.AppException.GetAllMessages());
+        }
+
+        [Fact]
+        public async Task Error_reply_that_does_not_parse_completes_the_request_with_an_error()
+        {
+            var (client, server) = await Connect();
+            var response = client.DCRequestResponse(MessageRequestTypeEnum.App_Pokladna_StulObjednavkaZahajit, MessageRequestOpTypeEnum.Select,
+                MessageContentTypeEnum.QueryString, "idstul=12&optype=1&kodybatchid=-1&menuid=0&menubatchid=-1", typeof(ResultStolyExtList));
+
+            await Reply(server, await ReceiveFrame(server), MessageContentTypeEnum.Exception, "Stůl je zamčen jiným zařízením");
+            var msg = await response.WaitAsync(TimeSpan.FromSeconds(10));
+            Assert.Equal(ResponseStateEnum.Ex, msg.State);
+            Assert.NotNull(msg.AppException);
+        }
+
+        class PoznamkaQS { public int idstul; public string pozn; }
+
+        [Fact]
+        public async Task Long_query_string_and_text_go_out_whole_and_the_query_string_fills_an_object()
+        {
+            var (client, server) = await Connect();
+            // ApiService.ZmenitPoznamku: the URL-encoded note is about 2.5 KB
+            var note = string.Concat(Enumerable.Repeat("Rezervace pro Dvořákovy, připravit dort a svíčky. ", 30));
+            var qs = "idstul=12&pozn=" + HttpUtility.UrlEncode(note);
+            var response = client.DCRequestResponse(MessageRequestTypeEnum.App_Pokladna_StulDetailPoznamkaZmenit, MessageRequestOpTypeEnum.Select,
+                MessageContentTypeEnum.QueryString, qs, typeof(StulAktualni));
+            Assert.Null(response.Exception);
+            var f = await ReceiveFrame(server);
+            var received = new MessageReceived(f, f.Length, false);
+            Assert.Equal((MessageContentTypeEnum.QueryString, qs), (received.ContentType, received.Text));
+            var poznamka = new PoznamkaQS();
+            QueryStringHelper.ObjectFromQS(poznamka, received.QS);
+            Assert.Equal((12, note), (poznamka.idstul, poznamka.pozn));
+
+            var text = string.Concat(Enumerable.Repeat("Žluťoučký kůň úpěl ďábelské ódy. ", 80));
+            response = client.DCRequestResponse(MessageRequestTypeEnum.App_Pokladna_StulDetailPoznamkaZmenit, MessageRequestOpTypeEnum.Select,
+                MessageContentTypeEnum.Text, text, null);
+            Assert.Null(response.Exception);
+            f = await ReceiveFrame(server);
+            received = new MessageReceived(f, f.Length, false);
+            Assert.Equal((MessageContentTypeEnum.Text, text), (received.ContentType, received.Text));
+        }
+
+        class Polozka : IExtArrayItem<string>
+        {
+            public int Index { get; private set; }
+            public int Ident { get; private set; }
+            public void SetExtArrayIndex(int index, int ident) { Index = index; Ident = ident; }
+            public bool RemoveByItemValidate(IExtArrayItem<string> removingItem) => removingItem == this;
+        }
+
+        [Fact]
+        public void ExtArray_remove_with_a_stale_ident_removes_nothing_and_a_closed_array_uses_no_slot()
+        {
+            var pole = new ExtArray<string>(4);
+            var a = new Polozka();
+            var b = new Polozka();
+            pole.Add(a);
+            int staleIdent = a.Ident;
+            Assert.Same(a, pole.Remove(a.Index, a.Ident));
+            pole.Add(b); // the same slot, a new ident
+            Assert.Null(pole.Remove(b.Index, staleIdent));
+            Assert.Equal(1, pole.Count);
+            Assert.Same(b, pole[b.Index]);
+
+            pole.Close();
+            Assert.Equal(-1, pole.MaxUsedIndex);
         }
     }
 }
