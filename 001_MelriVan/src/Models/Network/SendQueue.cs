@@ -52,8 +52,9 @@ namespace MelriVan.Models.Network
             {
                 IsBackground = true,
             };
-            SendThread.Start();
+            // Started is set before the thread runs, as the send loop ends once it sees another state.
             StateInternal = (int)SendQueueStateEnum.Started;
+            SendThread.Start();
         }
 
         public void Stop()
