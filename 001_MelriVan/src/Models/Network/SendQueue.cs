@@ -52,8 +52,9 @@ namespace MelriVan.Models.Network
             {
                 IsBackground = true,
             };
-            SendThread.Start();
+            // Started is set before the thread runs, as the send loop ends once it sees another state.
             StateInternal = (int)SendQueueStateEnum.Started;
+            SendThread.Start();
         }
 
         public void Stop()
@@ -109,9 +110,11 @@ namespace MelriVan.Models.Network
 
         public bool Enqueue(MessageToSend item)
         {
-            if (StateInternal != (int)SendQueueStateEnum.Started)
+            // Close may null the queue at any moment, so it is read once.
+            var queue = InnerQueue;
+            if (StateInternal != (int)SendQueueStateEnum.Started || queue == null)
                 return false;
-            InnerQueue.Enqueue(item);
+            queue.Enqueue(item);
             return true;
         }
 
@@ -121,7 +124,7 @@ namespace MelriVan.Models.Network
 
             while (InnerQueue != null)
             {
-                while (InnerQueue != null && !InnerQueue.TryDequeue(out item))
+                while (InnerQueue?.TryDequeue(out item) == false)
                 {
                     Thread.Sleep(5);
                     if (StateInternal != (int)SendQueueStateEnum.Started)
