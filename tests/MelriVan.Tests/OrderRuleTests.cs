@@ -82,6 +82,36 @@ namespace MelriVan.Tests
         }
 
         [Fact]
+        public void Taking_back_keeps_a_noted_change_apart_and_an_edit_to_zero_leaves_no_empty_change()
+        {
+            var polozky = new List<StulPolozka>();
+            var pivo = Add(polozky, Pivo, 1).Polozka;
+            AppException aEx = null;
+            StulObjednavkyWorker.Akce_PolozkaPridat(polozky, -1, Pivo, 2, 0, "bez pěny", ref aEx);
+            StulObjednavkyWorker.Akce_PolozkaMnozstviZmena(pivo, polozky, -1);
+            Assert.Equal(new[] { (0, 1m, ""), (1, 1m, "bez pěny") }, pivo.PohybyCO.Select(p => (p.Seq, p.Mnozstvi, p.Poznamka)));
+
+            // TableDetail.EditOrder: the ordered piece of a stored line set to 0 at 10 %
+            var stored = new List<StulPolozka>() { new StulPolozka() { IdPolozka = 0, IdKod = 101, Kod = Pivo, Nazev = "Pivo 0,5 l", MnozstviPolozka = 3, CenaMJ = 52.00m, CenaMJSleva = 52.00m } };
+            StulObjednavkyWorker.AkceZmena_PolozkaNaKterouMenimeNeexistuje(Add(stored, Pivo, 1), stored, -1, Pivo, 10, "");
+            Assert.Empty(stored.SelectMany(p => p.PohybyCO));
+            Assert.Equal("{\"s\":1,\"o\":2,\"p\":[]}", StulObjednavkyWorker.ObjednavkaDokoncitGetJSON(1, 2, null, false, stored));
+        }
+
+        [Fact]
+        public void Stored_quantity_change_reprices_the_line_and_shows_the_new_quantity()
+        {
+            var kofola = new StulPolozka() { IdKod = 111, CenaMJ = 45m, CenaMJSleva = 40.50m, MnozstviPolozka = 2 };
+            var changed = new List<string>();
+            kofola.PropertyChanged += (s, e) => changed.Add(e.PropertyName);
+
+            kofola.MnozstviPolozka = 3;
+
+            Assert.Equal(121.50m, kofola.CenaSlevaPolozka);
+            Assert.Contains("DerMnozstviPolozkaPlusObj", changed);
+        }
+
+        [Fact]
         public void Server_refuses_a_move_onto_a_table_another_session_holds_and_an_order_with_a_stale_counter()
         {
             using var waiter = new Waiter();

@@ -158,7 +158,10 @@ namespace MelriVan.Models.Pokladna
             set
             {
                 SetProperty(ref mnozstviPolozka, value);
+                OnPropertyChanged("DerMnozstviPolozkaPlusObj");
                 OnPropertyChanged("HasMnozstviPolozkaPlusObj");
+                // The combined quantity changes, so the line total must be recomputed.
+                MnozstviCenaUpdated(false);
             }
         }
         
@@ -198,13 +201,16 @@ namespace MelriVan.Models.Pokladna
         }
         /// <summary>
         /// Each created movement is recorded in PohybyCO and, through its constructor, already adds
-        /// its quantity to MnozstviObj.
+        /// its quantity to MnozstviObj. A zero quantity deletes the movement in its constructor, so
+        /// nothing is recorded and null is returned.
         /// </summary>
         internal StulPolozkaPohyb PohybCreate(int seq, decimal mnozstvi, string poznamka)
         {
             if (PohybyCO == null)
                 PohybyCO = new List<StulPolozkaPohyb>(16);
             StulPolozkaPohyb p = new StulPolozkaPohyb(this, seq, mnozstvi, poznamka);
+            if (p.Polozka == null)
+                return null;
             PohybyCO.Add(p);
             return p;
         }
@@ -299,7 +305,7 @@ namespace MelriVan.Models.Pokladna
                     value = "";
 
                 SetProperty(ref poznamkaInner, value);
-                PoznamkaInLine = value.Replace("\r\n", " ");
+                PoznamkaInLine = value.Replace("\r\n", " ").Replace("\n", " ");
             }
         }
         public string PoznamkaInLine { get; set; }

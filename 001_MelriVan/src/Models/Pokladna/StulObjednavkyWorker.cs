@@ -213,7 +213,7 @@ namespace MelriVan.Models.Pokladna
 				}
 
                 // Cancelling can leave two changes of the same item next to each other in Seq
-                // order; they are merged here.
+                // order; those with the same note are merged here.
                 StulPohyby_AktualniObjednavka_KonsolidovatPohybyVznikleOdstranenim(polozky);
             }
 			return pohyb;
@@ -555,14 +555,14 @@ namespace MelriVan.Models.Pokladna
 			StulPolozkaPohyb pohybPrev;
 			bool pohybDiffRounded = false;
 
-            // Walking from the end folds a run of same-item changes down into its earliest member.
-            // Example: Seq 4, 5 and 6 of one item become a single change with Seq 4.
+            // Walking from the end folds a run of same-item changes with the same note down into its
+            // earliest member. Example: Seq 4, 5 and 6 of one item become a single change with Seq 4.
             for (int i = pohybyOstrijediene.Count - 1; i >= 1; i--)
             {
 				pohybCurr = pohybyOstrijediene[i];
 				pohybPrev = pohybyOstrijediene[i - 1];
 
-                if (pohybCurr.Polozka.IdPolozka == pohybPrev.Polozka.IdPolozka)
+                if (pohybCurr.Polozka.IdPolozka == pohybPrev.Polozka.IdPolozka && pohybCurr.Poznamka == pohybPrev.Poznamka)
                 {
 					pohybCurr.Delete();
 					pohybPrev.MnozstviUpdateDiff(pohybCurr.Mnozstvi, true, false, ref pohybDiffRounded);
