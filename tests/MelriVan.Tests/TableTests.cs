@@ -151,6 +151,33 @@ namespace MelriVan.Tests
         }
 
         [Fact]
+        public void Note_and_edit_pages_confirm_once_on_a_double_tap_and_the_edit_keeps_a_fractional_quantity()
+        {
+            using var waiter = new Waiter();
+            lock (waiter.Server.Pokladna)
+                Stul(waiter, "Bar").Polozky[0].Mnozstvi = 1.5m;
+            waiter.LogInByPin();
+            var phone = waiter.Phone;
+            waiter.OpenTable("Bar");
+
+            phone.Tap("Klepnutím přidáte poznámku ke stolu");
+            phone.Type(0, "U okna");
+            phone.Tap("Uložit", 2);
+            Assert.Contains("[U okna]", phone.WaitFor("[TableDetailOrdering]"));
+            phone.Tap("Souhrn");
+            phone.Tap("Pivo 0,3 l");
+            phone.Tap("Settings_35");
+            Assert.Matches(@"entry 0: 1[.,]5\b", phone.Screen());
+            phone.Type(0, "2");
+            phone.Tap("Změnit", 2);
+            Assert.Contains("Celkem: 72.00", phone.WaitFor("[TableDetailHistoryOrderList]"));
+
+            phone.Tap("Dokončit obj.");
+            phone.WaitFor("[TablesOverview]");
+            Assert.Equal((2m, "U okna"), (Stul(waiter, "Bar").Polozky.Single().Mnozstvi, Stul(waiter, "Bar").Poznamka));
+        }
+
+        [Fact]
         public void Summary_adds_and_takes_back_stored_lines_and_rounds_each_line_in_its_total()
         {
             using var waiter = new Waiter();

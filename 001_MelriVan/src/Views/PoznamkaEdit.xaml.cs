@@ -60,7 +60,9 @@ namespace MelriVan.Views
 
         async void OnBackButtonClicked(object sender, EventArgs e)
         {
-            taskCompletion.SetResult(false);
+            // A second tap while the page is being popped finds the task completed and does nothing.
+            if (!taskCompletion.TrySetResult(false))
+                return;
             await Navigation.PopAsync();
         }
 
@@ -79,7 +81,10 @@ namespace MelriVan.Views
             // An unchanged note skips validation and the server call but still reports success.
             if (noteTrim == ViewModel.OldNote)
             {
-                taskCompletion.SetResult(true);
+                // A second tap while the page is being popped finds the task completed and does
+                // nothing.
+                if (!taskCompletion.TrySetResult(true))
+                    return;
 
                 await Navigation.PopAsync();
 
@@ -99,7 +104,8 @@ namespace MelriVan.Views
             // An order note is not sent here. The caller reads ViewModel.Note after the await.
             if (ViewModel.IsObjPoznamka)
             {
-                taskCompletion.SetResult(true);
+                if (!taskCompletion.TrySetResult(true))
+                    return;
 
                 await Navigation.PopAsync();
 
@@ -118,7 +124,8 @@ namespace MelriVan.Views
             // retry.
             if (!response.IsSuccess) return;
 
-            taskCompletion.SetResult(true);
+            if (!taskCompletion.TrySetResult(true))
+                return;
 
             await Navigation.PopAsync();
         }

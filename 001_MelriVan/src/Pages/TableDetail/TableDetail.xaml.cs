@@ -126,9 +126,10 @@ namespace MelriVan.Pages.TableDetail
                 note = "";
 
             // A -1 index together with the work copy lets the worker choose or create the line.
-            // The error output is not checked here.
             MelriVan.Models.Pokladna.StulObjednavkyWorker.
             Akce_PolozkaPridat(viewModel.StulPolozky_WorkCopy, -1, orderKod, quantityToAdd, slevaProc, note, ref aEx);
+            if (aEx != null)
+                await _toastService.ShowAlert(aEx.GetAllMessages());
 
             // Recomputes the total after every added line.
             viewModel.CastkaSumaRefresh();

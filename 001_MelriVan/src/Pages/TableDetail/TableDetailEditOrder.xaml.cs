@@ -30,9 +30,8 @@ public partial class TableDetailEditOrder : ContentPage
             ViewModel.SlevaProc = polozka.SlevaProc;
             if (pohyb == null)
             {
-                // The cast drops any fractional part. With no movement the whole item is edited,
-                // so discount and note are locked.
-                ViewModel.Mnozstvi = (int)polozka.DerMnozstviPolozkaPlusObj;
+                // With no movement the whole item is edited, so discount and note are locked.
+                ViewModel.Mnozstvi = polozka.DerMnozstviPolozkaPlusObj;
                 ViewModel.SlevaReadOnly = true;
                 ViewModel.PoznReadOnly = true;
             }
@@ -54,7 +53,9 @@ public partial class TableDetailEditOrder : ContentPage
 
     async void Cancel_Clicked(object sender, System.EventArgs e)
     {
-        taskCompletion.SetResult(false);
+        // A second tap while the page is being popped finds the task completed and does nothing.
+        if (!taskCompletion.TrySetResult(false))
+            return;
         await Navigation.PopAsync();
     }
     protected override bool OnBackButtonPressed()
@@ -78,9 +79,9 @@ public partial class TableDetailEditOrder : ContentPage
             SlevaProcEntry.Focus();
             return;
         }
+        // A second tap while the page is being popped finds the task completed and does nothing.
+        if (!taskCompletion.TrySetResult(true))
+            return;
         await Navigation.PopAsync();
-        // The result is set only after the page is popped, so whoever awaits the task resumes with
-        // this page already gone.
-        taskCompletion.SetResult(true);
     }
 }
