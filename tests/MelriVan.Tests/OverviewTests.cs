@@ -1,3 +1,5 @@
+using System;
+using System.IO;
 using System.Threading.Tasks;
 using MelriVan.Models.Core;
 using MelriVan.Models.Network;
@@ -33,6 +35,26 @@ namespace MelriVan.Tests
             // released: no red mark before the row; the new table, closed before that, is gone
             var released = waiter.Phone.WaitFor("\n[Zahrádka 1 | Oslava]");
             Assert.DoesNotContain("Zahrádka 2", released);
+        }
+
+        [Fact]
+        public void Venue_table_renamed_on_the_server_is_offered_by_its_new_name_after_a_reconnect()
+        {
+            using var waiter = new Waiter();
+            waiter.LogInByPin();
+            waiter.Phone.Tap("NEZAŘAZENO");
+            waiter.Phone.Tap("Zahrádka");
+            var data = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".json");
+            File.WriteAllText(data, File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "data.json"))
+                .Replace("\"Stůl 4\"", "\"Stůl 4 u okna\"").Replace("\"ProvStolyBatchId\": 1", "\"ProvStolyBatchId\": 2"));
+
+            waiter.Server.Dispose();
+            waiter.Phone.WaitFor("Výpadek spojení. Pokoušíme se připojit...");
+            using var again = PosServer.Start(waiter.Server.Port, data);
+            waiter.Phone.WaitFor("[Stůl 1]");
+            waiter.Phone.Tap("Nový stůl");
+
+            Assert.Contains("[Stůl 4 u okna]", waiter.Phone.WaitFor("Vybrat stůl"));
         }
 
         [Fact]

@@ -33,8 +33,8 @@ namespace MelriVan.ViewModels
 
 		public bool EnvironmentLabelVisible
 		{
-			// True only for the RC and Test environments.
-			get => Environment.EnvironmentItem == EnvironmentEnum.RC || Environment.EnvironmentItem == EnvironmentEnum.Test;
+			// True only for the RC and Test environments; an unset environment shows no badge.
+			get => Environment != null && (Environment.EnvironmentItem == EnvironmentEnum.RC || Environment.EnvironmentItem == EnvironmentEnum.Test);
 		}
 
 		public NewTableViewModel()

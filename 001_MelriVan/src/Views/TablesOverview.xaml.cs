@@ -853,7 +853,7 @@ namespace MelriVan.Views
                 viewModel.BusyText = null;
                 viewModel.IsBusy = false;
 
-                if (res.IsSuccess == false)
+                if (res == null || res.IsSuccess == false || res.ResultStul == null || res.ResultStul.Kupony == null)
                 {
                     return;
                 }
@@ -1225,7 +1225,10 @@ namespace MelriVan.Views
                         if (checkMe == null)
                         {
                             //neexistuje lokalne
-                            viewModel.CastiProvozovny.Add(castProvozovny);
+                            if (castProvozovny.SysDeleted == false)
+                            {
+                                viewModel.CastiProvozovny.Add(castProvozovny);
+                            }
                         }
                         else
                         {
@@ -1244,8 +1247,8 @@ namespace MelriVan.Views
 
         /// <summary>
         /// Merges the server's tables for one section into ProvozovnaCastiStoly.Stoly by PSId. New
-        /// tables are added unless they are marked deleted, and tables marked deleted are removed.
-        /// Every incoming item gets its Cast back-reference first, so section lookups from a table
+        /// tables are added unless they are marked deleted, tables marked deleted are removed, and
+        /// the others replace their local item. Every incoming item gets its Cast back-reference first, so section lookups from a table
         /// work.
         /// </summary>
         void SyncStoly(List<ProvozovnaStulItem> provStoly, ProvozovnaCastItem castProvozovny)
@@ -1277,7 +1280,7 @@ namespace MelriVan.Views
                     }
                     else
                     {
-                        checkStul = stul;
+                        ClientCoreBase.This.Props.ProvozovnaCastiStoly.Stoly[ClientCoreBase.This.Props.ProvozovnaCastiStoly.Stoly.IndexOf(checkStul)] = stul;
                     }
                 }
             }
