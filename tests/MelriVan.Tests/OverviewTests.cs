@@ -58,6 +58,23 @@ namespace MelriVan.Tests
         }
 
         [Fact]
+        public void Partial_payment_refused_by_the_server_releases_the_table()
+        {
+            using var waiter = new Waiter();
+            waiter.LogInByPin();
+            waiter.Phone.Tap("Bar");
+            waiter.Phone.Tap("Částečná platba");
+            waiter.Phone.WaitFor("[OrderHistoryPickItem]");
+            waiter.Phone.Tap("Dokončit");
+
+            Assert.Contains("Nejsou vybrány žádné položky k platbě.", waiter.Phone.WaitFor("-- dialog --"));
+            waiter.Phone.Answer("ok");
+            waiter.Phone.WaitFor("\n[Bar]");
+            lock (waiter.Server.Pokladna)
+                Assert.Null(waiter.Server.Pokladna.Stav.Stoly.Find(s => s.Nazev == "Bar").Zamek);
+        }
+
+        [Fact]
         public void Server_restart_shows_the_outage_and_the_app_reconnects_by_itself_and_reloads_all_tables()
         {
             using var waiter = new Waiter();

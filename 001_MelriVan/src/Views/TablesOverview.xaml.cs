@@ -855,6 +855,8 @@ namespace MelriVan.Views
 
                 if (res == null || res.IsSuccess == false || res.ResultStul == null || res.ResultStul.Kupony == null)
                 {
+                    // The picker is gone, so the lock that opening the table took is released.
+                    await ActionZamkyZrusit(viewModel.RestauraceStolyPaymentTable.IdStul.Value);
                     return;
                 }
 
