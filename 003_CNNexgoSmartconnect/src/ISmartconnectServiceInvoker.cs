@@ -153,8 +153,8 @@ namespace CN.Nexgo.Smartconnect {
 
 		public unsafe void TransactionInquire (string? p0, global::CN.Nexgo.Smartconnect.Listener.IInquireResultListener? p1)
 		{
-			// The Java method name starts with a capital T, unlike the other methods. The name and
-			// the signature string must match the Java declaration exactly, or GetMethodID fails.
+			// The name and the signature string must match the Java declaration exactly, or
+			// GetMethodID fails.
 			if (id_TransactionInquire_Ljava_lang_String_Lcn_nexgo_smartconnect_listener_IInquireResultListener_ == IntPtr.Zero)
 				id_TransactionInquire_Ljava_lang_String_Lcn_nexgo_smartconnect_listener_IInquireResultListener_ = JNIEnv.GetMethodID (class_ref, "transactionInquire", "(Ljava/lang/String;Lcn/nexgo/smartconnect/listener/IInquireResultListener;)V");
 			// Creates a local Java string reference for the call. A null p0 is passed to Java as
