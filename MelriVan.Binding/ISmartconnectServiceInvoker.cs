@@ -23,12 +23,12 @@ namespace CN.Nexgo.Smartconnect {
         /// Callback delegates depend only on the static n_ method, so one cached delegate serves
         /// every instance.
         /// </summary>
-        static global::System.Delegate? cb_TransactionInquire_Ljava_lang_String_Lcn_nexgo_smartconnect_listener_IInquireResultListener_;
+        static global::System.Delegate? cb_transactionInquire_Ljava_lang_String_Lcn_nexgo_smartconnect_listener_IInquireResultListener_;
 	/// <summary>
 	/// Method IDs are per-instance fields because they are resolved against class_ref, which can
 	/// differ between wrapped objects. Zero means not yet looked up.
 	/// </summary>
-	IntPtr id_TransactionInquire_Ljava_lang_String_Lcn_nexgo_smartconnect_listener_IInquireResultListener_;
+	IntPtr id_transactionInquire_Ljava_lang_String_Lcn_nexgo_smartconnect_listener_IInquireResultListener_;
 
         static global::System.Delegate? cb_setup_ILcn_nexgo_smartconnect_model_SetupParamsEntity_Lcn_nexgo_smartconnect_listener_ISetupResultListener_;
 	IntPtr id_setup_ILcn_nexgo_smartconnect_model_SetupParamsEntity_Lcn_nexgo_smartconnect_listener_ISetupResultListener_;
@@ -83,7 +83,7 @@ namespace CN.Nexgo.Smartconnect {
 		/// Returns an existing managed wrapper for the handle, or creates one. The transfer
 		/// argument decides whether ownership of the handle passes to that wrapper.
 		/// </summary>
-		public static global::CN.Nexgo.Smartconnect.ISmartconnectService GetObject (nint handle, global::Android.Runtime.JniHandleOwnership transfer)
+		public static global::CN.Nexgo.Smartconnect.ISmartconnectService GetObject (IntPtr handle, global::Android.Runtime.JniHandleOwnership transfer)
 		{
 			return global::Java.Lang.Object.GetObject<global::CN.Nexgo.Smartconnect.ISmartconnectService> (handle, transfer)!;
 		}
@@ -129,9 +129,9 @@ namespace CN.Nexgo.Smartconnect {
 		{
 			// Created on first request and reused afterwards. The delegate has to stay reachable
 			// for as long as Java may call the registered native method.
-			if (cb_TransactionInquire_Ljava_lang_String_Lcn_nexgo_smartconnect_listener_IInquireResultListener_ == null)
-				cb_TransactionInquire_Ljava_lang_String_Lcn_nexgo_smartconnect_listener_IInquireResultListener_ = JNINativeWrapper.CreateDelegate ((_JniMarshal_PPLL_V) n_TransactionInquire_Ljava_lang_String_Lcn_nexgo_smartconnect_listener_IInquireResultListener_);
-			return cb_TransactionInquire_Ljava_lang_String_Lcn_nexgo_smartconnect_listener_IInquireResultListener_;
+			if (cb_transactionInquire_Ljava_lang_String_Lcn_nexgo_smartconnect_listener_IInquireResultListener_ == null)
+				cb_transactionInquire_Ljava_lang_String_Lcn_nexgo_smartconnect_listener_IInquireResultListener_ = JNINativeWrapper.CreateDelegate ((_JniMarshal_PPLL_V) n_TransactionInquire_Ljava_lang_String_Lcn_nexgo_smartconnect_listener_IInquireResultListener_);
+			return cb_transactionInquire_Ljava_lang_String_Lcn_nexgo_smartconnect_listener_IInquireResultListener_;
 		}
 
 		/// <summary>
@@ -155,8 +155,8 @@ namespace CN.Nexgo.Smartconnect {
 		{
 			// The name and the signature string must match the Java declaration exactly, or
 			// GetMethodID fails.
-			if (id_TransactionInquire_Ljava_lang_String_Lcn_nexgo_smartconnect_listener_IInquireResultListener_ == IntPtr.Zero)
-				id_TransactionInquire_Ljava_lang_String_Lcn_nexgo_smartconnect_listener_IInquireResultListener_ = JNIEnv.GetMethodID (class_ref, "transactionInquire", "(Ljava/lang/String;Lcn/nexgo/smartconnect/listener/IInquireResultListener;)V");
+			if (id_transactionInquire_Ljava_lang_String_Lcn_nexgo_smartconnect_listener_IInquireResultListener_ == IntPtr.Zero)
+				id_transactionInquire_Ljava_lang_String_Lcn_nexgo_smartconnect_listener_IInquireResultListener_ = JNIEnv.GetMethodID (class_ref, "transactionInquire", "(Ljava/lang/String;Lcn/nexgo/smartconnect/listener/IInquireResultListener;)V");
 			// Creates a local Java string reference for the call. A null p0 is passed to Java as
 			// null.
 			IntPtr native_p0 = JNIEnv.NewString (p0);
@@ -165,7 +165,7 @@ namespace CN.Nexgo.Smartconnect {
 			JValue* __args = stackalloc JValue [2];
 			__args [0] = new JValue (native_p0);
 			__args [1] = new JValue (p1);
-			JNIEnv.CallVoidMethod (Handle, id_TransactionInquire_Ljava_lang_String_Lcn_nexgo_smartconnect_listener_IInquireResultListener_, __args);
+			JNIEnv.CallVoidMethod (Handle, id_transactionInquire_Ljava_lang_String_Lcn_nexgo_smartconnect_listener_IInquireResultListener_, __args);
 			// Frees the local string reference created for this call. Without this, repeated calls
 			// from a long-running native frame would fill the local reference table.
 			JNIEnv.DeleteLocalRef (native_p0);

@@ -46,13 +46,13 @@ namespace CN.Nexgo.Smartconnect.Listener
 		/// </summary>
 		IntPtr class_ref;
 
-		static Delegate cb_asBinder;
+		static Delegate? cb_asBinder;
 		IntPtr id_asBinder;
 		/// <summary>
 		/// Returns the existing managed peer for the handle, or wraps it. transfer decides who must
 		/// release the JNI reference.
 		/// </summary>
-		public static new global::CN.Nexgo.Smartconnect.Listener.ITransactionResultListener? GetObject (IntPtr handle, JniHandleOwnership transfer)
+		public static global::CN.Nexgo.Smartconnect.Listener.ITransactionResultListener? GetObject (IntPtr handle, JniHandleOwnership transfer)
 		{
 			return global::Java.Lang.Object.GetObject<global::CN.Nexgo.Smartconnect.Listener.ITransactionResultListener> (handle, transfer);
 		}
@@ -90,7 +90,7 @@ namespace CN.Nexgo.Smartconnect.Listener
 			JNIEnv.DeleteLocalRef (local_ref);
 		}
 
-		static Delegate cb_onTransactionResult_Lcn_nexgo_smartconnect_model_TransactionResultEntity_;
+		static Delegate? cb_onTransactionResult_Lcn_nexgo_smartconnect_model_TransactionResultEntity_;
 #pragma warning disable 0169
 		/// <summary>
 		/// Created on first use and cached in a static field, so the runtime binds one delegate and
@@ -127,7 +127,7 @@ namespace CN.Nexgo.Smartconnect.Listener
 			JNIEnv.CallVoidMethod (Handle, id_onTransactionResult_Lcn_nexgo_smartconnect_model_TransactionResultEntity_, __args);
 		}
 
-		static Delegate cb_onTransactionV2Result_Ljava_lang_String_;
+		static Delegate? cb_onTransactionV2Result_Ljava_lang_String_;
 #pragma warning disable 0169
 		static Delegate GetOnTransactionV2Result_Ljava_lang_String_Handler ()
 		{
