@@ -29,7 +29,7 @@ namespace MelriVan
                 // Reads the container on each lookup, so BuildContainer must have run before Forms
                 // resolves any type. Unregistered types yield null so Forms handles them itself.
                 Xamarin.Forms.Internals.DependencyResolver.ResolveUsing(type => container.IsRegistered(type) ? container.Resolve(type) : null);
-                StartupInfo.Init("Pokladna Droid", null, AppInfo.Version, "Pokladna Droid", "Pokladna Droid", "Client", null, null, true, false, null, null, "console", 6100, null, null, null, null, null);
+                StartupInfo.Init("Pokladna Droid", null, AppInfo.Version, "Pokladna Droid", "Pokladna Droid", "Client", null, null, true, false, null, null, "console", StartupInfo.DefNetworkPort, null, null, null, null, null);
 
                 MainPage = new NavigationPage(new LoginPage());
                 ((NavigationPage)Current.MainPage).BarBackgroundColor = Color.FromHex("#505050");
@@ -139,14 +139,14 @@ namespace MelriVan
 
         async private void EANReceived(object sender, BarCodeReceiver.BarCodeReceivedEventArgs e)
         {
-            NavigationPage curretPage = ((NavigationPage)Current.MainPage);
+            NavigationPage navigationPage = ((NavigationPage)Current.MainPage);
             // Scans are ignored on payment, discount-card and coupon-detail pages, so a scan never
             // stacks a second CouponDetail, and before login, when there is no connection to look
             // the card up on.
-            if (!(curretPage.CurrentPage is PaymentPage) && !(curretPage.CurrentPage is DiscountAddCardPage) && !(curretPage.CurrentPage is CouponDetail)
+            if (!(navigationPage.CurrentPage is PaymentPage) && !(navigationPage.CurrentPage is DiscountAddCardPage) && !(navigationPage.CurrentPage is CouponDetail)
                 && ClientCore.This.NetworkClient.ConnectState.State == ConnectStateEnum.ConnectedAuthorized)
             {
-                await curretPage.Navigation.PushAsync(new CouponDetail(e.EAN.ToString()));
+                await navigationPage.Navigation.PushAsync(new CouponDetail(e.EAN.ToString()));
             }
         }
 

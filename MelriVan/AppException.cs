@@ -28,7 +28,7 @@ namespace MelriVan
         }
 
         public AppException(string msg, int id, int severity, int severityState)
-          : this(msg, id, severity, severityState, (Exception)null)
+          : this(msg, id, severity, severityState, null)
         {
         }
 
@@ -42,7 +42,7 @@ namespace MelriVan
         /// Critical, so the default 16 is Critical.
         /// </summary>
         public AppException(string msg, int id, int severity, int severityState, Exception innerException)
-          : this(msg, id, severity, severityState, (severity < 10) ? ExceptionTypeEnum.Info : ((severity < 15) ? ExceptionTypeEnum.Warning : ExceptionTypeEnum.Critical), innerException)
+          : this(msg, id, severity, severityState, (severity < 10) ? ExceptionTypeEnum.Info : ((severity < (int)Helpers.SeverityErrorsEnum.Error) ? ExceptionTypeEnum.Warning : ExceptionTypeEnum.Critical), innerException)
         {
         }
 

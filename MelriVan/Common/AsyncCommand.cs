@@ -52,7 +52,7 @@ namespace MelriVan.Common
                     // Set before awaiting and cleared in finally, so a throwing execute does not
                     // leave the command disabled for good.
                     _isExecuting = true;
-                    await _execute((T)parameter);
+                    await _execute(parameter);
                 }
                 finally
                 {

@@ -24,13 +24,13 @@ namespace MelriVan.Common
                 case LoginTypeEnum.User:
                     // Only the User login passes the user name; PIN and RFID pass a fixed string
                     // instead, so their bytes depend on pwd alone.
-                    pwdBytes = SecurityHelper.GetPwdBytes(core.ICryptoKey, user, pwd);
+                    pwdBytes = SecurityHelper.GetPwdBytes(core.CryptoKey, user, pwd);
                     break;
                 case LoginTypeEnum.PIN:
-                    pwdBytes = SecurityHelper.GetPwdBytes(core.ICryptoKey, "PIN_SALT_PLACEHOLDER", pwd);
+                    pwdBytes = SecurityHelper.GetPwdBytes(core.CryptoKey, "PIN_SALT_PLACEHOLDER", pwd);
                     break;
                 case LoginTypeEnum.RFID:
-                    pwdBytes = SecurityHelper.GetPwdBytes(core.ICryptoKey, "RFID_SALT_PLACEHOLDER", pwd);
+                    pwdBytes = SecurityHelper.GetPwdBytes(core.CryptoKey, "RFID_SALT_PLACEHOLDER", pwd);
                     break;
                 default:
                     // aEx is assigned only here and left untouched on success.

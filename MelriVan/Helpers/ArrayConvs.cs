@@ -24,8 +24,7 @@ namespace MelriVan.Helpers
         public static short AtoIS(byte[] b, int offset = 0)
         {
             // Reads 2 bytes big-endian; the cast wraps values above 32767 to negative.
-            short y = (short)((Convert.ToInt16(b[offset]) << 8) + b[1 + offset]);
-            return y;
+            return (short)((Convert.ToInt16(b[offset]) << 8) + b[1 + offset]);
         }
 
         /// <summary>
@@ -54,10 +53,10 @@ namespace MelriVan.Helpers
         {
             // The string is a 2-byte length prefix followed by that many UTF-8 bytes; offset moves
             // past both. A negative length throws.
-            int z = AtoIS(b, offset);
-            string x = System.Text.Encoding.UTF8.GetString(b, 2 + offset, z);
-            offset += z + 2;
-            return x;
+            int len = AtoIS(b, offset);
+            string str = System.Text.Encoding.UTF8.GetString(b, 2 + offset, len);
+            offset += len + 2;
+            return str;
         }
 
         public static DateTime AtoDT(byte[] b, int offset = 0)

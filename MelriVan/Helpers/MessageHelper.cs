@@ -249,7 +249,7 @@ namespace MelriVan.Helpers
             buffer[2] = Convert.ToByte(contentType);
             // BitConverter follows machine byte order. On little-endian devices a length of 400 is
             // stored as 90 01 00 00.
-            byte[] lenBytes = BitConverter.GetBytes(Convert.ToUInt32(contentLen));
+            byte[] lenBytes = BitConverter.GetBytes(contentLen);
             buffer[3] = lenBytes[0];
             buffer[4] = lenBytes[1];
             buffer[5] = lenBytes[2];
@@ -278,63 +278,63 @@ namespace MelriVan.Helpers
         {
             // ToByteArray stores the first three Guid fields little-endian; ReceiveBufferGetIdHost
             // reads them back in the same layout.
-            byte[] lenBytes = uidHost.ToByteArray();
-            buffer[12] = lenBytes[0];
-            buffer[13] = lenBytes[1];
-            buffer[14] = lenBytes[2];
-            buffer[15] = lenBytes[3];
-            buffer[16] = lenBytes[4];
-            buffer[17] = lenBytes[5];
-            buffer[18] = lenBytes[6];
-            buffer[19] = lenBytes[7];
-            buffer[20] = lenBytes[8];
-            buffer[21] = lenBytes[9];
-            buffer[22] = lenBytes[10];
-            buffer[23] = lenBytes[11];
-            buffer[24] = lenBytes[12];
-            buffer[25] = lenBytes[13];
-            buffer[26] = lenBytes[14];
-            buffer[27] = lenBytes[15];
+            byte[] idBytes = uidHost.ToByteArray();
+            buffer[12] = idBytes[0];
+            buffer[13] = idBytes[1];
+            buffer[14] = idBytes[2];
+            buffer[15] = idBytes[3];
+            buffer[16] = idBytes[4];
+            buffer[17] = idBytes[5];
+            buffer[18] = idBytes[6];
+            buffer[19] = idBytes[7];
+            buffer[20] = idBytes[8];
+            buffer[21] = idBytes[9];
+            buffer[22] = idBytes[10];
+            buffer[23] = idBytes[11];
+            buffer[24] = idBytes[12];
+            buffer[25] = idBytes[13];
+            buffer[26] = idBytes[14];
+            buffer[27] = idBytes[15];
         }
         public static void SendHeaderSetUIdCaller(byte[] buffer, Guid uidCaller)
         {
-            byte[] lenBytes = uidCaller.ToByteArray();
-            buffer[28] = lenBytes[0];
-            buffer[29] = lenBytes[1];
-            buffer[30] = lenBytes[2];
-            buffer[31] = lenBytes[3];
-            buffer[32] = lenBytes[4];
-            buffer[33] = lenBytes[5];
-            buffer[34] = lenBytes[6];
-            buffer[35] = lenBytes[7];
-            buffer[36] = lenBytes[8];
-            buffer[37] = lenBytes[9];
-            buffer[38] = lenBytes[10];
-            buffer[39] = lenBytes[11];
-            buffer[40] = lenBytes[12];
-            buffer[41] = lenBytes[13];
-            buffer[42] = lenBytes[14];
-            buffer[43] = lenBytes[15];
+            byte[] idBytes = uidCaller.ToByteArray();
+            buffer[28] = idBytes[0];
+            buffer[29] = idBytes[1];
+            buffer[30] = idBytes[2];
+            buffer[31] = idBytes[3];
+            buffer[32] = idBytes[4];
+            buffer[33] = idBytes[5];
+            buffer[34] = idBytes[6];
+            buffer[35] = idBytes[7];
+            buffer[36] = idBytes[8];
+            buffer[37] = idBytes[9];
+            buffer[38] = idBytes[10];
+            buffer[39] = idBytes[11];
+            buffer[40] = idBytes[12];
+            buffer[41] = idBytes[13];
+            buffer[42] = idBytes[14];
+            buffer[43] = idBytes[15];
         }
         public static void SendHeaderSetUIdRequest(byte[] buffer, Guid uidRequest)
         {
-            byte[] lenBytes = uidRequest.ToByteArray();
-            buffer[44] = lenBytes[0];
-            buffer[45] = lenBytes[1];
-            buffer[46] = lenBytes[2];
-            buffer[47] = lenBytes[3];
-            buffer[48] = lenBytes[4];
-            buffer[49] = lenBytes[5];
-            buffer[50] = lenBytes[6];
-            buffer[51] = lenBytes[7];
-            buffer[52] = lenBytes[8];
-            buffer[53] = lenBytes[9];
-            buffer[54] = lenBytes[10];
-            buffer[55] = lenBytes[11];
-            buffer[56] = lenBytes[12];
-            buffer[57] = lenBytes[13];
-            buffer[58] = lenBytes[14];
-            buffer[59] = lenBytes[15];
+            byte[] idBytes = uidRequest.ToByteArray();
+            buffer[44] = idBytes[0];
+            buffer[45] = idBytes[1];
+            buffer[46] = idBytes[2];
+            buffer[47] = idBytes[3];
+            buffer[48] = idBytes[4];
+            buffer[49] = idBytes[5];
+            buffer[50] = idBytes[6];
+            buffer[51] = idBytes[7];
+            buffer[52] = idBytes[8];
+            buffer[53] = idBytes[9];
+            buffer[54] = idBytes[10];
+            buffer[55] = idBytes[11];
+            buffer[56] = idBytes[12];
+            buffer[57] = idBytes[13];
+            buffer[58] = idBytes[14];
+            buffer[59] = idBytes[15];
         }
 
         /// <summary>

@@ -50,8 +50,6 @@ namespace MelriVan.Services
         {
             // ne vsechny mapovane kody maji operace
             MenuPolozka? mp;
-            // The comment above says not every mapped code has operations, so a code with no menu
-            // item is expected and is handled below rather than treated as an error.
             foreach (KodyKod kk in ClientCoreBase.This.Props.KodyRozlozeni.KodyMenu)
             {
                 mp = null;
@@ -118,30 +116,30 @@ namespace MelriVan.Services
                 ssrq.Append("&poznamka=").Append(HttpUtility.UrlEncode(vytvoritStulRequest.Stul.Poznamka));
             }
 
-            int kodyId;
+            int kodyBatchId;
             if (ClientCoreBase.This.Props.KodyRozlozeni == null)
             {
                 // -1 tells the server that no layout is cached on the client. It is sent in place
                 // of a batch id.
-                kodyId = -1;
+                kodyBatchId = -1;
             }
             else
             {
-                kodyId = ClientCoreBase.This.Props.KodyRozlozeni.KodyBatchId;
+                kodyBatchId = ClientCoreBase.This.Props.KodyRozlozeni.KodyBatchId;
             }
 
-            // idMenu stays 0 when no menu is cached, while menuId becomes -1. The server receives
+            // idMenu stays 0 when no menu is cached, while menuBatchId becomes -1. The server receives
             // both values separately as menuid and menubatchid.
             int idMenu = 0;
-            int menuId;
+            int menuBatchId;
             if (ClientCoreBase.This.Props.MenuDenPolozky == null)
             {
-                menuId = -1;
+                menuBatchId = -1;
             }
             else
             {
                 idMenu = ClientCoreBase.This.Props.MenuDenPolozky.IdMenu;
-                menuId = ClientCoreBase.This.Props.MenuDenPolozky.IdMenuBatch;
+                menuBatchId = ClientCoreBase.This.Props.MenuDenPolozky.IdMenuBatch;
             }
 
             var response = await ClientCore.This.NetworkClient.DCRequestResponse(
@@ -149,9 +147,9 @@ namespace MelriVan.Services
                 MessageRequestOpTypeEnum.Select,
                 MessageContentTypeEnum.QueryString,
                 ssrq.ToString() +
-                "&kodybatchid=" + kodyId +
+                "&kodybatchid=" + kodyBatchId +
                 "&menuid=" + idMenu +
-                "&menubatchid=" + menuId,
+                "&menubatchid=" + menuBatchId,
                 typeof(ResultStolyExtList)
                 );
 
@@ -999,10 +997,7 @@ namespace MelriVan.Services
             // left unchanged.
             if (ulozitNastaveniRequest.PlatbaUctenkaTisk.HasValue)
             {
-                if (ulozitNastaveniRequest.PlatbaUctenkaTisk.HasValue)
-                {
-                    sp.Add(new JXSPParam("PlatbaUctenkaTisk", (int)ulozitNastaveniRequest.PlatbaUctenkaTisk.Value));
-                }
+                sp.Add(new JXSPParam("PlatbaUctenkaTisk", (int)ulozitNastaveniRequest.PlatbaUctenkaTisk.Value));
             }
 
             // Both colours are always added, so sp is never empty here and the update always runs.

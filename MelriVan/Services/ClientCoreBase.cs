@@ -3,7 +3,8 @@ using MelriVan.Models.Core;
 using MelriVan.Models.Network;
 using MelriVan.Models.Network.Contracts;
 using static MelriVan.Models.Network.Contracts.JXGSysConnection;
-using MelriVan.Models.Network.Messages;using MelriVan.Pages.Login;
+using MelriVan.Models.Network.Messages;
+using MelriVan.Pages.Login;
 using MelriVan.Reports;
 using MelriVan.Services.Interface;
 using MelriVan.ViewModels;
@@ -36,7 +37,7 @@ namespace MelriVan.Services
 
         public static StartupInfo StartupInfo { get; }
 
-        internal ICryptoKey ICryptoKey { get; }
+        internal ICryptoKey CryptoKey { get; }
 
         public JXConnectResponse JXConnection { get; set; }
 
@@ -84,10 +85,10 @@ namespace MelriVan.Services
 
         public ClientCoreBase()
         {
-            _profileService = DependencyService.Resolve<IProfileService>(); ;
+            _profileService = DependencyService.Resolve<IProfileService>();
             _toastService = DependencyService.Resolve<IToast>();
 
-            ICryptoKey = CryptoKeyTDES.CreateKey(new byte[]
+            CryptoKey = CryptoKeyTDES.CreateKey(new byte[]
             {
                 0x01, 0x02, 0x03, 0x04, 0x05, 0x06, 0x07, 0x08, 0x09, 0x0a, 0x0b, 0x0c, 0x0d, 0x0e, 0x0f, 0x10, 0x11, 0x12, 0x13, 0x14, 0x15, 0x16, 0x17, 0x18
             },
@@ -410,7 +411,7 @@ namespace MelriVan.Services
                             }
                             else
                             {
-                                ClientConfigs.MelriVan.StulBarvaObsazeny = (System.Drawing.Color)Xamarin.Forms.Color.IndianRed;
+                                ClientConfigs.MelriVan.StulBarvaObsazeny = Xamarin.Forms.Color.IndianRed;
                             }
                             
                             if (ssnInitResp.cisnik != null)
@@ -419,7 +420,7 @@ namespace MelriVan.Services
                             }
                             else
                             {
-                                ClientConfigs.MelriVan.StulBarvaZamceny = (System.Drawing.Color)Xamarin.Forms.Color.Red;
+                                ClientConfigs.MelriVan.StulBarvaZamceny = Xamarin.Forms.Color.Red;
                             }
 
                             ServerInfo = ssnInitResp.server_info;
@@ -591,7 +592,6 @@ namespace MelriVan.Services
             if (connectState.State == ConnectStateEnum.ConnectedAuthorized )
             {
                 this.tryReconnectNumber = 0;
-                _ = CisnikAppSessionInfo.Provozovna;
 
                 setBusy(false, null, false);
             }
@@ -626,7 +626,7 @@ namespace MelriVan.Services
                 {
                     if (connectState.State == ConnectStateEnum.Disconnecting)
                     {
-                        if (connectState.AppException != null && connectState.AppException.Severity >= 17)
+                        if (connectState.AppException != null && connectState.AppException.Severity >= (int)SeverityErrorsEnum.SevereError)
                         {
                             try
                             {

@@ -101,11 +101,11 @@ namespace MelriVan.Services
         /// </summary>
         public async Task<ClientConfigItemURL> GetSelectedProfile()
         {
-            var unselectedProfiles = await LoadProfilesAsync();
-            if (unselectedProfiles == null)
+            var profiles = await LoadProfilesAsync();
+            if (profiles == null)
                 return null;
 
-            foreach (ClientConfigItemURL profile in unselectedProfiles)
+            foreach (ClientConfigItemURL profile in profiles)
             {
                 if (profile.IsSelected)
                 {

@@ -4,10 +4,10 @@ namespace MelriVan.Models.Api
 {
     public class OtevritStulRequest
     {
+        public int IdStul { get; set; }
         /// <summary>
         /// OpType selects the kind of open operation.
         /// </summary>
-        public int IdStul { get; set; }
         public StulAktualniOpTypeEnum OpType { get; set; }
     }
 }

@@ -4,10 +4,10 @@ namespace MelriVan.Models.Api
 {
     public class ZmenitPoznamkuRequest
     {
+        public int IdStul { get; set; }
         /// <summary>
         /// A note of null or empty is passed through as given.
         /// </summary>
-        public int IdStul { get; set; }
         public string Poznamka { get; set; }
     }
 }

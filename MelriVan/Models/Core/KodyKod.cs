@@ -74,7 +74,7 @@ namespace MelriVan.Models.Core
 			// Every code goes into kodyList; a code of Typ 3 also goes into kodyMenu and any
 			// nonzero Oblibene into kodyOblibene, so one code may sit in all three lists.
 			kodyList.Add(this);
-			if (Typ == 3)
+			if (Typ == (int)KodVazbaTypEnum.Menu)
 				kodyMenu.Add(this);
 			if (Oblibene != 0)
 				kodyOblibene.Add(this);

@@ -5,6 +5,11 @@ namespace MelriVan.Models.Core
     /// <summary>
     /// Stav SQL databáze serveru pro Mobilní číšník
     /// </summary>
+    /// <remarks>
+    /// In this Flags enum DataManagerInitializing is 0, so test it with ==, because HasFlag
+    /// with 0 is always true. The other members are separate bits and can combine, for example
+    /// DBNotCreated | DBConnectFailed gives 0x0A.
+    /// </remarks>
     [Flags]
     public enum ServerDBStatusEnum : int
     {
@@ -36,11 +41,6 @@ namespace MelriVan.Models.Core
         /// Problém v průběhu provádění SQL dotazu
         /// </summary>
         DBReadException = 0x200,
-        /// <summary>
-        /// In this Flags enum DataManagerInitializing is 0, so test it with ==, because HasFlag
-        /// with 0 is always true. The other members are separate bits and can combine, for example
-        /// DBNotCreated | DBConnectFailed gives 0x0A.
-        /// </summary>
         DBRefInvalid = 0x0400
 
     }

@@ -115,32 +115,20 @@ namespace MelriVan.Models.Core
             string serviceName,
             string serviceDescription)
         {
-            string progDataMain = null;
-            string progDataGroup = null;
-            string progDataApp = null;
-            string progDataAppConfigs = null;
-            
-            string progDataAppUpdates = null;
-            string progDataAppTmp = null;
-            string progDataAppLogs = null;
-            string pathDB = null;
-            string pathBackup = null;
+            AppName = appName;
             // PathStartup is the only path taken from the runtime, the base directory of the
             // current application domain.
-            string pathStartup = AppDomain.CurrentDomain.BaseDirectory;
+            PathStartup = AppDomain.CurrentDomain.BaseDirectory;
+            PathDB = null;
+            PathBackup = null;
 
-            AppName = appName;
-            PathStartup = pathStartup;
-            PathDB = pathDB;
-            PathBackup = pathBackup;
-
-            PathProgDataMain = progDataMain;
-            PathProgDataGroup = progDataGroup;
-            PathProgDataApp = progDataApp;
-            PathProgDataAppConfigs = progDataAppConfigs;
-            PathProgDataAppUpdates = progDataAppUpdates;
-            PathProgDataAppTmp = progDataAppTmp;
-            PathProgDataAppLogs = progDataAppLogs;
+            PathProgDataMain = null;
+            PathProgDataGroup = null;
+            PathProgDataApp = null;
+            PathProgDataAppConfigs = null;
+            PathProgDataAppUpdates = null;
+            PathProgDataAppTmp = null;
+            PathProgDataAppLogs = null;
             
             // StartupTime is local time, not UTC.
             StartupTime = DateTime.Now; // aktualni datum a cas
