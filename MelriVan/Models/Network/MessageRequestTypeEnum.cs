@@ -81,8 +81,8 @@ namespace MelriVan.Models.Network
 		App_Pokladna_NahledUctenky = 10005,
 		App_Pokladna_ProdejStulPlatba = 10006,
 		/// <summary>
-		/// This value sits numerically below Init at 500's neighbours listed above it, so do not
-		/// infer a code from its position in the list.
+		/// Listed after the 10000 range but numbered in the 500 range, so do not infer a code from
+		/// its position in the list.
 		/// </summary>
 		App_Pokladna_StolySeznamGet = 505,
 		App_Pokladna_StulCreate = 521,

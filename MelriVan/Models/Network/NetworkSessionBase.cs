@@ -58,8 +58,7 @@ namespace MelriVan.Models.Network
 
             ConnectState = new ConnectState();
 
-            // Same size as receiveBufferSize; for example 8192 gives an 8192-byte buffer.
-            ReceiveBuffer = new byte[receiveBufferSize - 1 + 1];
+            ReceiveBuffer = new byte[receiveBufferSize];
             ArraySegment<byte> keepAliveSegment = new ArraySegment<byte>(keepAliveDataToExchange);
             // The keep-alive frame is built once here and the same message is resent on every
             // tick.
@@ -455,15 +454,13 @@ namespace MelriVan.Models.Network
             // A failed send removes the entry, so nothing is left waiting for it.
             if (aex != null)
             {
-                RequestResponseCacheItem tempItem;
-                DCRequestResponseCache.TryRemove(itemResponseCache.UIdRequest, out tempItem);
+                DCRequestResponseCache.TryRemove(itemResponseCache.UIdRequest, out _);
                 return MessageReceived.CreateAExResp(aex);
             }
 
             // There is no timeout here. The task completes when a matching Response arrives or,
             // with an error, when the connection closes.
-            MessageReceived msgReceived = await itemResponseCache.TCS.Task;
-            return msgReceived;
+            return await itemResponseCache.TCS.Task;
         }
 
         public AppException DCSendResponse(MessageReceived msgReceived, CommonResponse cr)
@@ -498,7 +495,7 @@ namespace MelriVan.Models.Network
                 compressFrom = -1;
 
             //respone [to caller] is to host and vice versa
-            if (msgReceived.RouteTo != 0) routeTo = 1;
+            if (msgReceived.RouteTo != (byte)RouteTargetEnum.None) routeTo = 1;
 
             return wrapper.SendMessage(contentType, message, MessageDCTypeEnum.Response, msgReceived.RequestType, requestOpType, routeTo,
                 compressFrom, msgReceived.UIdCaller, msgReceived.UIdHost, msgReceived.UIdRequest, sendAEx);

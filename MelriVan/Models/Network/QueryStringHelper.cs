@@ -430,16 +430,12 @@ namespace MelriVan.Models.Network
 
         public static void ObjectFromQS(object obj, NameValueCollection qs)
         {
-            string fName;
             object fValue;
-            Type fType;
 
             foreach (FieldInfo fi in obj.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
             {
                 fValue = fi.GetValue(obj);
-                fName = fi.Name;
-                fType = fi.FieldType;
-                if (GetValue(qs, fName, fType, ref fValue))
+                if (GetValue(qs, fi.Name, fi.FieldType, ref fValue))
                     fi.SetValue(obj, fValue);
             }
         }

@@ -20,7 +20,7 @@ namespace MelriVan.Models.Network
             get; private set;
         }
 
-        private int StateInternal = 0;
+        private int StateInternal = (int)SendQueueStateEnum.Stopped;
 
         public SendQueueStateEnum State { get { return (SendQueueStateEnum)StateInternal; } }
 
@@ -132,10 +132,10 @@ namespace MelriVan.Models.Network
                 }
                 if (StateInternal != (int)SendQueueStateEnum.Started)
                     break;
-                var ExitThread = Owner;
-                if (ExitThread == null)
+                var owner = Owner;
+                if (owner == null)
                     break;
-                if (await ExitThread.SendMessageDequeued(item) == false)
+                if (await owner.SendMessageDequeued(item) == false)
                     Stop();
             }
         }

@@ -41,9 +41,9 @@ namespace MelriVan.Models.Pokladna
 		{
 			StulPolozkaPohyb pohyb = null;
 			StulPolozka polozka = null;
-			int seqNew;
+			int seqPosledni;
 			bool jeNova = false;
-			bool pohybDiffRounded = false;
+			bool jeDelete = false;
 
             // A null note is normalised to "" because the later note lookup compares with !=, and
             // null never equals "".
@@ -68,7 +68,7 @@ namespace MelriVan.Models.Pokladna
                     ChangeType = TableOrderChangeEnum.AddSouhrn,
                     Polozka = polozka
                 }, nameof(TableOrderChangedMessage));
-            };
+            }
 
             if (polozka.PohybyCO == null)
             {
@@ -87,7 +87,7 @@ namespace MelriVan.Models.Pokladna
 
 			if (pohyb != null)
 			{
-                pohyb.MnozstviUpdateDiff(mnozstviDiff, true, true, ref pohybDiffRounded);
+                pohyb.MnozstviUpdateDiff(mnozstviDiff, true, true, ref jeDelete);
             }
 			else
 			{
@@ -102,24 +102,24 @@ namespace MelriVan.Models.Pokladna
                     // Pokud je to storno, rusime storno
                     if (pohyb.Mnozstvi < 0.0m)		// storno
 					{
-                        pohyb.MnozstviUpdateDiff(mnozstviDiff, true, true, ref pohybDiffRounded);
+                        pohyb.MnozstviUpdateDiff(mnozstviDiff, true, true, ref jeDelete);
                     }
 					else
 					{
 						// ulozit jako dalsi Pohyb
 						// A pohyby spravne setrideny
-						seqNew = StulPohyby_AktualniObjednavka_PosledniPouziteSeqNajit(polozky);
+						seqPosledni = StulPohyby_AktualniObjednavka_PosledniPouziteSeqNajit(polozky);
 						// Only the table's latest change can be extended. Otherwise a new change
 						// is appended so the order of ordering is kept. Example: this item's last
 						// change has Seq 3 and the table's latest is 5, so a new change with Seq 6
 						// is created.
-						if (pohyb.Seq != seqNew)
+						if (pohyb.Seq != seqPosledni)
 						{
-							pohyb = PolozkaPohyby_Pohyb_Create(polozka, polozky, (seqNew + 1), mnozstviDiff, poznamka);
+							pohyb = PolozkaPohyby_Pohyb_Create(polozka, polozky, (seqPosledni + 1), mnozstviDiff, poznamka);
 						}
 						else
 						{
-                            pohyb.MnozstviUpdateDiff(mnozstviDiff, true, true, ref pohybDiffRounded);
+                            pohyb.MnozstviUpdateDiff(mnozstviDiff, true, true, ref jeDelete);
                         }
 					}
 				}
@@ -135,8 +135,8 @@ namespace MelriVan.Models.Pokladna
 		internal static StulPolozkaPohyb Akce_PolozkaMnozstviZmena(StulPolozka polozka, List<StulPolozka> polozky, decimal mnozstviDiff)
 		{
 			StulPolozkaPohyb pohyb = null;
-            int seqNew;
-            bool pohybDiffRounded = false;
+            int seqPosledni;
+            bool jeDelete = false;
 
             if (mnozstviDiff == 0)
             {
@@ -161,18 +161,18 @@ namespace MelriVan.Models.Pokladna
 				{
                     if (pohyb.Mnozstvi < 0.0m)			// storno
 					{
-                        pohyb.MnozstviUpdateDiff(mnozstviDiff, true, true, ref pohybDiffRounded);
+                        pohyb.MnozstviUpdateDiff(mnozstviDiff, true, true, ref jeDelete);
                     }
 					else
 					{
-						seqNew = StulPohyby_AktualniObjednavka_PosledniPouziteSeqNajit(polozky);
-						if (pohyb.Seq != seqNew)
+						seqPosledni = StulPohyby_AktualniObjednavka_PosledniPouziteSeqNajit(polozky);
+						if (pohyb.Seq != seqPosledni)
 						{
-							pohyb = PolozkaPohyby_Pohyb_Create(polozka, polozky, (seqNew + 1), mnozstviDiff, pohyb.Poznamka);
+							pohyb = PolozkaPohyby_Pohyb_Create(polozka, polozky, (seqPosledni + 1), mnozstviDiff, pohyb.Poznamka);
 						}
 						else
 						{
-                            pohyb.MnozstviUpdateDiff(mnozstviDiff, true, true, ref pohybDiffRounded);
+                            pohyb.MnozstviUpdateDiff(mnozstviDiff, true, true, ref jeDelete);
                         }
 					}
 				}
@@ -189,7 +189,7 @@ namespace MelriVan.Models.Pokladna
                     // Storniruj pohyby s kladnym mnozstvim
                     if (pohyb.Mnozstvi < 0)
                     {
-                        mnozstviDiff -= pohyb.MnozstviUpdateDiff(mnozstviDiff, true, true, ref pohybDiffRounded);
+                        mnozstviDiff -= pohyb.MnozstviUpdateDiff(mnozstviDiff, true, true, ref jeDelete);
                         break;
                     }
                     else
@@ -197,12 +197,12 @@ namespace MelriVan.Models.Pokladna
                         // Pokud je mnozstvi mensi nez polozka, kompletne stornuj
                         if (pohyb.Mnozstvi + mnozstviDiff >= 0)
                         {
-                            mnozstviDiff -= pohyb.MnozstviUpdateDiff(mnozstviDiff, true, true, ref pohybDiffRounded);
+                            mnozstviDiff -= pohyb.MnozstviUpdateDiff(mnozstviDiff, true, true, ref jeDelete);
                             break;
                         }
                         else
                         {
-                            mnozstviDiff -= pohyb.MnozstviUpdateDiff(-1 * pohyb.Mnozstvi, true, true, ref pohybDiffRounded);
+                            mnozstviDiff -= pohyb.MnozstviUpdateDiff(-1 * pohyb.Mnozstvi, true, true, ref jeDelete);
                         }
                     }
                 }
@@ -368,7 +368,7 @@ namespace MelriVan.Models.Pokladna
         internal static StulPolozkaPohyb PolozkaPohyby_AktualniObjednavkaPosledniPohybNajit(StulPolozka polozka, string poznamka)
         {
             List<StulPolozkaPohyb> pohyby = polozka.PohybyCO;
-            StulPolozkaPohyb fo = null;
+            StulPolozkaPohyb posledni = null;
             if (pohyby == null || pohyby.Count == 0)
                 return null;
 
@@ -377,12 +377,12 @@ namespace MelriVan.Models.Pokladna
                 if (pohyby[n].Poznamka != poznamka)
                     continue;
 
-                if (fo == null)
-                    fo = pohyby[n];
-                else if (fo.Seq < pohyby[n].Seq)
-                    fo = pohyby[n];
+                if (posledni == null)
+                    posledni = pohyby[n];
+                else if (posledni.Seq < pohyby[n].Seq)
+                    posledni = pohyby[n];
             }
-            return fo;
+            return posledni;
         }
 
 
@@ -422,7 +422,7 @@ namespace MelriVan.Models.Pokladna
         {
             StulPolozkaPohyb pohybPrev = null;
             StulPolozkaPohyb pohybNext = null;
-            bool pohybDiffRounded = false;
+            bool jeDelete = false;
 
             // vyhledat jaka polozka je predchozi a nasledujici 
             // Pokud pred ani po polozce nejsou zadne omezovace,
@@ -440,7 +440,7 @@ namespace MelriVan.Models.Pokladna
             {
                 pohyb.Delete();
 
-                pohybPrev.MnozstviUpdateDiff(pohyb.Mnozstvi, false, true, ref pohybDiffRounded);
+                pohybPrev.MnozstviUpdateDiff(pohyb.Mnozstvi, false, true, ref jeDelete);
 
                 pohyb = pohybPrev;
 
@@ -451,7 +451,7 @@ namespace MelriVan.Models.Pokladna
                 {
                     pohybNext.Delete();
 
-                    pohyb.MnozstviUpdateDiff(pohybNext.Mnozstvi, true, true, ref pohybDiffRounded);
+                    pohyb.MnozstviUpdateDiff(pohybNext.Mnozstvi, true, true, ref jeDelete);
                 }
             }
             else
@@ -460,7 +460,7 @@ namespace MelriVan.Models.Pokladna
                 {
                     pohyb.Delete();
 
-                    pohybNext.MnozstviUpdateDiff(pohyb.Mnozstvi, true, true, ref pohybDiffRounded);
+                    pohybNext.MnozstviUpdateDiff(pohyb.Mnozstvi, true, true, ref jeDelete);
                 }
                 else
                 {
@@ -486,7 +486,7 @@ namespace MelriVan.Models.Pokladna
             // Pokud je v polozce jen 1 pohyb a rovnou tam jde ulozit zmena,
             // tak tak ano, jinak se prida jako nova polozka zbytek samostatne :-)
             StulPolozka polozkaAc = pohyb.Polozka;
-            bool pohybDiffRounded = false;
+            bool jeDelete = false;
 
             if (polozkaAc.MnozstviPolozka != 0 || polozkaAc.MnozstviObj != pohyb.Mnozstvi)
             {
@@ -505,7 +505,7 @@ namespace MelriVan.Models.Pokladna
                 polozkaAc.CenaMJSleva = CenaMJSlevaCalc(polozkaAc.CenaMJ, slevaProc);
                 polozkaAc.MnozstviCenaUpdated(true);
 
-                pohyb.MnozstviUpdateDiff(mnozstviDiff, true, true, ref pohybDiffRounded);
+                pohyb.MnozstviUpdateDiff(mnozstviDiff, true, true, ref jeDelete);
                 pohyb.Poznamka = poznamka;
                 pohyb.OnChanged(true);
             }
@@ -550,22 +550,22 @@ namespace MelriVan.Models.Pokladna
 
         internal static void StulPohyby_AktualniObjednavka_KonsolidovatPohybyVznikleOdstranenim(List<StulPolozka> polozky)
         {
-			List<StulPolozkaPohyb> pohybyOstrijediene = StulPohyby_AktualniObjednavka_SeznamSortedGet(polozky);
+			List<StulPolozkaPohyb> pohybySetridene = StulPohyby_AktualniObjednavka_SeznamSortedGet(polozky);
 			StulPolozkaPohyb pohybCurr;
 			StulPolozkaPohyb pohybPrev;
-			bool pohybDiffRounded = false;
+			bool jeDelete = false;
 
             // Walking from the end folds a run of same-item changes with the same note down into its
             // earliest member. Example: Seq 4, 5 and 6 of one item become a single change with Seq 4.
-            for (int i = pohybyOstrijediene.Count - 1; i >= 1; i--)
+            for (int i = pohybySetridene.Count - 1; i >= 1; i--)
             {
-				pohybCurr = pohybyOstrijediene[i];
-				pohybPrev = pohybyOstrijediene[i - 1];
+				pohybCurr = pohybySetridene[i];
+				pohybPrev = pohybySetridene[i - 1];
 
                 if (pohybCurr.Polozka.IdPolozka == pohybPrev.Polozka.IdPolozka && pohybCurr.Poznamka == pohybPrev.Poznamka)
                 {
 					pohybCurr.Delete();
-					pohybPrev.MnozstviUpdateDiff(pohybCurr.Mnozstvi, true, false, ref pohybDiffRounded);
+					pohybPrev.MnozstviUpdateDiff(pohybCurr.Mnozstvi, true, false, ref jeDelete);
                 }
             }
         }
@@ -686,8 +686,8 @@ namespace MelriVan.Models.Pokladna
         {
             StringBuilder sb = SBObjednavka;
             sb.Clear();
-            sb.Append("{\"s\":").Append((idStul));
-            sb.Append(",\"o\":").Append((objednavka));
+            sb.Append("{\"s\":").Append(idStul);
+            sb.Append(",\"o\":").Append(objednavka);
             if (objPoznamka != null && objPoznamka.Length > 0)
             {
                 sb.Append(",\"n\":\"").Append(JsonStringGetReplaced(objPoznamka)).Append("\"");

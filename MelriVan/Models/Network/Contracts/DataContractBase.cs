@@ -51,8 +51,7 @@ namespace MelriVan.Models.Network.Contracts
         {
             if (errorFromResponse == null)
                 return;
-            DataContractBase del = (DataContractBase)errorFromResponse;
-            SetStatuses(del.State, del.AppException, del.StatusCode, del.ReasonPhrase);
+            SetStatuses(errorFromResponse.State, errorFromResponse.AppException, errorFromResponse.StatusCode, errorFromResponse.ReasonPhrase);
         }
 
         public DataContractBase SetStatuses(ResponseStateEnum state, AppException aEx, HttpStatusCode statusCode, string reasonPhrase)

@@ -32,7 +32,7 @@ namespace MelriVan.Models.Network.Contracts
             DctJsonSerializerSettings.DateTimeFormat = new DateTimeFormat("yyyy-MM-dd HH:mm:ss.fff");
 
             var classList = Assembly.GetExecutingAssembly().GetTypes().Where(a => a.Namespace == NS);
-            Type interfaceType = typeof(DataContractAttribute);
+            Type attributeType = typeof(DataContractAttribute);
             IEnumerable<System.Reflection.CustomAttributeData> attrs;
             Boolean wasFound;
             List<KeyValuePair<string, Type>> jxTypes = new List<KeyValuePair<string, Type>>(64);
@@ -46,7 +46,7 @@ namespace MelriVan.Models.Network.Contracts
                 wasFound = false;
                 foreach (CustomAttributeData attr in attrs)
                 {
-                    if (attr.AttributeType == interfaceType)
+                    if (attr.AttributeType == attributeType)
                     {
                         wasFound = true;
                         break;
@@ -92,7 +92,7 @@ namespace MelriVan.Models.Network.Contracts
             {
                 aEx = new AppException($"Typ pro deserializaci [{jxName}] se nepodařilo najít");
                 return null;
-            };
+            }
 
             // Position is relative to the stream, so the offset is subtracted from the absolute
             // buffer position.
@@ -163,7 +163,7 @@ namespace MelriVan.Models.Network.Contracts
             {
                 // Rows are built from last to first, so each row wraps the previous one and row 0
                 // ends up outermost.
-                for (int i = exRows.Count - 1; i >= 0; i += -1)
+                for (int i = exRows.Count - 1; i >= 0; i--)
                 {
                     prev = AppExceptionDeserializeItem(exRows[i], prev, i == 0);
                 }

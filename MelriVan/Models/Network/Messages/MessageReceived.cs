@@ -65,7 +65,7 @@ namespace MelriVan.Models.Network.Messages
         {
             // The header is a fixed 60 bytes; payload starts at offset 60 and its length is
             // receivedLen minus 60.
-            const int headerLen = 60;
+            const int headerLen = MessageHelper.HeaderSize;
             byte[] buffer = receivedBuffer;
             int offset = headerLen;
             int length = receivedLen;

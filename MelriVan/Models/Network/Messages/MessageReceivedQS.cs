@@ -123,7 +123,7 @@ namespace MelriVan.Models.Network.Messages
             decimal value = 0;
             if (GetDecimal(name, ref value))
                 return value;
-            return Convert.ToDecimal(0.0);
+            return 0;
         }
 
         public decimal? ValueNDecimal(string name)

@@ -52,7 +52,7 @@ namespace MelriVan.Models.Network.Wrappers
 
         public async void Run()
         {
-            var retVal = await RunAwaitable();
+            await RunAwaitable();
         }
 
 
@@ -141,7 +141,7 @@ namespace MelriVan.Models.Network.Wrappers
                 if (buffer.Length <= recBuffOffset)
                 {
                     bufferResized = true;
-                    byte[] newBuffer = new byte[(buffer.Length * 4) - 1 + 1];
+                    byte[] newBuffer = new byte[buffer.Length * 4];
                     System.Buffer.BlockCopy(buffer, 0, newBuffer, 0, buffer.Length);
                     buffer = newBuffer;
                 }
@@ -191,7 +191,7 @@ namespace MelriVan.Models.Network.Wrappers
             else
                 isMessageTypeText = r.MessageType == WebSocketMessageType.Text;
 
-            return new ReceivedData(buffer, recBuffOffset, isMessageTypeText, bufferResized, (WrapperStateEnum)(byte)wsState, closeStatusInt, closeStatusDescription, aEx);
+            return new ReceivedData(buffer, recBuffOffset, isMessageTypeText, bufferResized, (WrapperStateEnum)wsState, closeStatusInt, closeStatusDescription, aEx);
         }
 
         public async Task<bool> SendMessageDequeued(MessageToSend mts)
