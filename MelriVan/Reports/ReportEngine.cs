@@ -107,10 +107,10 @@ namespace MelriVan.Reports
 
         public static async Task<AppException> Print(ReportItem rptItem, List<object[]> data, int dataOffset, SkiaSharp.SKImage[] images)
         {
-            var ed = new PrintDocumentDroidEx(rptItem, data, dataOffset, images);
+            var printDocument = new PrintDocumentDroidEx(rptItem, data, dataOffset, images);
             try
             {
-                await ed.Print();
+                await printDocument.Print();
             }
             catch (Exception ex)
             {

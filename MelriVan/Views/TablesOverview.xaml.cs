@@ -34,12 +34,12 @@ namespace MelriVan.Views
         private bool bFirstAppear = true;
         TablesOverviewViewModel viewModel;
         /// <summary>
-        /// m_Lock serialises push message handling, and obj guards merging of sections and venue
+        /// m_Lock serialises push message handling, and m_ProvozovnaLock guards merging of sections and venue
         /// tables. They are separate objects, so a section merge nested inside push handling takes
         /// both.
         /// </summary>
         object m_Lock = new object();
-        object obj = new object();
+        object m_ProvozovnaLock = new object();
 
         TableDetail tableDeatilCached = null;
         private bool isDetailStoluOpen = false;
@@ -786,18 +786,16 @@ namespace MelriVan.Views
             {
                 return;
             }
-            var tableClicked = curentTable;
-
-            if (!await actionStulOtevritInternal(tableClicked.IdStul.Value))
+            if (!await actionStulOtevritInternal(curentTable.IdStul.Value))
             {
                 return;
             }
 
             viewModel.RestauraceStolySplitTable = null;
             viewModel.RestauraceStolyChangeTable = null;
-            viewModel.RestauraceStolyPaymentTable = tableClicked;
+            viewModel.RestauraceStolyPaymentTable = curentTable;
 
-            var orderPage = new OrderHistoryPickItem(tableClicked, tableClicked, viewModel.StulAktualni.Polozky, OrderHistoryPickItemTypeEnum.Payment);
+            var orderPage = new OrderHistoryPickItem(curentTable, curentTable, viewModel.StulAktualni.Polozky, OrderHistoryPickItemTypeEnum.Payment);
             orderPage.OnProcessClicked += PartPayement_Callback;
             orderPage.CancelProcess += PartPaymentCancel_Callback;
 
@@ -929,7 +927,7 @@ namespace MelriVan.Views
             {
                 viewModel.IsBusy = true;
                 viewModel.BusyText = "Rušení platby";
-                var resDel = await _apiService.ZruseniPlatby(new ZruseniPlatbyRequest { IdStul = viewModel.RestauraceStolyPaymentTable.IdStul.Value });
+                await _apiService.ZruseniPlatby(new ZruseniPlatbyRequest { IdStul = viewModel.RestauraceStolyPaymentTable.IdStul.Value });
                 viewModel.BusyText = null;
                 viewModel.IsBusy = false;
             }
@@ -1067,7 +1065,7 @@ namespace MelriVan.Views
             }
             catch (Exception eEx)
             {
-                await _toastService.ShowAlert("Došlo k neočekávané chybě. Zkopírujte tuto chybu a zašlete vydavateli aplikace: " + eEx.Message.ToString() + ". Trace: " + eEx.StackTrace);
+                await _toastService.ShowAlert("Došlo k neočekávané chybě. Zkopírujte tuto chybu a zašlete vydavateli aplikace: " + eEx.Message + ". Trace: " + eEx.StackTrace);
 
                 await Navigation.PopAsync();
             }
@@ -1188,7 +1186,7 @@ namespace MelriVan.Views
 
         void SyncProvozovna(ProvozovnaCastiStolyModel provModel)
         {
-            lock (obj)
+            lock (m_ProvozovnaLock)
             {
                 if (viewModel.CastiProvozovny == null)
                 {
@@ -1318,7 +1316,7 @@ namespace MelriVan.Views
             refreshRestauraceStolyFiltered();
 
             // kontrola locku
-            bool bForwardToMain = true;
+            bool bLockValid = true;
             // The flag starts true and ends true only when the server sends a lock list and the
             // visible page is not one that needs this session's lock. The method returns the
             // inverse, so a true result means the expired-lock alert is shown. That happens when
@@ -1329,7 +1327,7 @@ namespace MelriVan.Views
 
             if (result.Locks == null)
             {
-                bForwardToMain = false;
+                bLockValid = false;
             }
             else if (vmPage is TableDetailViewModel)
             {
@@ -1337,7 +1335,7 @@ namespace MelriVan.Views
                 var lockMy = result.Locks.Where(w => w.RelaceUId == ClientCoreBase.This.Props.SessionId && w.IdStul == vm.IdStul);
                 if (lockMy.FirstOrDefault() == null)
                 {
-                    bForwardToMain = false;
+                    bLockValid = false;
                 }
             }
             else if (vmPage is OrderHistoryPickItemViewModel)
@@ -1346,7 +1344,7 @@ namespace MelriVan.Views
                 var lockMy = result.Locks.Where(w => w.RelaceUId == ClientCoreBase.This.Props.SessionId && w.IdStul == vm.FromTable.IdStul);
                 if (lockMy.FirstOrDefault() == null)
                 {
-                    bForwardToMain = false;
+                    bLockValid = false;
                 }
             }
             else if (vmPage is PaymentViewModel)
@@ -1355,11 +1353,11 @@ namespace MelriVan.Views
                 var lockMy = result.Locks.Where(w => w.RelaceUId == ClientCoreBase.This.Props.SessionId && w.IdStul == vm.IdStul);
                 if (lockMy.FirstOrDefault() == null)
                 {
-                    bForwardToMain = false;
+                    bLockValid = false;
                 }
             }
 
-            return !bForwardToMain;
+            return !bLockValid;
         }
 
         /// <summary>
@@ -1390,10 +1388,10 @@ namespace MelriVan.Views
         /// <summary>
         /// Applies one server table to the local list. Open tables are added or updated, and closed
         /// tables are removed together with their row. A table counts as locked exactly when
-        /// ZamekSsnIdent has a value. With bForceRefresh true, a newly added table does not trigger
+        /// ZamekSsnIdent has a value. With bSkipRefresh true, a newly added table does not trigger
         /// a filter and rebuild, so batch callers can refresh once after their loop.
         /// </summary>
-        private void stulSync(StulAktualni stulRemote, bool bForceRefresh = false)
+        private void stulSync(StulAktualni stulRemote, bool bSkipRefresh = false)
         {
             if (stulRemote == null)
             {
@@ -1425,7 +1423,7 @@ namespace MelriVan.Views
                     
 
                     viewModel.ListRestauraceStoly.Add(res);
-                    if (!bForceRefresh)
+                    if (!bSkipRefresh)
                     {
                         refreshRestauraceStolyFiltered();
                     }
