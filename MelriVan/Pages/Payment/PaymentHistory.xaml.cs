@@ -21,7 +21,7 @@ namespace MelriVan.Pages.Payment
             base.OnAppearing();
 
             // Runs on every appearance, so the list reloads after returning from the detail page.
-            viewModel.GetProfilesCommand.Execute(null);
+            viewModel.GetPaymentHistoryCommand.Execute(null);
         }
 
         void BackButton_Clicked(System.Object sender, System.EventArgs e)

@@ -20,7 +20,7 @@ namespace MelriVan.Pages.Payment
         /// <summary>
         /// Created on first access and reused afterwards.
         /// </summary>
-        public ICommand GetProfilesCommand => _getPaymentHistoryData ?? (_getPaymentHistoryData = new Command(GetPaymentHistoryData));
+        public ICommand GetPaymentHistoryCommand => _getPaymentHistoryData ?? (_getPaymentHistoryData = new Command(GetPaymentHistoryData));
         public ObservableCollection<PaymentHistoryItem> PaymentHistoryList
         {
             get => paymentHistoryList;

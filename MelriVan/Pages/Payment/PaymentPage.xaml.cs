@@ -167,20 +167,17 @@ namespace MelriVan.Pages.Payment
         /// </summary>
         private void Discount100_Clicked(object sender, EventArgs e)
         {
-            int val = (int)100m;
-            viewModel.ApplyDiscountCommand.Execute(new PaymentViewModel.Discount { Hodnota = val, IdKupon = 0, Ean = "-1" });
+            viewModel.ApplyDiscountCommand.Execute(new PaymentViewModel.Discount { Hodnota = 100, IdKupon = 0, Ean = "-1" });
         }
 
         private void Discount50_Clicked(object sender, EventArgs e)
         {
-            int val = (int)50m;
-            viewModel.ApplyDiscountCommand.Execute(new PaymentViewModel.Discount { Hodnota = val, IdKupon = 0, Ean = "-1" });
+            viewModel.ApplyDiscountCommand.Execute(new PaymentViewModel.Discount { Hodnota = 50, IdKupon = 0, Ean = "-1" });
         }
 
         private void Discount33_Clicked(object sender, EventArgs e)
         {
-            int val = (int)33m;
-            viewModel.ApplyDiscountCommand.Execute(new PaymentViewModel.Discount { Hodnota = val, IdKupon = 0, Ean = "-1" });
+            viewModel.ApplyDiscountCommand.Execute(new PaymentViewModel.Discount { Hodnota = 33, IdKupon = 0, Ean = "-1" });
         }
 
         private void DiscountCancel_Clicked(object sender, EventArgs e)
@@ -266,7 +263,6 @@ namespace MelriVan.Pages.Payment
 
         private void SlevaProcento_TextChanged(object sender, TextChangedEventArgs e)
         {
-            // TextChanged can fire during InitializeComponent, before viewModel is assigned.
             if (viewModel != null) // in case if this occur before ctor complete
             {
                 // Clamps the percentage to 0–100, so 120 becomes 100 and -5 becomes 0.
@@ -284,8 +280,6 @@ namespace MelriVan.Pages.Payment
         protected override bool OnBackButtonPressed()
         {
             viewModel.ZrusitPlatbu.Execute(null);
-            // Returning true marks the back press as handled. With false, the parent container
-            // treats the back button as pressed.
             return true;    //pokud vrátí false, nadřízený kontejner si myslí že máme stisknuto tlačítko back
         }
 
@@ -325,9 +319,9 @@ namespace MelriVan.Pages.Payment
             {
                 // The sender must be a StackLayout whose BindingContext is a ResultPlatbaAkce.
                 // Otherwise the cast throws and the catch shows the message.
-                var b = (Models.Core.ResultPlatbaAkce)((StackLayout)sender).BindingContext;
+                var akce = (Models.Core.ResultPlatbaAkce)((StackLayout)sender).BindingContext;
                 viewModel.UplatnitBodyEnabled = false;
-                await viewModel.UplatnitBodyAkce(b, add: true);
+                await viewModel.UplatnitBodyAkce(akce, add: true);
                 viewModel.UplatnitBodyEnabled = true;
             }
             catch (Exception ex)
@@ -345,9 +339,9 @@ namespace MelriVan.Pages.Payment
 
             try
             {
-                var b = (Models.Core.ResultPlatbaAkce)((StackLayout)sender).BindingContext;
+                var akce = (Models.Core.ResultPlatbaAkce)((StackLayout)sender).BindingContext;
                 viewModel.UplatnitBodyEnabled = false;
-                await viewModel.UplatnitBodyAkce(b, add: false);
+                await viewModel.UplatnitBodyAkce(akce, add: false);
                 viewModel.UplatnitBodyEnabled = true;
             }
             catch (Exception ex)

@@ -718,7 +718,7 @@ namespace MelriVan.Pages.Payment
         private void kartaResultUpdate(ResultPlatbaKuponOp result, Boolean jeBodyZmena)
         {
             bool slevaNaStule = false;
-            decimal slevaNaSkyneEC = 0;
+            decimal slevaNaKarty = 0;
             SlevaCastka = 0;
             SlevaProcento = 0;
             CenaZaPolozky = result.CastkaBezSlev;
@@ -781,7 +781,7 @@ namespace MelriVan.Pages.Payment
                                     Id = item.IdKupon,
                                     Type = item.KuponTyp
                                 });
-                                slevaNaSkyneEC += item.SlevaCastka;
+                                slevaNaKarty += item.SlevaCastka;
                             }
                         }
                     }
@@ -791,7 +791,7 @@ namespace MelriVan.Pages.Payment
                         SlevaProcento = 0;
                         SlevaCastka = 0;
                     }
-                    SlevovaKartaCastka = slevaNaSkyneEC;
+                    SlevovaKartaCastka = slevaNaKarty;
                 }
             }
             // The whole payment goes to whichever method is currently selected, and the other one

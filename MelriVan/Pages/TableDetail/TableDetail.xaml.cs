@@ -61,7 +61,7 @@ namespace MelriVan.Pages.TableDetail
         public void SetOnlyTableInfo(StulAktualni stulAktualni)
         {
             // Tables not found in the configured list get StulProdejTyp 0.
-            ProvozovnaStulItem provozovnaStulItem = ClientCore.This.Props.ProvozovnaCastiStoly.Stoly.Where(w => w.IdStul == stulAktualni.IdProvStul)?.FirstOrDefault();
+            ProvozovnaStulItem provozovnaStulItem = ClientCore.This.Props.ProvozovnaCastiStoly.Stoly.Where(w => w.IdStul == stulAktualni.IdProvStul).FirstOrDefault();
             if (provozovnaStulItem != null)
             {
                 viewModel.StulProdejTyp = provozovnaStulItem.StulProdejTyp;
@@ -119,15 +119,15 @@ namespace MelriVan.Pages.TableDetail
 
         public async void OrderProcess(bool bNew, KodyKod orderKod, decimal quantityToAdd, int slevaProc, string note)
         {
-            AppException aEx = null; ;
+            AppException aEx = null;
 
             // The worker is always given a non-null note.
             if (note == string.Empty || note == null)
                 note = "";
 
-            // A -1 index together with the work copy lets the worker choose or create the line.
+            // SeqInvalidDefault together with the work copy lets the worker choose or create the line.
             MelriVan.Models.Pokladna.StulObjednavkyWorker.
-            Akce_PolozkaPridat(viewModel.StulPolozky_WorkCopy, -1, orderKod, quantityToAdd, slevaProc, note, ref aEx);
+            Akce_PolozkaPridat(viewModel.StulPolozky_WorkCopy, StulObjednavkyWorker.SeqInvalidDefault, orderKod, quantityToAdd, slevaProc, note, ref aEx);
             if (aEx != null)
                 await _toastService.ShowAlert(aEx.GetAllMessages());
 
@@ -190,7 +190,7 @@ namespace MelriVan.Pages.TableDetail
         /// </summary>
         public async Task<ResultObjednavka> CancelOrFinishOrder(bool objZrusena, bool jePlatba)
         {
-            ResultObjednavka rocko = null;
+            ResultObjednavka resultObjednavka = null;
             if (objZrusena == true)
             {
                 viewModel.IsBusy = true;
@@ -205,7 +205,7 @@ namespace MelriVan.Pages.TableDetail
                 }
                 else
                 {
-                    rocko = zrusitObjednavkuResponse.Objednavka;
+                    resultObjednavka = zrusitObjednavkuResponse.Objednavka;
                 }
             }
             else
@@ -232,28 +232,28 @@ namespace MelriVan.Pages.TableDetail
                 }
                 else
                 {
-                    rocko = dokoncitObjednavkuResponse.Objednavka;
+                    resultObjednavka = dokoncitObjednavkuResponse.Objednavka;
                 }
             }
             // The server may return a table whose Id differs from the one sent, so later calls
             // such as payment use the refreshed IdStul.
-            if (rocko != null)
+            if (resultObjednavka != null)
             {
-                viewModel.IdStul = rocko.Stul.IdStul;
-                viewModel.IdProvStul = rocko.Stul.IdProvStul;
-                viewModel.Cena = rocko.Stul.Castka;
-                viewModel.Poznamka = rocko.Stul.Poznamka;
-                viewModel.Stul = rocko.Stul.Nazev;
+                viewModel.IdStul = resultObjednavka.Stul.IdStul;
+                viewModel.IdProvStul = resultObjednavka.Stul.IdProvStul;
+                viewModel.Cena = resultObjednavka.Stul.Castka;
+                viewModel.Poznamka = resultObjednavka.Stul.Poznamka;
+                viewModel.Stul = resultObjednavka.Stul.Nazev;
             }
-            if (rocko != null && rocko.Bony != null && rocko.Bony.Count > 0)
+            if (resultObjednavka != null && resultObjednavka.Bony != null && resultObjednavka.Bony.Count > 0)
             {
-                this.StulObjednavkaNeboPlatbaBonyTisk(rocko.Bony);
+                this.StulObjednavkaNeboPlatbaBonyTisk(resultObjednavka.Bony);
             }
             // Raised for cancel, finish and payment alike. Handlers tell them apart by
             // ObjednavkaZrusena and JePlatba.
             ClientCoreBase.This.ObjednavkaDokoncenaRaiseEvent(new ResultObjednavkaEvent()
-            { ObjednavkaZrusena = objZrusena, ResultObjednavka = rocko, JePlatba = jePlatba });
-            return rocko;
+            { ObjednavkaZrusena = objZrusena, ResultObjednavka = resultObjednavka, JePlatba = jePlatba });
+            return resultObjednavka;
         }
 
         public async Task<bool> CancelOrder()
@@ -414,16 +414,16 @@ namespace MelriVan.Pages.TableDetail
 
         public async Task<bool> PayOrder()
         {
-            ResultObjednavka rocko = 
+            ResultObjednavka resultObjednavka = 
             await this.CancelOrFinishOrder(false, true);
 
             //** 2. Servíruji platby
-            if (rocko == null)
+            if (resultObjednavka == null)
                 return false;
 
             // The server reported that no quantity is left on the table. Payment is not opened and
             // the table page is closed.
-            if (rocko.StulSeRusi)
+            if (resultObjednavka.StulSeRusi)
             {
                 await _toastService.ShowAlert("Není možné provést platbu.Na stole nezbylo žádné množství.Stůl se uzavírá.");
                 await Navigation.PopAsync();
@@ -433,7 +433,7 @@ namespace MelriVan.Pages.TableDetail
             TaskCompletionSource<bool> taskCompletionSource = new TaskCompletionSource<bool>();
             // Both the unrounded and the rounded amount from the server are passed on to the
             // payment page.
-            PaymentPage paymentPage = new PaymentPage(viewModel.IdStul, rocko.PlatbaCastkaNezaok, rocko.PlatbaCastkaZaok, false, taskCompletionSource);
+            PaymentPage paymentPage = new PaymentPage(viewModel.IdStul, resultObjednavka.PlatbaCastkaNezaok, resultObjednavka.PlatbaCastkaZaok, false, taskCompletionSource);
             await Navigation.PushAsync(paymentPage);
             // The order is already completed and the server holds the table in payment, so a
             // payment left without paying is cancelled there, which releases the table, and the
@@ -447,7 +447,7 @@ namespace MelriVan.Pages.TableDetail
                 viewModel.IsBusy = false;
             }
             await Navigation.PopAsync();
-            return true; ;
+            return true;
         }
     }
 }

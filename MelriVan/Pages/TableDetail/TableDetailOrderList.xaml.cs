@@ -172,12 +172,12 @@ namespace MelriVan.Pages.TableDetail
 
         private async void OnPoznamkaObj_Clicked(object sender, EventArgs e)
         {
-            TableDetailViewModel logViewModel = (TableDetailViewModel)((TableDetail)this.Parent).BindingContext;
+            TableDetailViewModel tdViewModel = (TableDetailViewModel)((TableDetail)this.Parent).BindingContext;
             var viewModel = new Views.PoznamkaEditViewModel
             {
-                IdTable = logViewModel.IdStul,
-                Note = logViewModel.PoznamkaObj,
-                TableName = logViewModel.Stul,
+                IdTable = tdViewModel.IdStul,
+                Note = tdViewModel.PoznamkaObj,
+                TableName = tdViewModel.Stul,
                 IsObjPoznamka = true,
             };
             // The note page completes this source. A false result means the edit was cancelled, so

@@ -59,8 +59,7 @@ namespace MelriVan.Pages.TableDetail
         {
             // All page actions are delegated to the parent, so this page must be placed directly
             // inside a TableDetail. Any other parent fails the cast.
-            TableDetail par = (((TableDetail)Parent));
-            await par.CancelOrder();
+            await ((TableDetail)Parent).CancelOrder();
         }
 
         private async void FinishOrder_Clicked(object sender, EventArgs e)
