@@ -167,7 +167,7 @@ namespace MelriVan.Pages.AppSettings
 
                 // Profiles are matched by Id, so an incoming item whose Id is not in the list is
                 // treated as new regardless of its other fields.
-                var oldItem = this.Profiles.Where((ClientConfigItemURL w) => w.Id == item.Id).FirstOrDefault();
+                var oldItem = this.Profiles.Where(w => w.Id == item.Id).FirstOrDefault();
 
                 // Přidat nový profil do seznamu
                 if (oldItem == null)
@@ -211,13 +211,10 @@ namespace MelriVan.Pages.AppSettings
             {
                 if (item != null)
                 {
-                    if (item != null)
-                    {
-                        // The passed item is a fresh copy, so the entry with its Id is removed;
-                        // the list is saved either way.
-                        this.Profiles.Remove(this.Profiles.FirstOrDefault(w => w.Id == item.Id));
-                        await DependencyService.Resolve<IProfileService>().SaveProfilesAsync(this.Profiles);
-                    }
+                    // The passed item is a fresh copy, so the entry with its Id is removed;
+                    // the list is saved either way.
+                    this.Profiles.Remove(this.Profiles.FirstOrDefault(w => w.Id == item.Id));
+                    await DependencyService.Resolve<IProfileService>().SaveProfilesAsync(this.Profiles);
                 }
             });
             #endregion
@@ -275,8 +272,7 @@ namespace MelriVan.Pages.AppSettings
                 // BytesReceived is divided as a double, so a zero TotalBytesToReceive yields
                 // Infinity or NaN instead of throwing. Example: 512000 of 2048000 bytes gives
                 // 0.25.
-                double proc = (((double)updateProgressMessage.BytesReceived) / updateProgressMessage.TotalBytesToReceive);
-                this.DownloadingProgressValue = proc;
+                this.DownloadingProgressValue = ((double)updateProgressMessage.BytesReceived) / updateProgressMessage.TotalBytesToReceive;
                 // IsBusy and IsDownloading follow the message flag together, so the busy text
                 // appears only while a download is reported as running.
                 this.IsBusy =this.IsDownloading= updateProgressMessage.IsApkFileDownloading;

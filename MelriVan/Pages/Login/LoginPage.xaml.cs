@@ -59,11 +59,11 @@ namespace MelriVan.Pages.Login
 				LoginPageTabPage.CurrentPage = LoginPageTabPage.Children[1];
 				if (viewModel.ProfileList != null) 
 				{
-					var unit = viewModel.ProfileList.Where(w => w.Id == AppPropRuntime.AppConfig.LastLoginProfileId).FirstOrDefault();
+					var profile = viewModel.ProfileList.Where(w => w.Id == AppPropRuntime.AppConfig.LastLoginProfileId).FirstOrDefault();
 					// Unlike the user tab, a missing match keeps the current selection.
-					if (unit != null)
+					if (profile != null)
 					{
-						viewModel.SelectedProfile = unit;
+						viewModel.SelectedProfile = profile;
 					}
 				}
 			}

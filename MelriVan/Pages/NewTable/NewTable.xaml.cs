@@ -40,10 +40,10 @@ namespace MelriVan.Pages.NewTable
             this.taskCompletion = taskCompletion;
         }
 
-        public NewTable(int? idProvozovny, StulAktualniOpTypeEnum StulAktualniOpTypeEnum, TaskCompletionSource<bool> taskCompletion) : this(taskCompletion)
+        public NewTable(int? idProvozovny, StulAktualniOpTypeEnum pendingOpType, TaskCompletionSource<bool> taskCompletion) : this(taskCompletion)
         {
             viewModel.IdProvozovna = idProvozovny;
-            viewModel.PendingOpType = StulAktualniOpTypeEnum;
+            viewModel.PendingOpType = pendingOpType;
 
             // A null or negative id shows every table, unfiltered by area.
             if (!idProvozovny.HasValue || idProvozovny < 0)
@@ -75,27 +75,23 @@ namespace MelriVan.Pages.NewTable
             else if (viewModel.PendingOpType == StulAktualniOpTypeEnum.PresaditZ)
             {
 
-                var novyStul = new RestauraceStoly()
+                NovyStul = new RestauraceStoly()
                 {
                     IdStul = tableId,
                     IdProvStul = tableProvId,
                     Stul = tableName,
                     Poznamka = tableNote
                 };
-
-                NovyStul = novyStul;
             }
             else if (viewModel.PendingOpType == StulAktualniOpTypeEnum.RozdelitZ)
             {
-                var novyStul = new RestauraceStoly()
+                NovyStul = new RestauraceStoly()
                 {
                     IdStul = tableId,
                     IdProvStul = tableProvId,
                     Stul = tableName,
                     Poznamka = tableNote
                 };
-
-                NovyStul = novyStul;
             }
         }
 

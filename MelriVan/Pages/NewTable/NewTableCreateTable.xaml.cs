@@ -24,8 +24,7 @@ namespace MelriVan.Pages.NewTable
             {
                 // The parent NewTable page owns the shared view model; it is taken from the parent
                 // on first appearance only, so later appearances keep the same instance.
-                var parent = (MelriVan.Pages.NewTable.NewTable)Parent;
-                viewModel = parent.viewModel;
+                viewModel = ((NewTable)Parent).viewModel;
             }
         }
         private void OnOpenButtonClicked(object sender, EventArgs e)
@@ -37,8 +36,7 @@ namespace MelriVan.Pages.NewTable
                 return;
             }
             // Creating the table is left to the parent NewTable page.
-            var parent = (MelriVan.Pages.NewTable.NewTable)Parent;
-            parent.CreateNewTable();
+            ((NewTable)Parent).CreateNewTable();
         }
 
         public void Back_Clicked(object sender, EventArgs e)

@@ -100,13 +100,13 @@ namespace MelriVan.Pages.Settings
             DruhProdejeList.Add(new DruhProdeje()
             {
                 Name = "Restaurace",
-                Value = 0
+                Value = (int)ProvozovnaDruhProdejeEnum.Restaurace
             });
 
             DruhProdejeList.Add(new DruhProdeje()
             {
                 Name = "Stánkový prodej",
-                Value = 1
+                Value = (int)ProvozovnaDruhProdejeEnum.StankovyProdej
             });
 
             // The sale type always starts as "Restaurace" and is not sent by Store, so this
